@@ -1,0 +1,85 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+[RequireComponent(typeof (RectTransform))]
+public class MissedCustomerIcon : MonoBehaviour
+{
+  public ParticleSystem mParticleSystem;
+  public Image mImageMain;
+  public float mMovementSpeed;
+  private Image mTarget;
+  private RectTransform mRectTransform;
+  private float mLastDistance;
+  private int mIndex;
+  private bool mUpdate;
+
+  public RectTransform RecTrans
+  {
+    get
+    {
+      if ((Object) this.mRectTransform == (Object) null)
+        this.mRectTransform = this.GetComponent<RectTransform>();
+      return this.mRectTransform;
+    }
+  }
+
+  private void Start()
+  {
+    if (!((Object) this.mRectTransform == (Object) null))
+      return;
+    this.mRectTransform = this.GetComponent<RectTransform>();
+  }
+
+  private void FixedUpdate()
+  {
+    if (!this.mUpdate)
+      return;
+    this.MoveToTarget();
+  }
+
+  public void Initialize(Image i_targetImage, int i_index)
+  {
+    this.mTarget = i_targetImage;
+    this.mIndex = i_index;
+    this.mUpdate = true;
+    // Starting at the largest float makes the first step always count as getting closer.
+    this.mLastDistance = float.MaxValue;
+    AudioManager.Instance.PlayEffect(2, "NegativeEmoji");
+    if (!((Object) this.mParticleSystem != (Object) null))
+      return;
+    Object.Instantiate((Object) this.mParticleSystem, this.transform.position, Quaternion.identity);
+  }
+
+  /// <summary>
+  /// Moves a fixed step each physics tick. Once the distance stops shrinking, the target has been
+  /// reached or passed and the icon is removed. At speed 500 and a 0.02 s step, each tick moves 10
+  /// units.
+  /// </summary>
+  private void MoveToTarget()
+  {
+    Vector2 vector2 = ((Graphic) this.mTarget).rectTransform.anchoredPosition - this.mRectTransform.anchoredPosition;
+    vector2.Normalize();
+    this.mRectTransform.anchoredPosition = this.mRectTransform.anchoredPosition + vector2 * this.mMovementSpeed * Time.fixedDeltaTime;
+    float num = Vector2.Distance(((Graphic) this.mTarget).rectTransform.anchoredPosition, this.mRectTransform.anchoredPosition);
+    if ((double) num < (double) this.mLastDistance)
+    {
+      this.mLastDistance = num;
+    }
+    else
+    {
+      this.mUpdate = false;
+      this.Remove();
+    }
+  }
+
+  private void Remove()
+  {
+    if ((Object) this.mParticleSystem != (Object) null)
+    {
+      Object.Instantiate((Object) this.mParticleSystem, this.transform.position, Quaternion.identity);
+    }
+    AudioManager.Instance.PlayAudio(AudioManager.Instance.mFailedPatron);
+    this.gameObject.SetActive(false);
+    WorldManager.Instance.mUIManager.mHUD.SetMissedCustomers(this.mIndex);
+  }
+}

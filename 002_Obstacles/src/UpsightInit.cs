@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class UpsightInit : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+		Upsight.init();
+		Upsight.setLoggerLevel (UpsightLoggerLevel.INFO);
+		Upsight.recordMilestoneEvent ("app_start");
+		Upsight.prepareBillboard ("app_start");
+	}
+}
