@@ -38,6 +38,14 @@ public class AudioManager : MonoBehaviour
         Count
     }
     /// <summary>
+    /// Effect tracks of mAudioSourcesFXTracks, cast to int for PlayEffect.
+    /// </summary>
+    public enum AudioType
+    {
+        Nonspacial,
+        SFX_1
+    }
+    /// <summary>
     /// Fixed tracks for one-shot effects, chosen by index in PlayEffect; index 3 is used for
     /// obstacle hits.
     /// </summary>

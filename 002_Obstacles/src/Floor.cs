@@ -255,7 +255,7 @@ public class Floor : MonoBehaviour
             {
                 mActiveWindows[i].TurnEnemyToPatron();
 
-                if (mActiveWindows[i].CurrentWindowState == Window.WindowState.CLOSED)
+                if (mActiveWindows[i].CurrentWindowState == Window.WindowState.Closed)
                 {
                     mActiveWindows[i].mAnimation.AnimationName = "window_open_building01";
                     mActiveWindows[i].mAnimation.state.AddAnimation(0, "customerWindow_on",true, 0);

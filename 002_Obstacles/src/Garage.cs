@@ -266,14 +266,14 @@ public class Garage : StateMachine.AState
         // with the slot and item enums, or indexing by a new member throws.
         mStrSlotsDetails = new string[5];
         mStrSlotsDetails[(int)UnlockManager.TruckUnlockSlots.Body] = Translator.Instance.Token("TruckDescription2");
-        mStrSlotsDetails[(int)UnlockManager.TruckUnlockSlots.Wheels] = Translator.Instance.Token("TruckDescription2");
-        mStrSlotsDetails[(int)UnlockManager.TruckUnlockSlots.Exhaust] = Translator.Instance.Token("TruckDescription2");
+        mStrSlotsDetails[(int)UnlockManager.TruckUnlockSlots.Bumbers] = Translator.Instance.Token("TruckDescription2");
+        mStrSlotsDetails[(int)UnlockManager.TruckUnlockSlots.Roof] = Translator.Instance.Token("TruckDescription2");
         mStrSlotsDetails[(int)UnlockManager.TruckUnlockSlots.Tires] = Translator.Instance.Token("TruckDescription2");
-        mStrSlotsDetails[(int)UnlockManager.TruckUnlockSlots.Headlights] = Translator.Instance.Token("TruckDescription2");
+        mStrSlotsDetails[(int)UnlockManager.TruckUnlockSlots.Sign] = Translator.Instance.Token("TruckDescription2");
 
         mStrTruckUnlocks = new string[8];
         mStrTruckUnlocks[(int)UnlockManager.TruckUnlockables.Base] = Translator.Instance.Token("TruckUnlock_Base");
-        mStrTruckUnlocks[(int)UnlockManager.TruckUnlockables.Hippie] = Translator.Instance.Token("TruckUnlock_Hippy");
+        mStrTruckUnlocks[(int)UnlockManager.TruckUnlockables.Hippy] = Translator.Instance.Token("TruckUnlock_Hippy");
         mStrTruckUnlocks[(int) UnlockManager.TruckUnlockables.Dino] = Translator.Instance.Token("TruckUnlock_Dino");
         mStrTruckUnlocks[(int) UnlockManager.TruckUnlockables.TimeMachine] = Translator.Instance.Token("TruckUnlock_TimeMachine");
         mStrTruckUnlocks[(int) UnlockManager.TruckUnlockables.Cowboy] = Translator.Instance.Token("TruckUnlock_Cowboy");
@@ -286,7 +286,7 @@ public class Garage : StateMachine.AState
         mStrTruckDescriptions[(int)UnlockManager.TruckUnlockables.Cowboy] = Translator.Instance.Token("TruckUnlock_Cowboy_Description");
         mStrTruckDescriptions[(int)UnlockManager.TruckUnlockables.Dino] = Translator.Instance.Token("TruckUnlock_Dino_Description");
         mStrTruckDescriptions[(int)UnlockManager.TruckUnlockables.Disco] = Translator.Instance.Token("TruckUnlock_Disco_Description");
-        mStrTruckDescriptions[(int)UnlockManager.TruckUnlockables.Hippie] = Translator.Instance.Token("TruckUnlock_Hippy_Description");
+        mStrTruckDescriptions[(int)UnlockManager.TruckUnlockables.Hippy] = Translator.Instance.Token("TruckUnlock_Hippy_Description");
         mStrTruckDescriptions[(int)UnlockManager.TruckUnlockables.Space] = Translator.Instance.Token("TruckDescription2");
         mStrTruckDescriptions[(int)UnlockManager.TruckUnlockables.Submarine] = Translator.Instance.Token("TruckUnlock_Submarine_Description");
         mStrTruckDescriptions[(int)UnlockManager.TruckUnlockables.TimeMachine] = Translator.Instance.Token("TruckUnlock_TimeMachine_Description");
@@ -296,33 +296,33 @@ public class Garage : StateMachine.AState
         mStrTruckUnlocksDescriptions[(int)UnlockManager.TruckUnlockables.Cowboy] = Translator.Instance.Token("TruckUnlock_Cowboy_DescriptionUnlocked");
         mStrTruckUnlocksDescriptions[(int)UnlockManager.TruckUnlockables.Dino] = Translator.Instance.Token("TruckUnlock_Dino_DescriptionUnlocked");
         mStrTruckUnlocksDescriptions[(int)UnlockManager.TruckUnlockables.Disco] = Translator.Instance.Token("TruckUnlock_Disco_DescriptionUnlocked");
-        mStrTruckUnlocksDescriptions[(int)UnlockManager.TruckUnlockables.Hippie] = Translator.Instance.Token("TruckUnlock_Hippy_DescriptionUnlocked");
+        mStrTruckUnlocksDescriptions[(int)UnlockManager.TruckUnlockables.Hippy] = Translator.Instance.Token("TruckUnlock_Hippy_DescriptionUnlocked");
         mStrTruckUnlocksDescriptions[(int)UnlockManager.TruckUnlockables.Space] = Translator.Instance.Token("TruckDescription2");
         mStrTruckUnlocksDescriptions[(int)UnlockManager.TruckUnlockables.Submarine] = Translator.Instance.Token("TruckUnlock_Submarine_DescriptionUnlocked");
         mStrTruckUnlocksDescriptions[(int)UnlockManager.TruckUnlockables.TimeMachine] = Translator.Instance.Token("TruckUnlock_TimeMachine_DescriptionUnlocked");
         
         mStrHatUnlocks = new string[11];
         mStrHatUnlocks[(int)UnlockManager.OctopusUnlockables.Base] = Translator.Instance.Token("HatUnlock_Base");
-        mStrHatUnlocks[(int)UnlockManager.OctopusUnlockables.Boxing] = Translator.Instance.Token("HatUnlock_WahooPunch");
+        mStrHatUnlocks[(int)UnlockManager.OctopusUnlockables.WahooPunch] = Translator.Instance.Token("HatUnlock_WahooPunch");
         mStrHatUnlocks[(int)UnlockManager.OctopusUnlockables.Space] = Translator.Instance.Token("HatUnlock_Space");
         mStrHatUnlocks[(int)UnlockManager.OctopusUnlockables.Magnet] = Translator.Instance.Token("HatUnlock_Magnet");
         mStrHatUnlocks[(int)UnlockManager.OctopusUnlockables.Pirate] = Translator.Instance.Token("HatUnlock_Pirate");
         mStrHatUnlocks[(int)UnlockManager.OctopusUnlockables.Ninja] = Translator.Instance.Token("HatUnlock_Ninja");
         mStrHatUnlocks[(int)UnlockManager.OctopusUnlockables.Chef] = Translator.Instance.Token("HatUnlock_Chef");
         mStrHatUnlocks[(int)UnlockManager.OctopusUnlockables.Crown] = Translator.Instance.Token("HatUnlock_Crown");
-        mStrHatUnlocks[(int)UnlockManager.OctopusUnlockables.Sniper] = Translator.Instance.Token("HatUnlock_LazerScope");
+        mStrHatUnlocks[(int)UnlockManager.OctopusUnlockables.LazerScope] = Translator.Instance.Token("HatUnlock_LazerScope");
         mStrHatUnlocks[(int)UnlockManager.OctopusUnlockables.Cowboy] = Translator.Instance.Token("HatUnlock_Cowboy");
         mStrHatUnlocks[(int)UnlockManager.OctopusUnlockables.Football] = Translator.Instance.Token("HatUnlock_Football");
         mStrHatDetails = new string[11];
         mStrHatDetails[(int)UnlockManager.OctopusUnlockables.Base] = Translator.Instance.Token("HatUnlock_BaseD");
-        mStrHatDetails[(int)UnlockManager.OctopusUnlockables.Boxing] = Translator.Instance.Token("HatUnlock_WahooPunchD");
+        mStrHatDetails[(int)UnlockManager.OctopusUnlockables.WahooPunch] = Translator.Instance.Token("HatUnlock_WahooPunchD");
         mStrHatDetails[(int)UnlockManager.OctopusUnlockables.Space] = Translator.Instance.Token("HatUnlock_SpaceD");
         mStrHatDetails[(int)UnlockManager.OctopusUnlockables.Magnet] = Translator.Instance.Token("HatUnlock_MagnetD");
         mStrHatDetails[(int)UnlockManager.OctopusUnlockables.Pirate] = Translator.Instance.Token("HatUnlock_PirateD");
         mStrHatDetails[(int)UnlockManager.OctopusUnlockables.Ninja] = Translator.Instance.Token("HatUnlock_NinjaD");
         mStrHatDetails[(int)UnlockManager.OctopusUnlockables.Chef] = Translator.Instance.Token("HatUnlock_ChefD");
         mStrHatDetails[(int)UnlockManager.OctopusUnlockables.Crown] = Translator.Instance.Token("HatUnlock_CrownD");
-        mStrHatDetails[(int)UnlockManager.OctopusUnlockables.Sniper] = Translator.Instance.Token("HatUnlock_LazerScopeD");
+        mStrHatDetails[(int)UnlockManager.OctopusUnlockables.LazerScope] = Translator.Instance.Token("HatUnlock_LazerScopeD");
         mStrHatDetails[(int)UnlockManager.OctopusUnlockables.Cowboy] = Translator.Instance.Token("HatUnlock_CowboyD");
         mStrHatDetails[(int)UnlockManager.OctopusUnlockables.Football] = Translator.Instance.Token("HatUnlock_FootballD");
     }

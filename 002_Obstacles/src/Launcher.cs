@@ -626,7 +626,7 @@ public class Launcher : MonoBehaviour
         {
             if (windows[i] != null)
             {
-                if (windows[i].CurrentWindowState == Window.State.OPEN)
+                if (windows[i].CurrentWindowState == Window.WindowState.Open)
                 {
                     //Grab the collider
                     BoxCollider collider = windows[i].mWindowOpen.GetComponent<BoxCollider>();

@@ -208,7 +208,7 @@ public class MainOptionsMenu : MonoBehaviour
   /// </summary>
   public void HowToPlayButton()
   {
-    WorldManager.Instance.mBoroughManager.Borough = (Borough) null;
+    WorldManager.Instance.mBoroughManager.Borough = (BoroughNode) null;
     WorldManager.Instance.mWorldMapPathFinder.CurrentNode = 0;
     WorldManager.Instance.mWorldMapNavFollower.Reset(true);
     WorldManager.Instance.mTutorialManager.ResetTutorials();
@@ -242,7 +242,7 @@ public class MainOptionsMenu : MonoBehaviour
       this.PopPrivacy();
       this.mPrivacyScreen = false;
       this.mBackground.SetActive(true);
-      WebViewSpawner.Close();
+      GameObject.Find("WebLoader")?.GetComponent<WebContainerLoader>()?.WebContentClosed();
     }
   }
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using Robotlegs.Bender.Extensions.SignalCommandMap.API;
 
 /// <summary>
 /// Slow-motion multi-target power-up: while active, tapping marked closed windows queues them, and

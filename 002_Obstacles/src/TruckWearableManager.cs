@@ -17,19 +17,19 @@ public class TruckWearableManager : WearableManager{
 		EnableWearable(mSlots[(int)truckSlot],truckUnlockable.ToString());
 		// Only the Tires, Roof and Bumpers slots also toggle a whole replacement part; choosing
 		// None restores the stock part. Each part is optional and skipped when unassigned.
-		if(mUpgradedWheels != null &&truckUnlockable != UnlockManager.TruckUnlockables.None && truckSlot == UnlockManager.TruckUnlockSlots.Tires){
+		if(mUpgradedWheels != null &&truckUnlockable != UnlockManager.TruckUnlockables.Base && truckSlot == UnlockManager.TruckUnlockSlots.Tires){
 			mUpgradedWheels.SetActive(true);
-		}else if(mUpgradedWheels != null&& truckUnlockable == UnlockManager.TruckUnlockables.None&& truckSlot == UnlockManager.TruckUnlockSlots.Tires){
+		}else if(mUpgradedWheels != null&& truckUnlockable == UnlockManager.TruckUnlockables.Base&& truckSlot == UnlockManager.TruckUnlockSlots.Tires){
 			mUpgradedWheels.SetActive(false);
 		}
-		if(mUpgradedTop != null && truckUnlockable != UnlockManager.TruckUnlockables.None && truckSlot == UnlockManager.TruckUnlockSlots.Roof){
+		if(mUpgradedTop != null && truckUnlockable != UnlockManager.TruckUnlockables.Base && truckSlot == UnlockManager.TruckUnlockSlots.Roof){
 			mUpgradedTop.SetActive(true);
-		}else if(mUpgradedTop != null && truckUnlockable == UnlockManager.TruckUnlockables.None && truckSlot == UnlockManager.TruckUnlockSlots.Roof){
+		}else if(mUpgradedTop != null && truckUnlockable == UnlockManager.TruckUnlockables.Base && truckSlot == UnlockManager.TruckUnlockSlots.Roof){
 			mUpgradedTop.SetActive(false);
 		}
-		if(mUpgradedBumpers != null && truckUnlockable != UnlockManager.TruckUnlockables.None && truckSlot == UnlockManager.TruckUnlockSlots.Bumbers){
+		if(mUpgradedBumpers != null && truckUnlockable != UnlockManager.TruckUnlockables.Base && truckSlot == UnlockManager.TruckUnlockSlots.Bumbers){
 			mUpgradedBumpers.SetActive(true);
-		}else if(mUpgradedBumpers != null && truckUnlockable == UnlockManager.TruckUnlockables.None && truckSlot == UnlockManager.TruckUnlockSlots.Bumbers){
+		}else if(mUpgradedBumpers != null && truckUnlockable == UnlockManager.TruckUnlockables.Base && truckSlot == UnlockManager.TruckUnlockSlots.Bumbers){
 			mUpgradedBumpers.SetActive(false);
 		}
 

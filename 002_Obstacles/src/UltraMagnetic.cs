@@ -1,5 +1,4 @@
 using UnityEngine;
-using Robotlegs.Bender.Extensions.SignalCommandMap.API;
 
 /// <summary>
 /// Magnetic power-up: pizzas launched while it is active get UltraMagnetic set and their sphere

@@ -5,7 +5,7 @@ public class UpsightInit : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		Upsight.init();
-		Upsight.setLoggerLevel (UpsightLoggerLevel.INFO);
+		Upsight.setLoggerLevel (UpsightLoggerLevel.Info);
 		Upsight.recordMilestoneEvent ("app_start");
 		Upsight.prepareBillboard ("app_start");
 	}

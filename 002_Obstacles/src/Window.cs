@@ -36,6 +36,7 @@ public class Window : MonoBehaviour
         RockerChick,
         Sikowitz,
         TrendSetter,
+        Security_1,
         Count
     }
 
@@ -53,6 +54,7 @@ public class Window : MonoBehaviour
 		Rat,
 		Nevel,
 		SanitationWorker,
+		HamCho,
 		Count
     }
 
@@ -366,7 +368,7 @@ public class Window : MonoBehaviour
 			mAnimation.state.AddAnimation (0, "window_close_building01", false, 0);
         }
  
-        AudioManager.Instance.PlayEffect(AudioManager.AudioType.Nonspacial, mAudioCloseKey);
+        AudioManager.Instance.PlayEffect((int)AudioManager.AudioType.Nonspacial, mAudioCloseKey);
         UpdateWindowState(WindowState.Closed);
         Signal.Send<WindowOpening>("RemoveTarget", mWindowOpen.GetComponent<WindowOpening>());
     }
@@ -401,7 +403,7 @@ public class Window : MonoBehaviour
             mAnimation.state.SetAnimation(0,"window_open_building01", false);
         }
 
-        AudioManager.Instance.PlayEffect(AudioManager.AudioType.Nonspacial, mAudioOpenKey);
+        AudioManager.Instance.PlayEffect((int)AudioManager.AudioType.Nonspacial, mAudioOpenKey);
         UpdateWindowState(WindowState.Open);
     }
 
@@ -564,7 +566,7 @@ public class Window : MonoBehaviour
             mAnimation.state.ClearTrack(0);
             mAnimation.state.SetAnimation(0,"window_open_building01", false);
 
-            AudioManager.Instance.PlayEffect(AudioManager.AudioType.Nonspacial, mAudioOpenKey);
+            AudioManager.Instance.PlayEffect((int)AudioManager.AudioType.Nonspacial, mAudioOpenKey);
         }
 
         UpdateWindowState(WindowState.Open);

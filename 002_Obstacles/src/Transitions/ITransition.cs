@@ -1,0 +1,6 @@
+namespace Transitions
+{
+	public interface ITransition
+	{
+	}
+}

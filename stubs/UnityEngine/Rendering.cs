@@ -1,0 +1,303 @@
+// Stand-in for the Unity engine's cameras, renderers and assets (Camera with a perspective projection,
+// Renderer, Material, Texture, Sprite, Light, LineRenderer, TextMesh, Font, ParticleSystem). Nothing is
+// drawn; the values are kept for the code that reads them.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class Camera : Behaviour
+    {
+        public float fieldOfView = 60f;
+        public float nearClipPlane = 0.3f;
+        public float farClipPlane = 1000f;
+        public bool orthographic;
+        public float orthographicSize = 5f;
+        public Color backgroundColor;
+        public float depth;
+        public int cullingMask = -1;
+
+        /// <summary>The first active, enabled camera tagged "MainCamera".</summary>
+        public static Camera main => EngineLoop.SceneObjects().Where(g => g.tag == "MainCamera" && g.activeInHierarchy)
+            .Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
+
+        public int pixelWidth => Screen.width;
+        public int pixelHeight => Screen.height;
+        public float aspect => (float)Screen.width / Screen.height;
+
+        float HalfHeight(float distance) => orthographic ? orthographicSize : distance * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+
+        public Vector3 WorldToViewportPoint(Vector3 world)
+        {
+            Vector3 local = Quaternion.Inverse(transform.rotation) * (world - transform.position);
+            float h = HalfHeight(local.z);
+            if (Math.Abs(h) < 1e-8f)
+            {
+                return new Vector3(0.5f, 0.5f, local.z);
+            }
+            return new Vector3(0.5f + local.x / (2f * h * aspect), 0.5f + local.y / (2f * h), local.z);
+        }
+        public Vector3 WorldToScreenPoint(Vector3 world)
+        {
+            Vector3 v = WorldToViewportPoint(world);
+            return new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z);
+        }
+        public Vector3 ViewportToWorldPoint(Vector3 viewport)
+        {
+            float h = HalfHeight(viewport.z);
+            Vector3 local = new Vector3((viewport.x - 0.5f) * 2f * h * aspect, (viewport.y - 0.5f) * 2f * h, viewport.z);
+            return transform.position + transform.rotation * local;
+        }
+        public Vector3 ScreenToWorldPoint(Vector3 screen) =>
+            ViewportToWorldPoint(new Vector3(screen.x / pixelWidth, screen.y / pixelHeight, screen.z));
+        public Vector3 ScreenToViewportPoint(Vector3 screen) => new Vector3(screen.x / pixelWidth, screen.y / pixelHeight, screen.z);
+        public Ray ViewportPointToRay(Vector3 viewport)
+        {
+            if (orthographic)
+            {
+                return new Ray(ViewportToWorldPoint(new Vector3(viewport.x, viewport.y, nearClipPlane)), transform.forward);
+            }
+            Vector3 near = ViewportToWorldPoint(new Vector3(viewport.x, viewport.y, 1f));
+            return new Ray(transform.position, near - transform.position);
+        }
+        public Ray ScreenPointToRay(Vector3 screen) => ViewportPointToRay(ScreenToViewportPoint(screen));
+    }
+
+    public class Texture : Object
+    {
+        public int width = 1;
+        public int height = 1;
+    }
+
+    public class Texture2D : Texture
+    {
+        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+    }
+
+    public class Sprite : Object
+    {
+        public Texture2D texture;
+        public Rect rect;
+    }
+
+    public class Shader : Object
+    {
+        public static Shader Find(string name) => new Shader { name = name };
+    }
+
+    public class Material : Object
+    {
+        public Color color = Color.white;
+        public Texture mainTexture;
+        public Shader shader;
+        public Vector2 mainTextureOffset;
+        public Vector2 mainTextureScale = Vector2.one;
+        public int renderQueue;
+        Dictionary<string, object> mValues = new Dictionary<string, object>();
+
+        public Material(Material source)
+        {
+            if (source != null)
+            {
+                color = source.color;
+                mainTexture = source.mainTexture;
+                shader = source.shader;
+                mValues = new Dictionary<string, object>(source.mValues);
+            }
+        }
+        public Material(Shader shader) { this.shader = shader; }
+
+        public void SetColor(string property, Color c) { mValues[property] = c; if (property == "_Color") color = c; }
+        public Color GetColor(string property) => mValues.TryGetValue(property, out object v) ? (Color)v : color;
+        public void SetFloat(string property, float f) { mValues[property] = f; }
+        public float GetFloat(string property) => mValues.TryGetValue(property, out object v) ? (float)v : 0f;
+        public void SetTexture(string property, Texture t) { mValues[property] = t; if (property == "_MainTex") mainTexture = t; }
+        public Texture GetTexture(string property) => mValues.TryGetValue(property, out object v) ? (Texture)v : mainTexture;
+        public void SetTextureOffset(string property, Vector2 offset) { mainTextureOffset = offset; }
+        public bool HasProperty(string property) => true;
+    }
+
+    public class Renderer : Component
+    {
+        public bool enabled = true;
+        public int sortingOrder;
+        public string sortingLayerName = "Default";
+        [NonSerialized] Material mMaterial;
+        public Material sharedMaterial;
+        public Material[] sharedMaterials = new Material[0];
+
+        public Material material
+        {
+            get
+            {
+                if (mMaterial == null)
+                {
+                    mMaterial = new Material(sharedMaterial);
+                }
+                return mMaterial;
+            }
+            set { mMaterial = value; }
+        }
+        public Material[] materials { get { return sharedMaterials; } set { sharedMaterials = value; } }
+        public bool isVisible => enabled && gameObject.activeInHierarchy;
+        public Bounds bounds => new Bounds(transform.position, transform.lossyScale);
+    }
+
+    public class MeshRenderer : Renderer { }
+    public class SkinnedMeshRenderer : Renderer { }
+
+    public class SpriteRenderer : Renderer
+    {
+        public Sprite sprite;
+        public Color color = Color.white;
+        public bool flipX;
+        public bool flipY;
+    }
+
+    public class LineRenderer : Renderer
+    {
+        public Vector3[] Positions = new Vector3[0];
+        public float startWidth = 1f;
+        public float endWidth = 1f;
+        public Color startColor = Color.white;
+        public Color endColor = Color.white;
+        public bool useWorldSpace = true;
+
+        public int positionCount { get { return Positions.Length; } set { Array.Resize(ref Positions, value); } }
+        public int numPositions { get { return positionCount; } set { positionCount = value; } }
+        public void SetVertexCount(int count) { positionCount = count; }
+        public void SetPosition(int index, Vector3 p) { Positions[index] = p; }
+        public Vector3 GetPosition(int index) => Positions[index];
+        public void SetPositions(Vector3[] positions) { Positions = (Vector3[])positions.Clone(); }
+        public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
+        public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
+    }
+
+    public class TrailRenderer : Renderer
+    {
+        public float time = 1f;
+        public void Clear() { }
+    }
+
+    public enum LightType { Spot, Directional, Point }
+
+    public class Light : Behaviour
+    {
+        public float intensity = 1f;
+        public Color color = Color.white;
+        public float range = 10f;
+        public LightType type = LightType.Directional;
+    }
+
+    public class Font : Object
+    {
+        public Font() { }
+        public Font(string name) { this.name = name; }
+    }
+
+    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+
+    public class TextMesh : Component
+    {
+        string mText = "";
+        public Color color = Color.white;
+        public Font font;
+        public int fontSize;
+        public float characterSize = 1f;
+        public TextAnchor anchor;
+
+        public string text
+        {
+            get { return mText; }
+            set
+            {
+                if (value != mText)
+                {
+                    mText = value;
+                    Screen.Show(gameObject, value);
+                }
+            }
+        }
+    }
+
+    public class ParticleSystem : Component
+    {
+        public bool playOnAwake = true;
+        public bool loop = true;
+        public float duration = 1f;
+        public float startLifetime = 1f;
+        public float startSpeed = 1f;
+        public float startSize = 1f;
+        public Color startColor = Color.white;
+        public bool enableEmission = true;
+        public float emissionRate = 10f;
+        [NonSerialized] bool mPlaying;
+        [NonSerialized] bool mPaused;
+        [NonSerialized] float mTime;
+        [NonSerialized] int mCount;
+
+        public bool isPlaying => mPlaying && !mPaused;
+        public bool isStopped => !mPlaying;
+        public bool isPaused => mPaused;
+        public bool IsAlive() => IsAlive(true);
+        public bool IsAlive(bool withChildren) => mPlaying || mCount > 0;
+        public int particleCount => mCount;
+        public float time => mTime;
+
+        public void Play() { Play(true); }
+        public void Play(bool withChildren)
+        {
+            if (!mPlaying)
+            {
+                mTime = 0f;
+            }
+            mPlaying = true;
+            mPaused = false;
+            if (withChildren)
+            {
+                ForChildren(p => p.Play(false));
+            }
+        }
+        public void Stop() { Stop(true); }
+        public void Stop(bool withChildren)
+        {
+            mPlaying = false;
+            mPaused = false;
+            if (withChildren)
+            {
+                ForChildren(p => p.Stop(false));
+            }
+        }
+        public void Pause() { mPaused = true; }
+        public void Clear() { mCount = 0; }
+        public void Clear(bool withChildren) { mCount = 0; }
+        public void Emit(int count) { mCount += count; }
+        public void Simulate(float t) { mTime += t; }
+
+        void ForChildren(Action<ParticleSystem> action)
+        {
+            foreach (ParticleSystem p in GetComponentsInChildren<ParticleSystem>(true))
+            {
+                if (p != this)
+                {
+                    action(p);
+                }
+            }
+        }
+
+        internal override void Tick(float deltaTime)
+        {
+            if (!isPlaying)
+            {
+                return;
+            }
+            mTime += deltaTime;
+            if (mTime >= duration && !loop)
+            {
+                mPlaying = false;
+                mCount = 0;
+            }
+        }
+    }
+}

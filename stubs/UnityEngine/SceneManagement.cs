@@ -1,0 +1,51 @@
+// Stand-in for the Unity engine's scene manager: the scenes themselves are not here, so LoadScene only
+// raises sceneLoaded, where the start builds what the scene held.
+using UnityEngine.Events;
+
+namespace UnityEngine.SceneManagement
+{
+    public enum LoadSceneMode { Single, Additive }
+
+    public struct Scene
+    {
+        public string name;
+        public int buildIndex;
+
+        public bool isLoaded => true;
+    }
+
+    public static class SceneManager
+    {
+        public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
+        public static event UnityAction<Scene> sceneUnloaded;
+        static Scene sActive;
+
+        public static Scene GetActiveScene() => sActive;
+
+        public static void LoadScene(string name) { LoadScene(name, LoadSceneMode.Single); }
+        public static void LoadScene(int index) { LoadScene(index, LoadSceneMode.Single); }
+        public static void LoadScene(int index, LoadSceneMode mode) { Load(new Scene { name = "Scene" + index, buildIndex = index }, mode); }
+        public static void LoadScene(string name, LoadSceneMode mode) { Load(new Scene { name = name, buildIndex = -1 }, mode); }
+
+        static void Load(Scene scene, LoadSceneMode mode)
+        {
+            Debug.Log("LoadScene " + scene.name + " (" + mode + ")");
+            if (mode == LoadSceneMode.Single)
+            {
+                sActive = scene;
+            }
+            sceneLoaded?.Invoke(scene, mode);
+        }
+
+        public static bool UnloadScene(int index)
+        {
+            sceneUnloaded?.Invoke(new Scene { name = "Scene" + index, buildIndex = index });
+            return true;
+        }
+        public static bool UnloadScene(string name)
+        {
+            sceneUnloaded?.Invoke(new Scene { name = name, buildIndex = -1 });
+            return true;
+        }
+    }
+}
