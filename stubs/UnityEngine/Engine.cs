@@ -14,6 +14,8 @@ namespace UnityEngine
         public const float FrameTime = 1f / 30f;
 
         static readonly List<GameObject> sObjects = new List<GameObject>();
+        static readonly List<MonoBehaviour> sToStart = new List<MonoBehaviour>();
+        static readonly List<Action> sAtFrameEnd = new List<Action>();
         static readonly List<Tuple<Object, float>> sDestroyQueue = new List<Tuple<Object, float>>();
         static readonly Dictionary<Tuple<Type, string>, MethodInfo> sMethods = new Dictionary<Tuple<Type, string>, MethodInfo>();
         static float sFixedTime;
@@ -37,6 +39,8 @@ namespace UnityEngine
                 }
             }
             sObjects.Clear();
+            sToStart.Clear();
+            sAtFrameEnd.Clear();
             sDestroyQueue.Clear();
             sFixedTime = 0f;
             Time.Reset();
@@ -57,14 +61,17 @@ namespace UnityEngine
         {
             Time.Advance(FrameTime);
 
-            foreach (MonoBehaviour b in Live<MonoBehaviour>().Where(b => !b.mStarted))
+            // Start runs in the order the behaviours woke.
+            foreach (MonoBehaviour b in sToStart.ToList())
             {
                 if (IsLive(b) && !b.mStarted)
                 {
                     b.mStarted = true;
+                    sToStart.Remove(b);
                     Call(b, "Start", null);
                 }
             }
+            sToStart.RemoveAll(b => b.mDestroyed);
 
             if (Time.timeScale > 0f)
             {
@@ -98,6 +105,11 @@ namespace UnityEngine
                 DestroyNow(d.Item1);
             }
             sObjects.RemoveAll(g => g.mDestroyed);
+            foreach (Action a in sAtFrameEnd.ToList())
+            {
+                sAtFrameEnd.Remove(a);
+                Guard(a);
+            }
             Input.EndFrame();
         }
 
@@ -156,6 +168,7 @@ namespace UnityEngine
                 if (!b.mAwoken)
                 {
                     b.mAwoken = true;
+                    sToStart.Add(b);
                     Call(b, "Awake", null);
                 }
                 if (b.enabled && b.gameObject.activeInHierarchy)
@@ -184,6 +197,18 @@ namespace UnityEngine
                 // Coroutines end when their object is deactivated.
                 b.StopAllCoroutines();
             }
+        }
+
+        internal static void AtFrameEnd(Action action) { sAtFrameEnd.Add(action); }
+
+        /// <summary>Destroys every object of the scene (a scene loaded in its place).</summary>
+        internal static void DestroyScene()
+        {
+            foreach (GameObject g in SceneObjects().Where(g => g.transform.parent == null))
+            {
+                DestroyNow(g);
+            }
+            sObjects.RemoveAll(g => g.mDestroyed);
         }
 
         internal static void QueueDestroy(Object o, float delay) { sDestroyQueue.Add(Tuple.Create(o, Time.time + delay)); }
@@ -424,7 +449,18 @@ namespace UnityEngine
         public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { Output("Error: " + message); }
         public static void LogError(object message, Object context) { LogError(message); }
-        public static void LogException(Exception e) { Output("Exception: " + e); }
+        // The exception and the game's frame that threw it; the same one again is counted, not shown.
+        public static void LogException(Exception e)
+        {
+            string where = string.Join(" ", (e.StackTrace ?? "").Split('\n').Select(l => l.Trim())
+                .Where(l => l.StartsWith("at ") && !l.StartsWith("at System.") && !l.StartsWith("at (wrapper")).Take(3));
+            string text = "Exception: " + e.GetType().Name + ": " + e.Message + " " + where;
+            if (sShown.Add(text))
+            {
+                Output(text);
+            }
+        }
+        static readonly HashSet<string> sShown = new HashSet<string>();
         public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }

@@ -20,7 +20,8 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public class RequireComponent : Attribute
     {
-        public RequireComponent(Type type) { } public RequireComponent(Type a, Type b) { } public RequireComponent(Type a, Type b, Type c) { }
+        internal readonly Type[] Types;
+        public RequireComponent(params Type[] types) { Types = types; }
     }
     [AttributeUsage(AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }
     [AttributeUsage(AttributeTargets.Class)] public class DisallowMultipleComponent : Attribute { }
@@ -141,10 +142,23 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
         public Component AddComponent(Type type)
         {
+            foreach (Type required in type.GetCustomAttributes<RequireComponent>(true).SelectMany(r => r.Types))
+            {
+                if (GetComponent(required) == null)
+                {
+                    AddComponent(required == typeof(Collider) ? typeof(BoxCollider) : required);
+                }
+            }
             Component c = (Component)Activator.CreateInstance(type, true);
             c.GameObjectRef = this;
-            if (c is Transform)
+            // UI objects are laid out by a RectTransform, which takes the place of the Transform.
+            if ((type.Namespace == "UnityEngine.UI" || type == typeof(Canvas)) && !(transform is RectTransform))
             {
+                AddComponent(typeof(RectTransform));
+            }
+            if (c is Transform t)
+            {
+                t.TakePlaceOf(transform);
                 Components[0] = c;
                 return c;
             }

@@ -27,14 +27,19 @@ namespace UnityEngine.SceneManagement
         public static void LoadScene(int index, LoadSceneMode mode) { Load(new Scene { name = "Scene" + index, buildIndex = index }, mode); }
         public static void LoadScene(string name, LoadSceneMode mode) { Load(new Scene { name = name, buildIndex = -1 }, mode); }
 
+        // The load completes at the end of the frame: a single scene replaces every object there was.
         static void Load(Scene scene, LoadSceneMode mode)
         {
-            Debug.Log("LoadScene " + scene.name + " (" + mode + ")");
-            if (mode == LoadSceneMode.Single)
+            EngineLoop.AtFrameEnd(() =>
             {
-                sActive = scene;
-            }
-            sceneLoaded?.Invoke(scene, mode);
+                Debug.Log("LoadScene " + scene.name + " (" + mode + ")");
+                if (mode == LoadSceneMode.Single)
+                {
+                    EngineLoop.DestroyScene();
+                    sActive = scene;
+                }
+                sceneLoaded?.Invoke(scene, mode);
+            });
         }
 
         public static bool UnloadScene(int index)

@@ -72,6 +72,20 @@ namespace UnityEngine
             p?.Children.Add(this);
         }
 
+        internal void TakePlaceOf(Transform old)
+        {
+            CopyLocal(old);
+            Transform p = old.mParent;
+            int index = old.GetSiblingIndex();
+            old.SetParentRaw(null);
+            SetParentRaw(p);
+            SetSiblingIndex(index);
+            foreach (Transform child in old.Children.ToList())
+            {
+                child.SetParentRaw(this);
+            }
+        }
+
         internal void CopyLocal(Transform source)
         {
             mLocalPosition = source.mLocalPosition;
