@@ -83,7 +83,7 @@ public static class SceneFiller
                 a.SetValue(e == typeof(GameObject) ? Child(owner, f.Name + "0").gameObject
                     : e == typeof(Transform) ? Child(owner, f.Name + "0")
                     : IsAsset(e) ? Placeholder(e, f.Name)
-                    : typeof(Component).IsAssignableFrom(e) && !e.IsAbstract ? Made(made, Child(owner, f.Name + "0").gameObject.AddComponent(e))
+                    : typeof(Component).IsAssignableFrom(e) && !e.IsAbstract ? Made(made, Add(Child(owner, f.Name + "0").gameObject, e))
                     : null, 0);
                 f.SetValue(target, a);
             }
@@ -118,12 +118,23 @@ public static class SceneFiller
                     : null;
                 if (existing == null)
                 {
-                    existing = Child(owner, f.Name).gameObject.AddComponent(t);
+                    existing = Add(Child(owner, f.Name).gameObject, t);
                     made.Add(existing);
                 }
                 f.SetValue(target, existing);
             }
         }
+    }
+
+    /// <summary>Adds a component as the editor does: a button or toggle comes with the image that shows it.</summary>
+    public static Component Add(GameObject g, Type t)
+    {
+        Component c = g.AddComponent(t);
+        if (c is UnityEngine.UI.Selectable s)
+        {
+            s.targetGraphic = g.AddComponent<UnityEngine.UI.Image>();
+        }
+        return c;
     }
 
     static Component Made(List<Component> made, Component c)

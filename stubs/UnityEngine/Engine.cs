@@ -298,7 +298,8 @@ namespace UnityEngine
             return true;
         }
 
-        internal static void Guard(Action action)
+        /// <summary>Runs the game's code as the engine does: an exception is logged and the program goes on.</summary>
+        public static void Guard(Action action)
         {
             try
             {
