@@ -2,7 +2,7 @@
 // serialized reference still empty with a blank object named after its field (a child of the object
 // that holds the field). A field of one of the game's own types takes the one already in the same
 // scene or prefab; engine parts (buttons, texts, transforms) are new each time; art and sound are
-// blank placeholders. An array gets one such element; a list stays empty; a string is empty.
+// blank placeholders. An array gets one such element (ten of art or sound); a list stays empty; a string is empty.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -13,6 +13,9 @@ using Object = UnityEngine.Object;
 
 public static class SceneFiller
 {
+    // Art and sound come in sets (one per borough, level, button state...): ten blanks cover every index the code reads.
+    const int ArtCount = 10;
+
     /// <summary>Fills every component under the given roots, and what it creates, in turn.</summary>
     public static void Fill(params GameObject[] roots)
     {
@@ -79,12 +82,15 @@ public static class SceneFiller
             if (t.IsArray && typeof(Object).IsAssignableFrom(t.GetElementType()))
             {
                 Type e = t.GetElementType();
-                Array a = Array.CreateInstance(e, 1);
-                a.SetValue(e == typeof(GameObject) ? Child(owner, f.Name + "0").gameObject
-                    : e == typeof(Transform) ? Child(owner, f.Name + "0")
-                    : IsAsset(e) ? Placeholder(e, f.Name)
-                    : typeof(Component).IsAssignableFrom(e) && !e.IsAbstract ? Made(made, Add(Child(owner, f.Name + "0").gameObject, e))
-                    : null, 0);
+                Array a = Array.CreateInstance(e, IsAsset(e) ? ArtCount : 1);
+                for (int i = 0; i < a.Length; i++)
+                {
+                    a.SetValue(e == typeof(GameObject) ? Child(owner, f.Name + i).gameObject
+                        : e == typeof(Transform) ? Child(owner, f.Name + i)
+                        : IsAsset(e) ? Placeholder(e, f.Name + i)
+                        : typeof(Component).IsAssignableFrom(e) && !e.IsAbstract ? Made(made, Add(Child(owner, f.Name + i).gameObject, e))
+                        : null, i);
+                }
                 f.SetValue(target, a);
             }
             else if (t == typeof(string))

@@ -48,15 +48,20 @@ public sealed class GameRun : IDisposable
         return Output.Contains(text);
     }
 
-    // Each run starts from the game's first state: its static fields as their initializers set them.
+    // Each run starts from the game's first state: its static fields empty, then as their initializers set them.
     static void ResetStatics()
     {
-        foreach (Type t in typeof(GameStart).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition && t.TypeInitializer != null))
+        foreach (Type t in typeof(GameStart).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition))
         {
-            if (t.Namespace == null || !t.Namespace.StartsWith("UnityEngine"))
+            if (t.Namespace != null && t.Namespace.StartsWith("UnityEngine"))
             {
-                t.TypeInitializer.Invoke(null, null);
+                continue;
             }
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Where(f => !f.IsLiteral))
+            {
+                f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+            }
+            t.TypeInitializer?.Invoke(null, null);
         }
     }
 
