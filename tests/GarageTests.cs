@@ -1,0 +1,31 @@
+using UnityEngine;
+using Xunit;
+
+public class GarageTests
+{
+    [Fact]
+    public void BuyAPartTheLevelAllowsButNotOneAboveIt()
+    {
+        using (GameRun game = new GameRun())
+        {
+            Assert.True(game.RunUntil("State: Title"), game.Output);
+            // A thousand in the bank and level one, which opens the Cowboy parts; the unlock dialogs and their lesson closed.
+            game.Type("click mBtnOptions", "click mBtnCheats", "click mBtnMoney", "click mBtnExp",
+                "click mButtonCancel", "click mButtonCancel", "touch 10 10", "release", "click mBtnExit", "frames 30",
+                "click mMainMenu/mBtnShop");
+            Assert.True(game.RunUntil("State: Garage", 60), game.Output);
+            WorldManager world = WorldManager.Instance;
+
+            // The garage lesson shows first; back closes it.
+            game.Type("back", "click mBtnBody", "click mBtnNext", "click mBtnBuy", "click mPurchaseBox/mButtonOK");
+            Assert.Equal(900, world.mCurrencyManager.Currency);
+            Assert.True(world.UnlockManager.IsEquipped(UnlockManager.TruckUnlockables.Cowboy, UnlockManager.TruckUnlockSlots.Body));
+            Assert.Contains("Collect 4 more Cowboy parts", game.Output);
+
+            game.Type("click mBtnNext", "click mBtnBuy");
+            Assert.False(world.mUIManager.mPurchaseBox.gameObject.activeSelf);
+            Assert.Equal(900, world.mCurrencyManager.Currency);
+            Assert.Equal(0, EngineLoop.ExceptionCount);
+        }
+    }
+}
