@@ -28,4 +28,21 @@ public class GarageTests
             Assert.Equal(0, EngineLoop.ExceptionCount);
         }
     }
+
+    [Fact]
+    public void APartTheBankCannotPayForOpensNoPurchase()
+    {
+        using (GameRun game = new GameRun())
+        {
+            Assert.True(game.RunUntil("State: Title"), game.Output);
+            game.Type("click mBtnOptions", "click mBtnCheats", "click mBtnExp",
+                "click mButtonCancel", "click mButtonCancel", "touch 10 10", "release", "click mBtnExit", "frames 30",
+                "click mMainMenu/mBtnShop");
+            Assert.True(game.RunUntil("State: Garage", 60), game.Output);
+
+            game.Type("back", "click mBtnBody", "click mBtnNext", "click mBtnBuy");
+            Assert.False(WorldManager.Instance.mUIManager.mPurchaseBox.gameObject.activeSelf);
+            Assert.False(WorldManager.Instance.UnlockManager.IsUnlocked(UnlockManager.TruckUnlockables.Cowboy, UnlockManager.TruckUnlockSlots.Body));
+        }
+    }
 }
