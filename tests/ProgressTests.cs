@@ -11,10 +11,14 @@ public class ProgressTests
     }
 
     [Fact]
-    public void BankLevelPartsAndLessonsAreKeptForTheNextStart()
+    public void BankLevelPartsScoresAndLessonsAreKeptForTheNextStart()
     {
         using (GameRun first = AtTitle())
         {
+            // A level's best score, as the end screen keeps it: it reaches the file with the next save.
+            BoroughManager map = WorldManager.Instance.mBoroughManager;
+            map.Borough = map.BoroughByIndex(0);
+            map.Borough.Levels[0].UpdateScore(750);
             first.Type("click mBtnOptions", "click mBtnCheats", "click mBtnMoney", "click mBtnExp",
                 "click mButtonCancel", "click mButtonCancel", "touch 10 10", "release", "click mBtnExit", "frames 30",
                 "click mMainMenu/mBtnShop");
@@ -30,6 +34,7 @@ public class ProgressTests
                 Assert.Equal(4, world.mExperienceManager.Level);
                 Assert.True(world.UnlockManager.IsEquipped(UnlockManager.TruckUnlockables.Cowboy, UnlockManager.TruckUnlockSlots.Body));
                 Assert.True(world.mTutorialManager.HasShownTutorial(GenericTutorialUI.Tutorial.Garage1));
+                Assert.Equal(750, world.mBoroughManager.BoroughByIndex(0).Levels[0].HighScore);
 
                 second.Type("click mMainMenu/mBtnShop");
                 Assert.True(second.RunUntil("State: Garage", 60), second.Output);
