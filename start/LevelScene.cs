@@ -1,15 +1,226 @@
 // The gameplay scene's objects and the prefabs that a level is built from, in their plainest working form.
+// The building stands at the origin, its windows facing -z; the truck, lift and octopus stand in front of
+// it. Floors are FloorHeight high; the octopus stands 1.5 below the middle of the floor it faces, as the
+// lift puts it (AscentManager.RepositionCalculations).
+using System;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 
 public static class LevelScene
 {
+    const float FloorHeight = 4f;
+    const int Boroughs = 5;
+    static readonly Vector3 OctopusStart = new Vector3(0f, 0.5f, -13f);
+
     /// <summary>Builds the gameplay objects that WorldManager reads, before the walk fills what is left.</summary>
     public static void Build(WorldManager world)
     {
+        GameObject scene = Child(world.gameObject, "mGameplayScene");
+        world.mGameplayScene = scene;
+        world.mGameplayGameObjects = Child(scene, "mGameplayGameObjects");
+        world.mGameplayTruckContainer = Child(world.mGameplayGameObjects, "mGameplayTruckContainer");
+        world.mGameplayTruck = Child(world.mGameplayTruckContainer, "mGameplayTruck");
+        world.mGameplayTruck.transform.position = new Vector3(0f, 0f, OctopusStart.z);
+        Truck(world.mGameplayTruck);
+        world.mGameplayScissorLift = Child(world.mGameplayTruck, "mGameplayScissorLift");
+        world.mGameplayScissorLift.AddComponent<Animation>();
+        world.mGameplaySlingShotPlatform = Child(world.mGameplayTruck, "mGameplaySlingShotPlatform");
+        world.mGameplayOctopus = Octopus(scene);
+        world.mGameplayFireLocation = Child(scene, "mGameplayFireLocation").transform;
+        world.mGameplayFireLocation.position = OctopusStart + Vector3.up * 1.5f;
+        world.mGameplayLauncher = Launcher(world.mGameplayGameObjects, world.mGameplayOctopus);
+        world.mPlusScore = EngineLoop.NewPrefab("PlusScore");
+        Set(world.mPlusScore.AddComponent<PlusScore>(), "mTextMesh", world.mPlusScore.AddComponent<TextMesh>());
+        // Pizza splats on the walls: a pool of them, each drawn by a mesh.
+        world.mMaxPizzaSplats = 25;
+        ((GameObject)Resources.Load("Prefabs/PizzaSplash", typeof(GameObject))).AddComponent<MeshRenderer>();
+
+        LevelManager level = Child(world.gameObject, "mLevelManager").AddComponent<LevelManager>();
+        world.mLevelManager = level;
+        GameObject patron = Person("Patron", typeof(PayingPatron));
+        PayingPatron paying = patron.GetComponent<PayingPatron>();
+        paying.mDuration = 10f;
+        paying.mNeededPizzas = 1;
+        paying.mDeliveryPayout = 10;
+        paying.mAudioKey = global::Window.PatronType.Diva.ToString();
+        GameObject enemy = Person("Enemy", typeof(WindowEnemy));
+        level.mGroundFloor = Enumerable.Range(0, Boroughs).Select(i => Floor("GroundFloor" + i, 3, patron, enemy)).ToArray();
+        level.mFloors = Enumerable.Range(0, Boroughs).Select(i => Floor("Floor" + i, 3, patron, enemy)).ToArray();
+        level.mRoofs = Enumerable.Range(0, Boroughs).Select(i => Floor("Roof" + i, 3, patron, enemy)).ToArray();
     }
 
     /// <summary>Gives the gameplay objects the engine parts their code reads, after the walk.</summary>
     public static void Furnish(WorldManager world)
     {
+        // Seen only while their moment comes: the ink items, the celebration, the plinko octopus.
+        Octopus octopus = world.mGameplayOctopus;
+        foreach (GameObject g in new[] { octopus.mTrout, octopus.mSquid, octopus.mChicken, octopus.mAnimatorOctopusCelebrate.gameObject,
+            octopus.mOctopusPlinko.gameObject, world.mGameplayLauncher.mInkAmmoActive.gameObject })
+        {
+            g.SetActive(false);
+        }
+
+        // The HUD's three faces of missed customers, and the icon that flies to each.
+        HUD hud = world.mUIManager.mHUD;
+        hud.gameObject.AddComponent<RectTransform>().sizeDelta = new Vector2(Screen.width, Screen.height);
+        Set(hud, "mImagesMissedCustomers", Enumerable.Range(0, 3).Select(i => Child(hud.gameObject, "mImagesMissedCustomers" + i).AddComponent<UnityEngine.UI.Image>()).ToArray());
+        Set(hud, "mMissedIcons", Enumerable.Range(0, 3).Select(i => Child(hud.gameObject, "mMissedIcons" + i).AddComponent<MissedCustomerIcon>()).ToArray());
+    }
+
+    static GameObject Child(GameObject parent, string name)
+    {
+        GameObject g = new GameObject(name);
+        g.transform.SetParent(parent.transform, false);
+        return g;
+    }
+
+    static void Set(object target, string field, object value)
+    {
+        for (Type t = target.GetType(); t != null; t = t.BaseType)
+        {
+            FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+            if (f != null)
+            {
+                f.SetValue(target, value);
+                return;
+            }
+        }
+        throw new MissingFieldException(target.GetType().Name, field);
+    }
+
+    // The truck: GameStart gives it its part slots and each slot its models; the tires are one of its own.
+    static void Truck(GameObject truck)
+    {
+        Set(truck.AddComponent<TruckEquipManager>(), "mTires", Child(truck, "mTires").AddComponent<TruckSlot>());
+    }
+
+    static OctopusAnimationEvents Events(string start, string end)
+    {
+        OctopusAnimationEvents events = ScriptableObject.CreateInstance<OctopusAnimationEvents>();
+        events.mStartEvent = start;
+        events.mEndEvent = end;
+        return events;
+    }
+
+    // The octopus: its slingshot body (whose look-around before each rise ends with "AnimationDone"), the
+    // climb onto the truck that the intro plays (ending the same way), and its flying body.
+    static Octopus Octopus(GameObject scene)
+    {
+        GameObject g = Child(scene, "mGameplayOctopus");
+        g.transform.position = OctopusStart;
+        Octopus octopus = g.AddComponent<Octopus>();
+        octopus.mOctopusSlingshot = Child(g, "mOctopusSlingshot");
+        octopus.mAnimatorOctopusSlingShot = octopus.mOctopusSlingshot.AddComponent<Animator>();
+        octopus.mAnimatorOctopusSlingShot.StateBehaviours["LookAnimation"] = new[] { Events(null, "AnimationDone") }.ToList<StateMachineBehaviour>();
+        GameObject climb = Child(g, "mAnimatorOctopusClimb");
+        octopus.mAnimatorOctopusClimb = climb.AddComponent<Animator>();
+        octopus.mAnimatorOctopusClimb.Behaviours.Add(Events(null, "AnimationDone"));
+        climb.SetActive(false);
+        octopus.mOctopusFly = Child(g, "mOctopusFly");
+        octopus.mOctopusFly.AddComponent<BoxCollider>().enabled = false;
+        octopus.mAnimatorOctopusFly = octopus.mOctopusFly.AddComponent<Animation>();
+        octopus.mOctopusFly.SetActive(false);
+        octopus.mOctopusPlinko = Child(g, "mOctopusPlinko").AddComponent<OctopusCollisionWithGround>();
+        return octopus;
+    }
+
+    // The slingshot: it throws from the octopus's hand, draws the arc, and turns as the finger moves.
+    static Launcher Launcher(GameObject parent, Octopus octopus)
+    {
+        Launcher launcher = Child(parent, "mGameplayLauncher").AddComponent<Launcher>();
+        launcher.mOctopus = octopus;
+        launcher.mOctopieAnimation = octopus.mAnimatorOctopusSlingShot;
+        launcher.mFireFromJoint = Child(octopus.mOctopusSlingshot, "mFireFromJoint").transform;
+        launcher.mFireFromJoint.localPosition = Vector3.up * 1.5f;
+        // The arc line and the reticle at its end, each drawn with a material of its own.
+        launcher.mLineRenderer = Child(parent, "mLineRenderer").AddComponent<LineRenderer>();
+        launcher.mLineRendererEffects = launcher.mLineRenderer.gameObject.AddComponent<LineRendererEffects>();
+        launcher.mLineRendererEffects.mLauncher = launcher;
+        int lines = Enum.GetValues(typeof(LineRendererEffects.LineType)).Length;
+        Set(launcher.mLineRendererEffects, "mLineRenderer", launcher.mLineRenderer);
+        Set(launcher.mLineRendererEffects, "mTexturesLine", Enumerable.Range(0, lines).Select(i => new Texture2D(1, 1)).ToArray<Texture>());
+        Set(launcher.mLineRendererEffects, "mTexturesReticle", Enumerable.Range(0, lines).Select(i => new Texture2D(1, 1)).ToArray<Texture>());
+        launcher.mAimerRet = Child(parent, "mAimerRet");
+        launcher.mAimerRet.AddComponent<SpriteRenderer>().sharedMaterial = new Material((Material)null);
+        launcher.mHoldPizzaPrefab = EngineLoop.NewPrefab("HoldPizza");
+        GameObject pizza = EngineLoop.NewPrefab("Pizza");
+        pizza.AddComponent<Rigidbody>();
+        launcher.mPizza = pizza.AddComponent<Pizza>();
+        launcher.mPizza.mSphereCollider = pizza.AddComponent<SphereCollider>();
+        launcher.mPizza.mSphereCollider.radius = 0.3f;
+        SceneFiller.Fill(pizza);
+        Set(launcher, "mDeltaMovement", 20f);
+        Set(launcher, "mPizzaSizeModifer", 1f);
+        Set(launcher, "mSlingShotRotationRate", 5f);
+        Set(launcher, "mBallisticRotationRate", 10f);
+        Set(launcher, "mNormalDist", 5.73f);
+        Set(launcher, "mPulledDist", 7f);
+        return launcher;
+    }
+
+    // Someone who comes to a window: the window's code takes their skeleton and their WindowPerson part.
+    static GameObject Person(string name, Type part)
+    {
+        GameObject person = EngineLoop.NewPrefab(name);
+        WindowPerson who = (WindowPerson)person.AddComponent(part);
+        who.mAnimation = Child(person, "mAnimation").AddComponent<SkeletonAnimation>();
+        SceneFiller.Fill(person);
+        return person;
+    }
+
+    // A floor: a trigger box the size of the floor (found by the aim's ray casts), and one layout whose
+    // facade stops pizzas, with its windows in front of it.
+    static GameObject Floor(string name, int windows, GameObject patron, GameObject enemy)
+    {
+        GameObject floor = EngineLoop.NewPrefab(name);
+        BoxCollider box = floor.AddComponent<BoxCollider>();
+        box.size = new Vector3(12f, FloorHeight, 4f);
+        box.isTrigger = true;
+        Floor part = floor.AddComponent<Floor>();
+        GameObject layout = Child(floor, "mFloorModels0");
+        BoxCollider facade = layout.AddComponent<BoxCollider>();
+        facade.size = new Vector3(12f, FloorHeight, 1f);
+        facade.center = new Vector3(0f, 0f, -1.5f);
+        FloorModel model = layout.AddComponent<FloorModel>();
+        Set(model, "mWindows", Enumerable.Range(0, windows).Select(i => Window(layout, i, patron, enemy)).ToArray());
+        part.mFloorModels = new[] { model };
+        part.mStaticWindows = Child(floor, "mStaticWindows");
+        part.mStaticWindows.SetActive(false);
+        part.mPlinko = Child(floor, "mPlinko").AddComponent<PlinkoSetup>();
+        part.mPlinko.mSet1 = Child(part.mPlinko.gameObject, "mSet1").AddComponent<PlinkoSet>();
+        part.mPlinko.mSet2 = Child(part.mPlinko.gameObject, "mSet2").AddComponent<PlinkoSet>();
+        SceneFiller.Fill(floor);
+        // The peg board behind the floor, for the fall back down: each peg is a ball.
+        foreach (PlinkoCollider peg in floor.GetComponentsInChildren<PlinkoCollider>(true))
+        {
+            peg.gameObject.AddComponent<SphereCollider>().radius = 0.3f;
+        }
+        return floor;
+    }
+
+    // A window: its pane (a collider that takes a splat) and, open, the opening that takes the pizza.
+    static Window Window(GameObject layout, int index, GameObject patron, GameObject enemy)
+    {
+        GameObject g = Child(layout, "Window" + index);
+        g.transform.localPosition = new Vector3(-4f + 4f * index, 0f, -2.5f);
+        Vector3 size = new Vector3(2.4f, 2.4f, 1f);
+        g.AddComponent<BoxCollider>().size = size;
+        Window window = g.AddComponent<Window>();
+        window.mWindowOpen = Child(g, "mWindowOpen");
+        window.mWindowOpen.AddComponent<BoxCollider>().size = size;
+        window.mWindowOpen.AddComponent<WindowOpening>().mWindow = window;
+        window.mWindowOpen.SetActive(false);
+        window.mACUnit = Child(g, "mACUnit");
+        window.mACUnit.SetActive(false);
+        window.mCube = Child(g, "mCube").AddComponent<Money>();
+        window.mCube.gameObject.SetActive(false);
+        window.mPatronSlot = Child(g, "mPatronSlot");
+        window.mAnimation = Child(g, "mAnimation").AddComponent<SkeletonAnimation>();
+        window.mEnemyAnimation = Child(g, "mEnemyAnimation").AddComponent<SkeletonAnimation>();
+        window.mEnemyAnimation.gameObject.SetActive(false);
+        window.mPatrons = Enumerable.Repeat(patron, (int)global::Window.PatronType.Count).ToArray();
+        window.mEnemies = Enumerable.Repeat(enemy, (int)global::Window.EnemyType.Count - 1).ToArray();
+        return window;
     }
 }

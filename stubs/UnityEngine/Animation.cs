@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine's animation and audio: Animator (parameters; a change plays a state for
-// a short time between its behaviours' OnStateEnter and OnStateExit), legacy Animation (clips play for
-// their length), AudioSource and AudioClip (playing for the clip's length). No art or sound: a clip
-// that the code names and no one made is a blank one of PlaceholderLength.
+// a short time between its behaviours' OnStateEnter and OnStateExit; it plays its default state when it
+// becomes active), legacy Animation (clips play for their length), AudioSource and AudioClip (playing
+// for the clip's length). No art or sound: a clip that the code names and no one made is a blank one of
+// PlaceholderLength.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -149,8 +150,12 @@ namespace UnityEngine
         public float speed = 1f;
         public RuntimeAnimatorController runtimeAnimatorController;
         public bool applyRootMotion;
-        /// <summary>The state machine's behaviours (in the engine, set on its states in the editor).</summary>
+        /// <summary>The state machine's behaviours (in the engine, set on its states in the editor): on every state.</summary>
         public List<StateMachineBehaviour> Behaviours = new List<StateMachineBehaviour>();
+        /// <summary>Behaviours of one state only, by its name (a parameter's name, or the name played).</summary>
+        public Dictionary<string, List<StateMachineBehaviour>> StateBehaviours = new Dictionary<string, List<StateMachineBehaviour>>();
+        /// <summary>The state played when the animator becomes active.</summary>
+        public string DefaultState = "Entry";
         Dictionary<string, object> mParameters = new Dictionary<string, object>();
         [NonSerialized] AnimatorStateInfo mState;
         [NonSerialized] bool mInState;
@@ -161,7 +166,8 @@ namespace UnityEngine
 
         public static int StringToHash(string name) => name.GetHashCode();
 
-        public T GetBehaviour<T>() where T : StateMachineBehaviour => Behaviours.OfType<T>().FirstOrDefault();
+        public T GetBehaviour<T>() where T : StateMachineBehaviour =>
+            Behaviours.Concat(StateBehaviours.Values.SelectMany(b => b)).OfType<T>().FirstOrDefault();
 
         public void SetBool(string name, bool value) { Set(name, value); }
         public void SetInteger(string name, int value) { Set(name, value); }
@@ -185,6 +191,16 @@ namespace UnityEngine
             return info;
         }
 
+        // Activation starts the state machine afresh: a state left when it was deactivated ends unannounced.
+        internal void Activated()
+        {
+            mInState = false;
+            Enter(DefaultState);
+        }
+
+        List<StateMachineBehaviour> StateMachine() =>
+            Behaviours.Concat(StateBehaviours.TryGetValue(mState.Name ?? "", out List<StateMachineBehaviour> own) ? own : Enumerable.Empty<StateMachineBehaviour>()).ToList();
+
         void Set(string name, object value, bool always = false)
         {
             bool changed = !mParameters.TryGetValue(name, out object old) || !Equals(old, value);
@@ -205,7 +221,7 @@ namespace UnityEngine
             mState = new AnimatorStateInfo { Name = state, length = StateLength };
             mInState = true;
             mTime = 0f;
-            foreach (StateMachineBehaviour b in Behaviours.ToList())
+            foreach (StateMachineBehaviour b in StateMachine())
             {
                 EngineLoop.Guard(() => b.OnStateEnter(this, mState, 0));
             }
@@ -218,7 +234,7 @@ namespace UnityEngine
                 return;
             }
             mInState = false;
-            foreach (StateMachineBehaviour b in Behaviours.ToList())
+            foreach (StateMachineBehaviour b in StateMachine())
             {
                 EngineLoop.Guard(() => b.OnStateExit(this, mState, 0));
             }

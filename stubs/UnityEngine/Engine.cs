@@ -176,6 +176,10 @@ namespace UnityEngine
                     Call(b, "OnEnable", null);
                 }
             }
+            else if (c is Animator a && a.enabled && a.gameObject.activeInHierarchy && !a.mDestroyed)
+            {
+                a.Activated();
+            }
         }
 
         internal static void Disable(GameObject g)

@@ -113,7 +113,7 @@ namespace UnityEngine
         public Transform transform => (Transform)Components[0];
         public GameObject gameObject => this;
         public bool activeSelf => mActiveSelf;
-        public bool activeInHierarchy => mActiveSelf && !mDestroyed && !IsAsset && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
+        public bool activeInHierarchy => mActiveSelf && !mDestroyed && (transform.parent == null ? !mAsset : transform.parent.gameObject.activeInHierarchy);
         internal bool IsAsset => transform.root.gameObject.mAsset;
         public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 
@@ -170,12 +170,27 @@ namespace UnityEngine
             return c;
         }
 
-        public T GetComponent<T>() => Components.OfType<T>().FirstOrDefault(c => !(c as Object).mDestroyed);
+        public T GetComponent<T>()
+        {
+            foreach (Component c in Components)
+            {
+                if (c is T found && !c.mDestroyed)
+                {
+                    return found;
+                }
+            }
+            return default(T);
+        }
         public Component GetComponent(Type t) => Components.FirstOrDefault(c => t.IsInstanceOfType(c) && !c.mDestroyed);
         public Component GetComponent(string type) => Components.FirstOrDefault(c => c.GetType().Name == type && !c.mDestroyed);
         public T[] GetComponents<T>() => Components.OfType<T>().ToArray();
-        public T GetComponentInChildren<T>() => GetComponentsInChildren<T>(false).FirstOrDefault();
-        public T GetComponentInChildren<T>(bool includeInactive) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
+        public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
+        // The object itself is searched whether active or not; its children only while active, unless asked.
+        public T GetComponentInChildren<T>(bool includeInactive)
+        {
+            T own = GetComponent<T>();
+            return own != null ? own : GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
+        }
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {

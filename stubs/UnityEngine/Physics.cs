@@ -151,10 +151,11 @@ namespace UnityEngine
             {
                 // The box's eight corners in world space, enclosed in an axis-aligned box.
                 Vector3 lo = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue), hi = -lo;
+                transform.World(out Vector3 position, out Quaternion rotation, out Vector3 scale);
                 for (int i = 0; i < 8; i++)
                 {
                     Vector3 corner = center + Vector3.Scale(size * 0.5f, new Vector3((i & 1) == 0 ? -1 : 1, (i & 2) == 0 ? -1 : 1, (i & 4) == 0 ? -1 : 1));
-                    Vector3 w = transform.TransformPoint(corner);
+                    Vector3 w = position + rotation * Vector3.Scale(scale, corner);
                     lo = Vector3.Min(lo, w);
                     hi = Vector3.Max(hi, w);
                 }
@@ -259,13 +260,15 @@ namespace UnityEngine
             sContacts.Clear();
         }
 
-        static List<Collider> Active() =>
-            EngineLoop.SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.Components.OfType<Collider>())
-                .Where(c => c.enabled && !c.mDestroyed).ToList();
+        static List<Collider> Active() => Active(EngineLoop.SceneObjects().Where(g => g.activeInHierarchy).ToList());
+
+        static List<Collider> Active(List<GameObject> objects) =>
+            objects.SelectMany(g => g.Components.OfType<Collider>()).Where(c => c.enabled && !c.mDestroyed).ToList();
 
         internal static void Step(float dt)
         {
-            foreach (Rigidbody body in EngineLoop.SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.Components.OfType<Rigidbody>()).ToList())
+            List<GameObject> objects = EngineLoop.SceneObjects().Where(g => g.activeInHierarchy).ToList();
+            foreach (Rigidbody body in objects.SelectMany(g => g.Components.OfType<Rigidbody>()).ToList())
             {
                 if (!body.mDestroyed)
                 {
@@ -273,15 +276,17 @@ namespace UnityEngine
                 }
             }
 
-            List<Collider> colliders = Active();
+            List<Collider> colliders = Active(objects);
+            Rigidbody[] bodies = colliders.Select(c => c.attachedRigidbody).ToArray();
+            Bounds[] boxes = colliders.Select(c => c.bounds).ToArray();
             HashSet<Tuple<Collider, Collider>> now = new HashSet<Tuple<Collider, Collider>>();
             for (int i = 0; i < colliders.Count; i++)
             {
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
                     Collider a = colliders[i], b = colliders[j];
-                    Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
-                    if ((ra == null && rb == null) || (ra != null && ra == rb) || !Overlap(a, b))
+                    Rigidbody ra = bodies[i], rb = bodies[j];
+                    if ((ra == null && rb == null) || (ra != null && ra == rb) || !Overlap(a, boxes[i], b, boxes[j]))
                     {
                         continue;
                     }
@@ -344,22 +349,23 @@ namespace UnityEngine
             }
         }
 
-        static bool Overlap(Collider a, Collider b)
+        // A sphere's bounds hold its centre and, as extents, its radius.
+        static bool Overlap(Collider a, Bounds ba, Collider b, Bounds bb)
         {
-            if (a is SphereCollider sa && b is SphereCollider sb)
+            if (a is SphereCollider && b is SphereCollider)
             {
-                float r = sa.WorldRadius + sb.WorldRadius;
-                return (sa.WorldCenter - sb.WorldCenter).sqrMagnitude <= r * r;
+                float r = ba.extents.x + bb.extents.x;
+                return (ba.center - bb.center).sqrMagnitude <= r * r;
             }
-            if (a is SphereCollider s1)
+            if (a is SphereCollider)
             {
-                return (b.bounds.ClosestPoint(s1.WorldCenter) - s1.WorldCenter).sqrMagnitude <= s1.WorldRadius * s1.WorldRadius;
+                return (bb.ClosestPoint(ba.center) - ba.center).sqrMagnitude <= ba.extents.x * ba.extents.x;
             }
-            if (b is SphereCollider s2)
+            if (b is SphereCollider)
             {
-                return (a.bounds.ClosestPoint(s2.WorldCenter) - s2.WorldCenter).sqrMagnitude <= s2.WorldRadius * s2.WorldRadius;
+                return (ba.ClosestPoint(bb.center) - bb.center).sqrMagnitude <= bb.extents.x * bb.extents.x;
             }
-            return a.bounds.Intersects(b.bounds);
+            return ba.Intersects(bb);
         }
 
         // The message goes to the collider's object and, where its rigidbody sits on a parent, to that one too.

@@ -22,9 +22,29 @@ namespace UnityEngine
         public Vector3 localScale { get { return mLocalScale; } set { mLocalScale = value; } }
         public Vector3 localEulerAngles { get { return mLocalRotation.eulerAngles; } set { mLocalRotation = Quaternion.Euler(value); } }
 
+        // World position, rotation and scale together, in one walk up the parents.
+        internal void World(out Vector3 position, out Quaternion rotation, out Vector3 scale)
+        {
+            if (mParent == null)
+            {
+                position = mLocalPosition;
+                rotation = mLocalRotation;
+                scale = mLocalScale;
+                return;
+            }
+            mParent.World(out Vector3 p, out Quaternion r, out Vector3 s);
+            position = p + r * Vector3.Scale(s, mLocalPosition);
+            rotation = r * mLocalRotation;
+            scale = Vector3.Scale(s, mLocalScale);
+        }
+
         public Vector3 position
         {
-            get { return mParent == null ? mLocalPosition : mParent.TransformPoint(mLocalPosition); }
+            get
+            {
+                World(out Vector3 p, out Quaternion r, out Vector3 s);
+                return p;
+            }
             set { mLocalPosition = mParent == null ? value : mParent.InverseTransformPoint(value); }
         }
         public Quaternion rotation
@@ -138,7 +158,11 @@ namespace UnityEngine
             return false;
         }
 
-        public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
+        public Vector3 TransformPoint(Vector3 p)
+        {
+            World(out Vector3 wp, out Quaternion wr, out Vector3 ws);
+            return wp + wr * Vector3.Scale(ws, p);
+        }
         public Vector3 InverseTransformPoint(Vector3 p)
         {
             Vector3 s = lossyScale;
