@@ -6,6 +6,7 @@ using System;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using static GameStart;
 
 public static class LevelScene
 {
@@ -66,27 +67,6 @@ public static class LevelScene
         hud.gameObject.AddComponent<RectTransform>().sizeDelta = new Vector2(Screen.width, Screen.height);
         Set(hud, "mImagesMissedCustomers", Enumerable.Range(0, 3).Select(i => Child(hud.gameObject, "mImagesMissedCustomers" + i).AddComponent<UnityEngine.UI.Image>()).ToArray());
         Set(hud, "mMissedIcons", Enumerable.Range(0, 3).Select(i => Child(hud.gameObject, "mMissedIcons" + i).AddComponent<MissedCustomerIcon>()).ToArray());
-    }
-
-    static GameObject Child(GameObject parent, string name)
-    {
-        GameObject g = new GameObject(name);
-        g.transform.SetParent(parent.transform, false);
-        return g;
-    }
-
-    static void Set(object target, string field, object value)
-    {
-        for (Type t = target.GetType(); t != null; t = t.BaseType)
-        {
-            FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f != null)
-            {
-                f.SetValue(target, value);
-                return;
-            }
-        }
-        throw new MissingFieldException(target.GetType().Name, field);
     }
 
     // The truck: GameStart gives it its part slots and each slot its models; the tires are one of its own.
