@@ -136,7 +136,6 @@ public class OctopieVOManager : MonoBehaviour {
 			{
 				pizzaPieInt ++;
 			}
-			return;
 		}//Otherwise there is a 40% chance that no delivered pizza VO clip is played at all.
 		else
 		{
