@@ -13,6 +13,8 @@ public static class LevelScene
     const float FloorHeight = 4f;
     const int Boroughs = 5;
     static readonly Vector3 OctopusStart = new Vector3(0f, 0.5f, -13f);
+    // The plane that the octopus falls in after it hits the building (OctopusColliderWithFloor puts it there).
+    const float PegPlane = -7.2f;
 
     /// <summary>Builds the gameplay objects that WorldManager reads, before the walk fills what is left.</summary>
     public static void Build(WorldManager world)
@@ -31,6 +33,11 @@ public static class LevelScene
         world.mGameplayFireLocation = Child(scene, "mGameplayFireLocation").transform;
         world.mGameplayFireLocation.position = OctopusStart + Vector3.up * 1.5f;
         world.mGameplayLauncher = Launcher(world.mGameplayGameObjects, world.mGameplayOctopus);
+        // The street: what the flying octopus falls to when it misses the building.
+        GameObject ground = Child(scene, "Ground");
+        ground.tag = "Ground";
+        ground.transform.position = new Vector3(0f, -0.5f, 0f);
+        ground.AddComponent<BoxCollider>().size = new Vector3(100f, 1f, 100f);
         world.mPlusScore = EngineLoop.NewPrefab("PlusScore");
         Set(world.mPlusScore.AddComponent<PlusScore>(), "mTextMesh", world.mPlusScore.AddComponent<TextMesh>());
         // Pizza splats on the walls: a pool of them, each drawn by a mesh.
@@ -67,6 +74,15 @@ public static class LevelScene
         hud.gameObject.AddComponent<RectTransform>().sizeDelta = new Vector2(Screen.width, Screen.height);
         Set(hud, "mImagesMissedCustomers", Enumerable.Range(0, 3).Select(i => Child(hud.gameObject, "mImagesMissedCustomers" + i).AddComponent<UnityEngine.UI.Image>()).ToArray());
         Set(hud, "mMissedIcons", Enumerable.Range(0, 3).Select(i => Child(hud.gameObject, "mMissedIcons" + i).AddComponent<MissedCustomerIcon>()).ToArray());
+
+        // The end screen's own experience bar (the walk lent it the map panel's, hidden by then): a
+        // milestone for each of the borough's four levels, filling 100 experience a second.
+        PanelEndScreen end = world.mUIManager.mGameplayEndScreen;
+        ProgressBar bar = Child(end.gameObject, "mProgressbar").AddComponent<ProgressBar>();
+        Set(bar, "mMilesStones", Enumerable.Range(0, 4).Select(i => Child(bar.gameObject, "mMilesStones" + i).AddComponent<MileStone>()).ToArray());
+        Set(bar, "mAddRate", 100f);
+        SceneFiller.Fill(bar.gameObject);
+        Set(end, "mProgressbar", bar);
     }
 
     // The truck: GameStart gives it its part slots and each slot its models; the tires are one of its own.
@@ -84,7 +100,10 @@ public static class LevelScene
     }
 
     // The octopus: its slingshot body (whose look-around before each rise ends with "AnimationDone"), the
-    // climb onto the truck that the intro plays (ending the same way), and its flying body.
+    // climb onto the truck that the intro plays (ending the same way), its flying body (which readies its
+    // box as the building comes within 2 ahead, and turns to the peg board when it hits a floor), the
+    // falling body of the peg board (the start gives it a ball and a rigidbody) and the celebration,
+    // whose dance ends with "AnimationDone".
     static Octopus Octopus(GameObject scene)
     {
         GameObject g = Child(scene, "mGameplayOctopus");
@@ -100,8 +119,19 @@ public static class LevelScene
         octopus.mOctopusFly = Child(g, "mOctopusFly");
         octopus.mOctopusFly.AddComponent<BoxCollider>().enabled = false;
         octopus.mAnimatorOctopusFly = octopus.mOctopusFly.AddComponent<Animation>();
+        OctopusColliderWithFloor hit = octopus.mOctopusFly.AddComponent<OctopusColliderWithFloor>();
+        hit.mOctopus = octopus;
+        hit.mDistance = 2f;
         octopus.mOctopusFly.SetActive(false);
         octopus.mOctopusPlinko = Child(g, "mOctopusPlinko").AddComponent<OctopusCollisionWithGround>();
+        // It falls at most 6 a second, a peg it lands on kicks it 3 aside, a tilt steers it, and below 1 it is down.
+        Set(octopus.mOctopusPlinko, "mMaxDownwardVelocity", 6f);
+        Set(octopus.mOctopusPlinko, "mEndDistance", 1f);
+        Set(octopus.mOctopusPlinko, "mBouncePow", 3f);
+        Set(octopus.mOctopusPlinko, "mBounceAng", 30f);
+        Set(octopus.mOctopusPlinko, "mMovementMultiplyer", 10f);
+        octopus.mAnimatorOctopusCelebrate = Child(g, "mAnimatorOctopusCelebrate").AddComponent<Animator>();
+        octopus.mAnimatorOctopusCelebrate.Behaviours.Add(Events(null, "AnimationDone"));
         return octopus;
     }
 
@@ -167,16 +197,37 @@ public static class LevelScene
         part.mFloorModels = new[] { model };
         part.mStaticWindows = Child(floor, "mStaticWindows");
         part.mStaticWindows.SetActive(false);
+        // The peg board in front of the floor, in the plane that the octopus falls in: a row of pegs under
+        // the windows on even floors, between them on odd ones.
         part.mPlinko = Child(floor, "mPlinko").AddComponent<PlinkoSetup>();
-        part.mPlinko.mSet1 = Child(part.mPlinko.gameObject, "mSet1").AddComponent<PlinkoSet>();
-        part.mPlinko.mSet2 = Child(part.mPlinko.gameObject, "mSet2").AddComponent<PlinkoSet>();
+        part.mPlinko.transform.localPosition = new Vector3(0f, 0f, PegPlane);
+        part.mPlinko.mSet1 = Pegs(part.mPlinko.gameObject, "mSet1", -4f, 0f, 4f);
+        part.mPlinko.mSet2 = Pegs(part.mPlinko.gameObject, "mSet2", -6f, -2f, 2f, 6f);
         SceneFiller.Fill(floor);
-        // The peg board behind the floor, for the fall back down: each peg is a ball.
-        foreach (PlinkoCollider peg in floor.GetComponentsInChildren<PlinkoCollider>(true))
-        {
-            peg.gameObject.AddComponent<SphereCollider>().radius = 0.3f;
-        }
         return floor;
+    }
+
+    // One set of pegs (balls, each a PlinkoCollider) and the walls at the board's sides; hidden until the
+    // floor takes it.
+    static PlinkoSet Pegs(GameObject board, string name, params float[] xs)
+    {
+        PlinkoSet set = Child(board, name).AddComponent<PlinkoSet>();
+        set.mObjects = xs.Select(x =>
+        {
+            GameObject peg = Child(set.gameObject, "Peg");
+            peg.transform.localPosition = new Vector3(x, -1f, 0f);
+            peg.AddComponent<SphereCollider>().radius = 0.3f;
+            return peg.AddComponent<PlinkoCollider>();
+        }).ToArray();
+        set.mBounds = new[] { -7.5f, 7.5f }.Select(x =>
+        {
+            GameObject wall = Child(set.gameObject, "mBounds");
+            wall.transform.localPosition = new Vector3(x, 0f, 0f);
+            wall.AddComponent<BoxCollider>().size = new Vector3(1f, FloorHeight, 1f);
+            return wall;
+        }).ToArray();
+        set.gameObject.SetActive(false);
+        return set;
     }
 
     // A window: its pane (a collider that takes a splat) and, open, the opening that takes the pizza.
@@ -193,7 +244,12 @@ public static class LevelScene
         window.mWindowOpen.SetActive(false);
         window.mACUnit = Child(g, "mACUnit");
         window.mACUnit.SetActive(false);
+        // The tip that the floor shows in one window for the fall: a box in the plane the octopus falls in.
         window.mCube = Child(g, "mCube").AddComponent<Money>();
+        window.mCube.transform.localPosition = new Vector3(0f, 0f, PegPlane - g.transform.localPosition.z);
+        BoxCollider tip = window.mCube.gameObject.AddComponent<BoxCollider>();
+        tip.size = size;
+        tip.isTrigger = true;
         window.mCube.gameObject.SetActive(false);
         window.mPatronSlot = Child(g, "mPatronSlot");
         window.mAnimation = Child(g, "mAnimation").AddComponent<SkeletonAnimation>();

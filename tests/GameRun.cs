@@ -38,14 +38,14 @@ public sealed class GameRun : IDisposable
         return this;
     }
 
-    /// <summary>Runs frames until the text is printed; false when it is not within the limit.</summary>
-    public bool RunUntil(string text, int maxFrames = 600)
+    /// <summary>Runs frames until the text is printed (after the first `from` characters of the output); false when it is not within the limit.</summary>
+    public bool RunUntil(string text, int maxFrames = 600, int from = 0)
     {
-        for (int i = 0; i < maxFrames && !Output.Contains(text); i++)
+        for (int i = 0; i < maxFrames && Output.IndexOf(text, from, StringComparison.Ordinal) < 0; i++)
         {
             GameStart.Run("frames 1");
         }
-        return Output.Contains(text);
+        return Output.IndexOf(text, from, StringComparison.Ordinal) >= 0;
     }
 
     // Each run starts from the game's first state: its static fields empty, then as their initializers set them.

@@ -36,6 +36,10 @@ public class FreeDessert : BaseLauncher, ILauncherTech
 
 	public override void Exit()
 	{
-
+		Floor[] floors = WorldManager.Instance.mAscentManager.CurrentFloors;
+		for (int i = 0; i < floors.Length; ++i)
+		{
+			floors[i].SetEnemyAsEnemy();
+		}
 	}
 }

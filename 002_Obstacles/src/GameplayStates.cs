@@ -179,6 +179,7 @@ public class GamePlay : StateMachine.AState
 
         Signal.RemoveListener("ResetPressed", ResetLevel);
         Signal.RemoveListener("QuitPressed", QuitLevel);
+        Signal.RemoveListener("StorePressed", StorePressed);
         Signal.RemoveListener<int>("AddScore", AddToDeliveryScore);
         Signal.RemoveListener<int>("AddTipScore", AddToTipScore);
         Signal.RemoveListener<Vector3, int>("PlusScore", InstantiatePlusScore);

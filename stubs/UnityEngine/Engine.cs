@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's player loop: it keeps the scene's objects and runs each frame
 // (Start, FixedUpdate with physics, Update, coroutines and Invoke, LateUpdate, deferred Destroy), and calls
-// the MonoBehaviour messages by name as the engine does. The start (start/Program.cs) drives it.
+// the MonoBehaviour messages by name as the engine does (OnApplicationPause when the app is paused). The
+// start (start/Program.cs) drives it.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -111,6 +112,15 @@ namespace UnityEngine
                 Guard(a);
             }
             Input.EndFrame();
+        }
+
+        /// <summary>The app goes to the background (true) or comes back (false): every active behaviour gets OnApplicationPause.</summary>
+        public static void ApplicationPause(bool paused)
+        {
+            foreach (MonoBehaviour b in Live<MonoBehaviour>())
+            {
+                Call(b, "OnApplicationPause", paused);
+            }
         }
 
         static List<T> Live<T>() where T : Component =>

@@ -18,9 +18,20 @@ namespace UnityEngine
         public float depth;
         public int cullingMask = -1;
 
-        /// <summary>The first active, enabled camera tagged "MainCamera".</summary>
-        public static Camera main => EngineLoop.SceneObjects().Where(g => g.tag == "MainCamera" && g.activeInHierarchy)
-            .Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
+        /// <summary>The first active, enabled camera tagged "MainCamera"; kept, as the engine keeps it, while it stays so.</summary>
+        public static Camera main
+        {
+            get
+            {
+                if (sMain == null || !sMain.enabled || sMain.tag != "MainCamera" || !sMain.gameObject.activeInHierarchy)
+                {
+                    sMain = EngineLoop.SceneObjects().Where(g => g.tag == "MainCamera" && g.activeInHierarchy)
+                        .Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
+                }
+                return sMain;
+            }
+        }
+        static Camera sMain;
 
         public int pixelWidth => Screen.width;
         public int pixelHeight => Screen.height;
