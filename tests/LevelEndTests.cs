@@ -22,6 +22,8 @@ public class LevelEndTests
             // Drawn back and let go, the octopus flies into the roof, then falls through the peg board past the floors' tips.
             game.Type("touch 360 400", "touch 360 200", "frames 5", "release");
             Assert.True(game.RunUntil("mTitleText: AWESOME JOB!", 600), game.Output);
+            Assert.Contains("New Music Track : Level1", game.Output);
+            Assert.Contains("New Music Track : Results", game.Output);
             Assert.Equal(1, hit);
             Assert.True(bottom > 0);
             int earned = delivered + tips;
