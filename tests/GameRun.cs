@@ -27,6 +27,14 @@ public sealed class GameRun : IDisposable
         GameStart.Boot();
     }
 
+    /// <summary>Starts the game and runs it to the title.</summary>
+    public static GameRun AtTitle(string dataPath = null)
+    {
+        GameRun game = new GameRun(dataPath);
+        Assert.True(game.RunUntil("State: Title"), game.Output);
+        return game;
+    }
+
     public string Output => mOutput.ToString();
 
     public GameRun Type(params string[] lines)

@@ -3,17 +3,10 @@ using Xunit;
 
 public class ProgressTests
 {
-    static GameRun AtTitle(string dataPath = null)
-    {
-        GameRun game = new GameRun(dataPath);
-        Assert.True(game.RunUntil("State: Title"), game.Output);
-        return game;
-    }
-
     [Fact]
     public void BankLevelPartsScoresAndLessonsAreKeptForTheNextStart()
     {
-        using (GameRun first = AtTitle())
+        using (GameRun first = GameRun.AtTitle())
         {
             // A level's best score, as the end screen keeps it: it reaches the file with the next save.
             BoroughManager map = WorldManager.Instance.mBoroughManager;
@@ -27,7 +20,7 @@ public class ProgressTests
             // Three more levels open the second borough.
             Signal.Send("AddExperience", 150 + 200 + 250);
 
-            using (GameRun second = AtTitle(first.DataPath))
+            using (GameRun second = GameRun.AtTitle(first.DataPath))
             {
                 WorldManager world = WorldManager.Instance;
                 Assert.Equal(900, world.mCurrencyManager.Currency);
@@ -53,7 +46,7 @@ public class ProgressTests
     [Fact]
     public void ResetShowsTheLessonsAgain()
     {
-        using (GameRun game = AtTitle())
+        using (GameRun game = GameRun.AtTitle())
         {
             game.Type("click mMainMenu/mBtnShop");
             Assert.True(game.RunUntil("State: Garage", 60), game.Output);

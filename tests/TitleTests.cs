@@ -5,24 +5,17 @@ using Xunit;
 
 public class TitleTests
 {
-    static GameRun AtTitle(string dataPath = null)
-    {
-        GameRun game = new GameRun(dataPath);
-        Assert.True(game.RunUntil("State: Title"), game.Output);
-        return game;
-    }
-
     static bool Shown(string name) => GameObject.Find(name) != null;
 
     [Fact]
     public void PlayAndShopLeaveTheTitleAfterTheMenuCloses()
     {
-        using (GameRun game = AtTitle())
+        using (GameRun game = GameRun.AtTitle())
         {
             game.Type("click mBtnPlay");
             Assert.True(game.RunUntil("State: World", 60), game.Output);
         }
-        using (GameRun game = AtTitle())
+        using (GameRun game = GameRun.AtTitle())
         {
             game.Type("click mBtnShop");
             Assert.True(game.RunUntil("State: Garage", 60), game.Output);
@@ -33,7 +26,7 @@ public class TitleTests
     [Fact]
     public void MoreIsRecordedAndBackTogglesTheQuitPrompt()
     {
-        using (GameRun game = AtTitle())
+        using (GameRun game = GameRun.AtTitle())
         {
             game.Type("click mBtnMoreNick", "back");
             Assert.Contains("milestone:more_nick_click", Upsight.Recorded);
@@ -48,14 +41,14 @@ public class TitleTests
     [Fact]
     public void SoundTogglesMuteTheManagersAndAreKeptForTheNextStart()
     {
-        using (GameRun first = AtTitle())
+        using (GameRun first = GameRun.AtTitle())
         {
             first.Type("click mBtnOptions", "click mToggleMusic", "click mToggleSFX");
             Assert.True(MusicManager.Instance.Mute);
             Assert.True(OctopieVOManager.Instance.Mute);
             Assert.True(AmbientAudioManager.Instance.Mute);
 
-            using (AtTitle(first.DataPath))
+            using (GameRun.AtTitle(first.DataPath))
             {
                 Assert.True(MusicManager.Instance.Mute);
                 Assert.True(AmbientAudioManager.Instance.Mute);
@@ -68,7 +61,7 @@ public class TitleTests
     [Fact]
     public void HowToPlayResetsTheLessonsAndPlays()
     {
-        using (GameRun game = AtTitle())
+        using (GameRun game = GameRun.AtTitle())
         {
             game.Type("click mBtnOptions", "click HowToPlay");
             Assert.True(game.RunUntil("State: World", 60), game.Output);
@@ -78,7 +71,7 @@ public class TitleTests
     [Fact]
     public void LegalPagesOpenTheLocalCopyInTheWebViewAndClose()
     {
-        using (GameRun game = AtTitle())
+        using (GameRun game = GameRun.AtTitle())
         {
             game.Type("click mBtnOptions", "click Privacy", "click Eula");
             Assert.Contains("load:file://" + Path.Combine(game.DataPath, "eula.htm"), WebViewObject.Recorded);
@@ -90,7 +83,7 @@ public class TitleTests
     [Fact]
     public void DebugMenuGivesMoneyAndALevelThenResets()
     {
-        using (GameRun game = AtTitle())
+        using (GameRun game = GameRun.AtTitle())
         {
             game.Type("click mBtnOptions", "click mBtnCheats", "click mBtnMoney", "click mBtnExp");
             WorldManager world = WorldManager.Instance;
