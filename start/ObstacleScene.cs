@@ -14,7 +14,7 @@ public static class ObstacleScene
 {
     /// <summary>
     /// The obstacles of each borough's level: every mover appears in one of them, with an ink helper
-    /// (from the second level played on) and, from the second borough on, the zebra.
+    /// (which comes once a level has ended) and, from the second borough on, the zebra.
     /// </summary>
     public static ObstacleManager.ObstacleData[] LevelObstacles(int borough)
     {
@@ -91,7 +91,8 @@ public static class ObstacleScene
         launcher.mRainbowInk = Ink("RainbowInk");
         launcher.mChickenEgg = Ink("ChickenEgg");
 
-        // A football that hits the octopus while a power-up runs ends it and splashes the screen.
+        // The octopus's body, which thrown footballs and water balloons hit: a football ends a running
+        // power-up and splashes the screen.
         GameObject blocker = Blocker();
         GameObject octopus = world.mGameplayOctopus.gameObject;
         BoxCollider body = octopus.AddComponent<BoxCollider>();
@@ -117,7 +118,7 @@ public static class ObstacleScene
         }
     }
 
-    /// <summary>Gives them the engine parts their code reads, after the walk.</summary>
+    /// <summary>After the walk: nothing is left to give, every part above is set before it.</summary>
     public static void Furnish(WorldManager world)
     {
     }
@@ -327,8 +328,9 @@ public static class ObstacleScene
         return g;
     }
 
-    // An enemy in a window: its part by type, its skeleton, and a trigger the size of the window that
-    // feels pizzas come and takes ink.
+    // An enemy in a window: its part by type, its skeleton, and a trigger round the window (4 wide and high,
+    // short of its neighbours' panes) that feels pizzas come by, provoking an attack unless one hits the
+    // window, and takes ink.
     static GameObject Enemy(Window.EnemyType type, GameObject blocker)
     {
         Type part;
@@ -345,7 +347,7 @@ public static class ObstacleScene
         }
         GameObject g = EngineLoop.NewPrefab(type.ToString());
         BoxCollider box = g.AddComponent<BoxCollider>();
-        box.size = new Vector3(2.4f, 2.4f, 1f);
+        box.size = new Vector3(4f, 4f, 1f);
         box.isTrigger = true;
         WindowEnemy enemy = (WindowEnemy)g.AddComponent(part);
         g.AddComponent<InkCollider>().mWindowPerson = enemy;

@@ -6,7 +6,7 @@ public class LevelEndTests
     [Fact]
     public void TheFlungOctopusFallsThroughThePegsToTheEndScreenWhichBanksTheLevel()
     {
-        using (GameRun game = LevelPlay.AtLevel())
+        using (GameRun game = LevelPlay.AtLevel(LevelPlay.WithoutObstacles))
         {
             int cleared = 0, launch = 0, hit = 0, bottom = 0, delivered = 0, tips = 0;
             Signal.AddListener("OpportunityCleared", () => cleared++);

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -21,7 +22,15 @@ public static class LevelPlay
         return game;
     }
 
-    static Window WaitingCustomer() => WorldManager.Instance.mAscentManager.CurrentFloors.SelectMany(f => f.ActiveWindows)
+    /// <summary>The first borough's first level, the one that AtLevel plays.</summary>
+    public static LevelNode FirstLevel() =>
+        WorldManager.Instance.mWorldMapPathFinder.GetComponentsInChildren<BoroughNode>(true).First(b => b.mBuildingModelIndex == 0).Levels[0];
+
+    /// <summary>No obstacles fly by (they eat and block pizzas, and customers go unserved): for the tests that serve a whole level.</summary>
+    public static void WithoutObstacles() =>
+        typeof(LevelNode).GetField("mObstacleData", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(FirstLevel(), new ObstacleManager.ObstacleData[0]);
+
+    public static Window WaitingCustomer() => WorldManager.Instance.mAscentManager.CurrentFloors.SelectMany(f => f.ActiveWindows)
         .FirstOrDefault(w => w != null && w.CurrentWindowState == Window.WindowState.Open && w.CurrentPerson != null
             && !w.CurrentPerson.GetComponent<WindowPerson>().Satisfied && !w.IsEnemy);
 

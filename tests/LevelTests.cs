@@ -8,7 +8,7 @@ public class LevelTests
     [Fact]
     public void APizzaInTheWindowPaysTheCustomerAndTenServedRaiseTheLiftToTheTop()
     {
-        using (GameRun game = LevelPlay.AtLevel())
+        using (GameRun game = LevelPlay.AtLevel(LevelPlay.WithoutObstacles))
         {
             int cleared = 0, top = 0;
             Signal.AddListener("OpportunityCleared", () => cleared++);
@@ -32,7 +32,7 @@ public class LevelTests
     [Fact]
     public void ThreeMissedCustomersFailTheLevelAndTheReplayRisesAgain()
     {
-        using (GameRun game = LevelPlay.AtLevel())
+        using (GameRun game = LevelPlay.AtLevel(LevelPlay.WithoutObstacles))
         {
             Assert.True(game.RunUntil("mTitleText: NICE TRY!", 1500), game.Output);
             Assert.Equal(3, WorldManager.Instance.mUIManager.mHUD.ImagesMissedCustomers.Count(i => i.gameObject.activeSelf));

@@ -9,15 +9,17 @@ using Object = UnityEngine.Object;
 
 public class ObstacleTests
 {
-    // The first borough's level names only these obstacles, one of each, one every 2 to 3 seconds, and these enemies;
-    // its customers wait long enough for the test to look around.
+    // The first borough's level names only these obstacles, one of each, one every 2 to 3 seconds, and these enemies.
+    // No customer comes, so that the level goes on as long as the test looks around; the building has two floors,
+    // so that the one enemy placed (a new player's first level always has one) stands in front of the octopus.
     static Action Level(Kind[] kinds, params Window.EnemyType[] enemies) => () =>
     {
-        LevelNode level = WorldManager.Instance.mWorldMapPathFinder.GetComponentsInChildren<BoroughNode>(true).First(b => b.mBuildingModelIndex == 0).Levels[0];
-        level.mDurationModifier = 10f;
+        LevelNode level = LevelPlay.FirstLevel();
         Set(level, "mObstacleData", kinds.Select(k => new ObstacleManager.ObstacleData { Type = k, SpawnChance = 1, NumberInPool = 1 }).ToArray());
         Set(level, "mSpawnTime", new Vector2(2f, 3f));
         LevelNode.BuildingData building = level.Building;
+        building.FloorsNumber = 2;
+        building.Patrons = new Window.PatronData[0];
         building.Enemies = new[] { Window.EnemyType.None }.Concat(enemies).Select(e => new Window.EnemyData { Type = e, SpawnChance = 1 }).ToArray();
         Set(level, "mBuildingData", building);
     };
@@ -80,8 +82,15 @@ public class ObstacleTests
             Vector3 start = pigeon.transform.position;
             game.Type("frames 15");
             Assert.True(Mathf.Abs(pigeon.transform.position.x - start.x) > 0.5f);
-            Assert.True(Until(game, () => !pigeon.Active, 240), game.Output);
-            Assert.Equal(-100f, pigeon.transform.position.y);
+            // (Back in the pool, it may be sent out again in the same frame: it is then seen to jump back to a side.)
+            float x = pigeon.transform.position.x, ahead = Math.Sign(x - start.x);
+            Assert.True(Until(game, () =>
+            {
+                float was = x;
+                x = pigeon.transform.position.x;
+                return !pigeon.Active || (x - was) * ahead < -0.5f;
+            }, 240), game.Output);
+            Assert.True(pigeon.Active || pigeon.transform.position.y == -100f);
 
             // Back on its feet, the enemy throws footballs at the octopus until its window opens again.
             Assert.True(Until(game, () => Object.FindObjectsOfType<Football>().Any(), 150), game.Output);
@@ -165,9 +174,32 @@ public class ObstacleTests
     }
 
     [Fact]
+    public void RppSlowsTimeAndOnItsEndFiresAtTheOpenWindowsTapped()
+    {
+        using (GameRun game = LevelPlay.AtLevel(LevelPlay.WithoutObstacles))
+        {
+            int cleared = 0;
+            Signal.AddListener("OpportunityCleared", () => cleared++);
+            // Five floors up: a tap casts as far as the fire point is from the lowest floor, which there reaches past the windows.
+            LevelPlay.Serve(game, () => cleared, 10);
+            Assert.True(Until(game, () => WorldManager.Instance.mAscentManager.CurrentFloorIndex == 5 && LevelPlay.WaitingCustomer() != null, 300));
+            Launcher launcher = WorldManager.Instance.mGameplayLauncher;
+            launcher.SetLauncher(Launcher.LauncherAugment.RPP);
+            Assert.Equal(0.5f, Time.timeScale);
+
+            Window window = LevelPlay.WaitingCustomer();
+            Vector3 tap = Camera.main.WorldToScreenPoint(window.transform.position);
+            game.Type($"touch {tap.x} {tap.y}", "release");
+            Assert.True(Until(game, () => launcher.Type == Launcher.LauncherAugment.BaseLauncher, 100));
+            Assert.Equal(1f, Time.timeScale);
+            Assert.True(Until(game, () => cleared == 11, 60), game.Output);
+        }
+    }
+
+    [Fact]
     public void ATechnologyEndsAfterItsTimeOrWhenTheOctopusLaunchesItself()
     {
-        using (GameRun game = LevelPlay.AtLevel())
+        using (GameRun game = LevelPlay.AtLevel(Level(new Kind[0])))
         {
             Launcher launcher = WorldManager.Instance.mGameplayLauncher;
             launcher.SetLauncher(Launcher.LauncherAugment.UltraMagnetic);

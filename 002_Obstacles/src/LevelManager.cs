@@ -293,10 +293,9 @@ public class LevelManager : MonoBehaviour
             if (i == 0) floorStart = 1;
 
             // Random.Range with ints excludes the upper bound, so the offset runs from floorStart
-            // to mAscentFloors - 2. The pick is a floor of the building, as the ascent counts them,
-            // and mActiveFloors starts at floor 1: with a stride at 10 and mAscentFloors 5, floor
-            // 10 to 13 is entry 9 to 12, clamped to the last active floor.
-            int enemyFloor = UnityEngine.Random.Range(floorStart, floorChallenge) + i - 1;
+            // to mAscentFloors - 2. With a stride at 10 and mAscentFloors 5, the result is floor
+            // 10 to 13, clamped to the last active floor.
+            int enemyFloor = UnityEngine.Random.Range(floorStart, floorChallenge) + i;
             if (enemyFloor >= mActiveFloors.Count) { enemyFloor = mActiveFloors.Count - 1; }
 
             if (mActiveFloors.Count < enemyFloor)

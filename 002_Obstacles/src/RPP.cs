@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using System.Collections.Generic;
 
 /// <summary>
-/// Slow-motion multi-target power-up: while active, tapping marked closed windows queues them, and
+/// Slow-motion multi-target power-up: while active, tapping marked open windows queues them, and
 /// leaving the state fires one pizza at each queued window.
 /// </summary>
 public class RPP : BaseLauncher, ILauncherTech {
@@ -98,7 +98,7 @@ public class RPP : BaseLauncher, ILauncherTech {
 	}
 	
 	/// <summary>
-	/// Only closed windows are marked at entry; windows arriving later come through the AddTarget
+	/// Open windows are marked at entry; windows arriving later come through the AddTarget
 	/// signal.
 	/// </summary>
 	void GetSetActiveWindowTargets() {
@@ -107,7 +107,7 @@ public class RPP : BaseLauncher, ILauncherTech {
 			
 			Window[] wins = floors[i].Windows;
 			for (int j = 0; j < wins.Length; j++) {
-				if (wins[j] != null && wins[j].CurrentWindowState == Window.WindowState.Closed) {
+				if (wins[j] != null && wins[j].CurrentWindowState == Window.WindowState.Open) {
 					PlaceIconOnTarget(wins[j].mWindowOpen);
 				}
 			}
