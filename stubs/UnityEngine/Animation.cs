@@ -24,7 +24,6 @@ namespace UnityEngine
     public class Animation : Behaviour
     {
         public AnimationClip clip;
-        public bool playAutomatically = true;
         public WrapMode wrapMode;
         public List<AnimationClip> Clips = new List<AnimationClip>();
         [NonSerialized] AnimationClip mPlaying;
@@ -44,12 +43,6 @@ namespace UnityEngine
             }
             return c;
         }
-        public void AddClip(AnimationClip c, string name)
-        {
-            c.name = name;
-            Clips.Add(c);
-        }
-        public int GetClipCount() => Clips.Count;
 
         public bool Play() => Play(clip != null ? clip.name : null);
         public bool Play(PlayMode mode) => Play();
@@ -92,7 +85,6 @@ namespace UnityEngine
             }
         }
         public void Rewind() { mTime = 0f; }
-        public void Sample() { }
 
         internal override void Tick(float deltaTime)
         {
@@ -128,19 +120,14 @@ namespace UnityEngine
         public float length;
 
         public bool IsName(string name) => Name == name;
-        public int shortNameHash => Animator.StringToHash(Name ?? "");
-        public int fullPathHash => shortNameHash;
-        public int nameHash => shortNameHash;
         public bool loop => false;
     }
 
-    public class RuntimeAnimatorController : Object { }
 
     public class StateMachineBehaviour : ScriptableObject
     {
         public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
         public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
     }
 
     public class Animator : Behaviour
@@ -148,8 +135,6 @@ namespace UnityEngine
         public const float StateLength = 0.5f;
 
         public float speed = 1f;
-        public RuntimeAnimatorController runtimeAnimatorController;
-        public bool applyRootMotion;
         /// <summary>The state machine's behaviours (in the engine, set on its states in the editor): on every state.</summary>
         public List<StateMachineBehaviour> Behaviours = new List<StateMachineBehaviour>();
         /// <summary>Behaviours of one state only, by its name (a parameter's name, or the name played).</summary>
@@ -164,7 +149,6 @@ namespace UnityEngine
         /// <summary>True once the animator has its controller bound (always, here).</summary>
         public bool isInitialized => true;
 
-        public static int StringToHash(string name) => name.GetHashCode();
 
         public T GetBehaviour<T>() where T : StateMachineBehaviour =>
             Behaviours.Concat(StateBehaviours.Values.SelectMany(b => b)).OfType<T>().FirstOrDefault();
@@ -175,7 +159,6 @@ namespace UnityEngine
         public void SetTrigger(string name) { Set(name, true, true); }
         public void ResetTrigger(string name) { mParameters.Remove(name); }
         public bool GetBool(string name) => mParameters.TryGetValue(name, out object v) && v is bool b && b;
-        public int GetInteger(string name) => mParameters.TryGetValue(name, out object v) && v is int i ? i : 0;
         public float GetFloat(string name) => mParameters.TryGetValue(name, out object v) && v is float f ? f : 0f;
 
         public void Play(string state) { Play(state, 0); }
@@ -258,15 +241,9 @@ namespace UnityEngine
     {
         public float length = AnimationClip.PlaceholderLength;
         public int samples;
-        public int frequency = 44100;
         public int channels = 1;
     }
 
-    public class AudioListener : Behaviour
-    {
-        public static float volume = 1f;
-        public static bool pause;
-    }
 
     public class AudioSource : Behaviour
     {
@@ -276,7 +253,6 @@ namespace UnityEngine
         public bool mute;
         public bool loop;
         public bool playOnAwake = true;
-        public float spatialBlend;
         public int priority = 128;
         [NonSerialized] bool mPlaying;
         [NonSerialized] bool mPaused;
@@ -299,7 +275,6 @@ namespace UnityEngine
                 Debug.Log("Audio: " + clip.name + " plays on " + gameObject.name);
             }
         }
-        public void PlayDelayed(float delay) { Play(); }
         public void PlayOneShot(AudioClip one) { PlayOneShot(one, 1f); }
         public void PlayOneShot(AudioClip one, float scale)
         {
@@ -314,7 +289,6 @@ namespace UnityEngine
             mPaused = false;
         }
         public void Pause() { mPaused = true; }
-        public void UnPause() { mPaused = false; }
 
         internal override void Tick(float deltaTime)
         {

@@ -49,10 +49,7 @@ namespace UnityEngine
             Enum.TryParse(Environment.GetEnvironmentVariable("GAME_LANGUAGE") ?? "", true, out SystemLanguage l) ? l : SystemLanguage.English;
 
         public static RuntimePlatform platform => RuntimePlatform.Android;
-        public static bool isMobilePlatform => true;
-        public static bool isEditor => false;
         public static int targetFrameRate = 30;
-        public static bool runInBackground;
         public static string version => "1.0";
 
         /// <summary>Set by Quit; the start ends the run after the frame.</summary>
@@ -86,9 +83,7 @@ namespace UnityEngine
     {
         public static int width = 720;
         public static int height = 1280;
-        public static float dpi = 320f;
         public static ScreenOrientation orientation = ScreenOrientation.Portrait;
-        public static int sleepTimeout;
 
         // What the player would see: a text shown while its object is active.
         internal static void Show(GameObject owner, string text)
@@ -104,7 +99,6 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position;
         public Vector2 deltaPosition;
         public float deltaTime;
@@ -190,12 +184,7 @@ namespace UnityEngine
 
         public static Vector3 mousePosition => sTouch == null ? Vector3.zero : (Vector3)sTouch.Value.position;
         public static bool GetMouseButton(int button) => button == 0 && sTouch != null;
-        public static bool GetMouseButtonDown(int button) => button == 0 && sTouch != null && sTouch.Value.phase == TouchPhase.Began;
-        public static bool GetMouseButtonUp(int button) => button == 0 && sTouch != null && sTouch.Value.phase == TouchPhase.Ended;
         public static bool GetKeyDown(KeyCode key) => sDown.Contains(key);
-        public static bool GetKey(KeyCode key) => sDown.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => false;
-        public static bool anyKeyDown => sDown.Count > 0 || (sTouch != null && sTouch.Value.phase == TouchPhase.Began);
     }
 
     public class TextAsset : Object
@@ -238,7 +227,6 @@ namespace UnityEngine
             return null;
         }
 
-        public static void UnloadUnusedAssets() { }
     }
 
     public class WWW : IDisposable

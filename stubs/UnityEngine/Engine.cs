@@ -427,9 +427,7 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float time { get; private set; }
-        public static float unscaledTime => realtimeSinceStartup;
         public static float realtimeSinceStartup { get; private set; }
-        public static float timeSinceLevelLoad => time;
         public static float fixedDeltaTime = 0.02f;
         public static float timeScale = 1f;
         public static int frameCount { get; private set; }
@@ -488,7 +486,5 @@ namespace UnityEngine
     {
         public static Color color;
         public static void DrawLine(Vector3 from, Vector3 to) { }
-        public static void DrawSphere(Vector3 center, float radius) { }
-        public static void DrawWireSphere(Vector3 center, float radius) { }
     }
 }

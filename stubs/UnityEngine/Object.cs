@@ -64,14 +64,6 @@ namespace UnityEngine
                 EngineLoop.QueueDestroy(o, t);
             }
         }
-        public static void DestroyImmediate(Object o)
-        {
-            if (!IsNull(o))
-            {
-                EngineLoop.DestroyNow(o);
-            }
-        }
-        public static void DontDestroyOnLoad(Object o) { }
 
         public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
         public static Object[] FindObjectsOfType(Type type) =>
@@ -264,11 +256,6 @@ namespace UnityEngine
             }
             return EngineLoop.SceneObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
         }
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-        public static GameObject FindGameObjectWithTag(string tag) =>
-            EngineLoop.SceneObjects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
-        public static GameObject[] FindGameObjectsWithTag(string tag) =>
-            EngineLoop.SceneObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
     }
 
     public class Component : Object
@@ -334,9 +321,6 @@ namespace UnityEngine
     }
 
     public class YieldInstruction { }
-    public class CustomYieldInstruction : YieldInstruction { }
-    public class WaitForEndOfFrame : YieldInstruction { }
-    public class WaitForFixedUpdate : YieldInstruction { }
     public class WaitForSeconds : YieldInstruction
     {
         internal float Seconds;
@@ -402,16 +386,11 @@ namespace UnityEngine
         }
 
         public void Invoke(string method, float time) { Invokes.Add(Tuple.Create(method, Time.time + time, -1f)); }
-        public void InvokeRepeating(string method, float time, float repeatRate)
-        {
-            Invokes.Add(Tuple.Create(method, Time.time + time, repeatRate));
-        }
         public void CancelInvoke() { Invokes.Clear(); }
         public void CancelInvoke(string method) { Invokes.RemoveAll(i => i.Item1 == method); }
         public bool IsInvoking() => Invokes.Count > 0;
         public bool IsInvoking(string method) => Invokes.Any(i => i.Item1 == method);
 
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class ScriptableObject : Object

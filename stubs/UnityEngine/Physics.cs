@@ -20,11 +20,9 @@ namespace UnityEngine
         public Vector3 angularVelocity;
         public float mass = 1f;
         public float drag;
-        public float angularDrag = 0.05f;
         public bool useGravity = true;
         public bool isKinematic;
         public RigidbodyConstraints constraints;
-        [NonSerialized] bool mSleeping;
 
         public Vector3 position { get { return transform.position; } set { transform.position = value; } }
         public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
@@ -38,7 +36,6 @@ namespace UnityEngine
             {
                 return;
             }
-            mSleeping = false;
             switch (mode)
             {
                 case ForceMode.Force: velocity += force * (Time.fixedDeltaTime / mass); break;
@@ -49,15 +46,11 @@ namespace UnityEngine
         }
         public void AddTorque(Vector3 torque) { AddTorque(torque, ForceMode.Force); }
         public void AddTorque(Vector3 torque, ForceMode mode) { angularVelocity += mode == ForceMode.Force ? torque * Time.fixedDeltaTime : torque; }
-        public void MovePosition(Vector3 p) { transform.position = p; }
-        public void MoveRotation(Quaternion r) { transform.rotation = r; }
-        public void WakeUp() { mSleeping = false; }
-        public void Sleep() { mSleeping = true; }
-        public bool IsSleeping() => mSleeping;
+        public void WakeUp() { } // the stand-in's bodies never sleep
 
         internal void Integrate(float dt)
         {
-            if (isKinematic || mSleeping || constraints == RigidbodyConstraints.FreezeAll)
+            if (isKinematic || constraints == RigidbodyConstraints.FreezeAll)
             {
                 return;
             }
@@ -79,9 +72,6 @@ namespace UnityEngine
 
     public class PhysicMaterial : Object
     {
-        public float bounciness;
-        public float dynamicFriction;
-        public float staticFriction;
     }
 
     public struct Bounds
@@ -199,23 +189,13 @@ namespace UnityEngine
         }
     }
 
-    public class CapsuleCollider : BoxCollider
-    {
-        public float radius = 0.5f;
-        public float height = 2f;
-    }
 
-    public class MeshCollider : BoxCollider { }
 
     public class Joint : Component
     {
-        public Rigidbody connectedBody;
-        public float breakForce = float.PositiveInfinity;
     }
 
     public class CharacterJoint : Joint { }
-    public class HingeJoint : Joint { }
-    public class FixedJoint : Joint { }
 
     public struct ContactPoint
     {

@@ -11,12 +11,9 @@ namespace UnityEngine
     {
         public float fieldOfView = 60f;
         public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
         public bool orthographic;
         public float orthographicSize = 5f;
-        public Color backgroundColor;
         public float depth;
-        public int cullingMask = -1;
 
         /// <summary>The first active, enabled camera tagged "MainCamera"; kept, as the engine keeps it, while it stays so.</summary>
         public static Camera main
@@ -104,7 +101,6 @@ namespace UnityEngine
         public Shader shader;
         public Vector2 mainTextureOffset;
         public Vector2 mainTextureScale = Vector2.one;
-        public int renderQueue;
         Dictionary<string, object> mValues = new Dictionary<string, object>();
 
         public Material(Material source)
@@ -119,24 +115,16 @@ namespace UnityEngine
         }
         public Material(Shader shader) { this.shader = shader; }
 
-        public void SetColor(string property, Color c) { mValues[property] = c; if (property == "_Color") color = c; }
-        public Color GetColor(string property) => mValues.TryGetValue(property, out object v) ? (Color)v : color;
         public void SetFloat(string property, float f) { mValues[property] = f; }
         public float GetFloat(string property) => mValues.TryGetValue(property, out object v) ? (float)v : 0f;
-        public void SetTexture(string property, Texture t) { mValues[property] = t; if (property == "_MainTex") mainTexture = t; }
-        public Texture GetTexture(string property) => mValues.TryGetValue(property, out object v) ? (Texture)v : mainTexture;
-        public void SetTextureOffset(string property, Vector2 offset) { mainTextureOffset = offset; }
-        public bool HasProperty(string property) => true;
     }
 
     public class Renderer : Component
     {
         public bool enabled = true;
         public int sortingOrder;
-        public string sortingLayerName = "Default";
         [NonSerialized] Material mMaterial;
         public Material sharedMaterial;
-        public Material[] sharedMaterials = new Material[0];
 
         public Material material
         {
@@ -150,20 +138,16 @@ namespace UnityEngine
             }
             set { mMaterial = value; }
         }
-        public Material[] materials { get { return sharedMaterials; } set { sharedMaterials = value; } }
-        public bool isVisible => enabled && gameObject.activeInHierarchy;
         public Bounds bounds => new Bounds(transform.position, transform.lossyScale);
     }
 
     public class MeshRenderer : Renderer { }
-    public class SkinnedMeshRenderer : Renderer { }
 
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite;
         public Color color = Color.white;
         public bool flipX;
-        public bool flipY;
     }
 
     public class LineRenderer : Renderer
@@ -172,30 +156,18 @@ namespace UnityEngine
         public float startWidth = 1f;
         public float endWidth = 1f;
         public Color startColor = Color.white;
-        public Color endColor = Color.white;
-        public bool useWorldSpace = true;
 
         public int positionCount { get { return Positions.Length; } set { Array.Resize(ref Positions, value); } }
-        public int numPositions { get { return positionCount; } set { positionCount = value; } }
         public void SetVertexCount(int count) { positionCount = count; }
         public void SetPosition(int index, Vector3 p) { Positions[index] = p; }
-        public Vector3 GetPosition(int index) => Positions[index];
-        public void SetPositions(Vector3[] positions) { Positions = (Vector3[])positions.Clone(); }
         public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
-        public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
     }
 
-    public class TrailRenderer : Renderer
-    {
-        public float time = 1f;
-        public void Clear() { }
-    }
 
     public enum LightType { Spot, Directional, Point }
 
     public class Light : Behaviour
     {
-        public float intensity = 1f;
         public Color color = Color.white;
         public float range = 10f;
         public LightType type = LightType.Directional;
@@ -215,7 +187,6 @@ namespace UnityEngine
         public Color color = Color.white;
         public Font font;
         public int fontSize;
-        public float characterSize = 1f;
         public TextAnchor anchor;
 
         public string text
@@ -237,23 +208,14 @@ namespace UnityEngine
         public bool playOnAwake = true;
         public bool loop = true;
         public float duration = 1f;
-        public float startLifetime = 1f;
-        public float startSpeed = 1f;
-        public float startSize = 1f;
         public Color startColor = Color.white;
-        public bool enableEmission = true;
-        public float emissionRate = 10f;
         [NonSerialized] bool mPlaying;
         [NonSerialized] bool mPaused;
         [NonSerialized] float mTime;
-        [NonSerialized] int mCount;
 
         public bool isPlaying => mPlaying && !mPaused;
-        public bool isStopped => !mPlaying;
-        public bool isPaused => mPaused;
         public bool IsAlive() => IsAlive(true);
-        public bool IsAlive(bool withChildren) => mPlaying || mCount > 0;
-        public int particleCount => mCount;
+        public bool IsAlive(bool withChildren) => mPlaying;
         public float time => mTime;
 
         public void Play() { Play(true); }
@@ -281,10 +243,9 @@ namespace UnityEngine
             }
         }
         public void Pause() { mPaused = true; }
-        public void Clear() { mCount = 0; }
-        public void Clear(bool withChildren) { mCount = 0; }
-        public void Emit(int count) { mCount += count; }
-        public void Simulate(float t) { mTime += t; }
+        // No particles are kept: a system is alive while it plays.
+        public void Clear() { }
+        public void Clear(bool withChildren) { }
 
         void ForChildren(Action<ParticleSystem> action)
         {
@@ -307,7 +268,6 @@ namespace UnityEngine
             if (mTime >= duration && !loop)
             {
                 mPlaying = false;
-                mCount = 0;
             }
         }
     }

@@ -11,7 +11,6 @@ namespace UnityEngine.SceneManagement
         public string name;
         public int buildIndex;
 
-        public bool isLoaded => true;
     }
 
     public static class SceneManager
@@ -20,7 +19,6 @@ namespace UnityEngine.SceneManagement
         public static event UnityAction<Scene> sceneUnloaded;
         static Scene sActive;
 
-        public static Scene GetActiveScene() => sActive;
 
         public static void LoadScene(string name) { LoadScene(name, LoadSceneMode.Single); }
         public static void LoadScene(int index) { LoadScene(index, LoadSceneMode.Single); }

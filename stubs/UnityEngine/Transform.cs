@@ -20,7 +20,6 @@ namespace UnityEngine
         public Vector3 localPosition { get { return mLocalPosition; } set { mLocalPosition = value; } }
         public Quaternion localRotation { get { return mLocalRotation; } set { mLocalRotation = value; } }
         public Vector3 localScale { get { return mLocalScale; } set { mLocalScale = value; } }
-        public Vector3 localEulerAngles { get { return mLocalRotation.eulerAngles; } set { mLocalRotation = Quaternion.Euler(value); } }
 
         // World position, rotation and scale together, in one walk up the parents.
         internal void World(out Vector3 position, out Quaternion rotation, out Vector3 scale)
@@ -113,8 +112,6 @@ namespace UnityEngine
             mLocalScale = source.mLocalScale;
         }
 
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
-        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
         public void SetSiblingIndex(int index)
         {
             if (mParent != null)
@@ -124,13 +121,6 @@ namespace UnityEngine
             }
         }
         public int GetSiblingIndex() => mParent == null ? 0 : mParent.Children.IndexOf(this);
-        public void DetachChildren()
-        {
-            foreach (Transform c in Children.ToList())
-            {
-                c.SetParent(null);
-            }
-        }
 
         public Transform Find(string path)
         {
@@ -145,18 +135,6 @@ namespace UnityEngine
             }
             return t;
         }
-        public Transform FindChild(string path) => Find(path);
-        public bool IsChildOf(Transform p)
-        {
-            for (Transform t = this; t != null; t = t.mParent)
-            {
-                if (t == p)
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
 
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -170,7 +148,6 @@ namespace UnityEngine
             return new Vector3(Div(q.x, s.x), Div(q.y, s.y), Div(q.z, s.z));
         }
         public Vector3 TransformDirection(Vector3 d) => rotation * d;
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
 
         public void Translate(Vector3 t) { Translate(t, Space.Self); }
         public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
@@ -197,12 +174,6 @@ namespace UnityEngine
             Vector3 a = space == Space.Self ? TransformDirection(axis) : axis;
             rotation = Quaternion.AngleAxis(angle, a) * rotation;
         }
-        public void RotateAround(Vector3 point, Vector3 axis, float angle)
-        {
-            Quaternion q = Quaternion.AngleAxis(angle, axis);
-            position = point + q * (position - point);
-            rotation = q * rotation;
-        }
 
         public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
         public void LookAt(Vector3 target) { LookAt(target, Vector3.up); }
@@ -220,25 +191,9 @@ namespace UnityEngine
     {
         public Vector2 anchoredPosition;
         public Vector2 sizeDelta = new Vector2(100, 100);
-        public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
-        public Vector2 anchorMax = new Vector2(0.5f, 0.5f);
         public Vector2 pivot = new Vector2(0.5f, 0.5f);
-        public Vector2 offsetMin;
-        public Vector2 offsetMax;
 
         public Rect rect => new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);
-        public void SetSizeWithCurrentAnchors(RectTransform.Axis axis, float size)
-        {
-            if (axis == Axis.Horizontal)
-            {
-                sizeDelta.x = size;
-            }
-            else
-            {
-                sizeDelta.y = size;
-            }
-        }
 
-        public enum Axis { Horizontal, Vertical }
     }
 }

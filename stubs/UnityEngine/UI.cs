@@ -5,22 +5,12 @@ using UnityEngine.Events;
 
 namespace UnityEngine
 {
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
 
     public class Canvas : Behaviour
     {
-        public RenderMode renderMode;
-        public Camera worldCamera;
         public int sortingOrder;
-        public float scaleFactor = 1f;
     }
 
-    public class CanvasGroup : Behaviour
-    {
-        public float alpha = 1f;
-        public bool interactable = true;
-        public bool blocksRaycasts = true;
-    }
 }
 
 namespace UnityEngine.UI
@@ -28,28 +18,19 @@ namespace UnityEngine.UI
     public class Graphic : Behaviour
     {
         public Color color = Color.white;
-        public bool raycastTarget = true;
         public Material material;
 
         public RectTransform rectTransform => transform as RectTransform;
-        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { color.a = alpha; }
-        public void CrossFadeColor(Color target, float duration, bool ignoreTimeScale, bool useAlpha) { color = target; }
-        public virtual void SetAllDirty() { }
     }
 
     public class MaskableGraphic : Graphic { }
 
-    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
 
     public class Text : MaskableGraphic
     {
         [SerializeField] string m_Text = "";
         public Font font;
         public int fontSize = 14;
-        public FontStyle fontStyle;
-        public TextAnchor alignment;
-        public bool resizeTextForBestFit;
-        public float lineSpacing = 1f;
 
         public virtual string text
         {
@@ -68,23 +49,12 @@ namespace UnityEngine.UI
     public class Image : MaskableGraphic
     {
         public enum Type { Simple, Sliced, Tiled, Filled }
-        public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
 
         public Sprite sprite;
-        public Sprite overrideSprite;
         public Type type;
-        public FillMethod fillMethod;
-        public float fillAmount = 1f;
-        public bool preserveAspect;
 
-        public void SetNativeSize() { }
     }
 
-    public class RawImage : MaskableGraphic
-    {
-        public Texture texture;
-        public Rect uvRect = new Rect(0, 0, 1, 1);
-    }
 
     public class Selectable : Behaviour
     {
@@ -139,7 +109,6 @@ namespace UnityEngine.UI
 
     public class ToggleGroup : Behaviour
     {
-        public bool allowSwitchOff;
     }
 
     public class Slider : Selectable
@@ -165,24 +134,10 @@ namespace UnityEngine.UI
                 }
             }
         }
-        public float normalizedValue { get { return Mathf.InverseLerp(minValue, maxValue, m_Value); } set { this.value = Mathf.Lerp(minValue, maxValue, value); } }
     }
 
-    public class ScrollRect : Behaviour
-    {
-        public RectTransform content;
-        public Vector2 normalizedPosition;
-        public float horizontalNormalizedPosition;
-        public float verticalNormalizedPosition;
-    }
 
-    public class Shadow : Behaviour
-    {
-        public Color effectColor = Color.black;
-        public Vector2 effectDistance = new Vector2(1, -1);
-    }
 
-    public class Outline : Shadow { }
 }
 
 namespace UnityEngine
