@@ -216,6 +216,25 @@ public class ObstacleTests
     }
 
     [Fact]
+    public void ASquirrelAtTheBottomOfTheBuildingFliesToAWindowOfTheFirstFloors()
+    {
+        using (GameRun game = LevelPlay.AtLevel(Level(new[] { Kind.Squirrel })))
+        {
+            SquirrelMovement squirrel = Pooled(Kind.Squirrel).GetComponent<SquirrelMovement>();
+            MethodInfo pick = typeof(SquirrelMovement).GetMethod("GetWindowLocation", BindingFlags.Instance | BindingFlags.NonPublic);
+            Vector3[] windows = WorldManager.Instance.mLevelManager.ActiveFloors.SelectMany(f => f.Windows).Where(w => w != null).Select(w => w.transform.position).ToArray();
+            for (int i = 0; i < 40; i++)
+            {
+                object[] location = { Vector3.zero };
+                if ((bool)pick.Invoke(squirrel, location))
+                {
+                    Assert.Contains((Vector3)location[0], windows);
+                }
+            }
+        }
+    }
+
+    [Fact]
     public void AWeighedIndexIsDrawnInProportionToItsWeight()
     {
         int[] counts = new int[4];

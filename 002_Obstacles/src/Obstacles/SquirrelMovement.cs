@@ -116,8 +116,8 @@ namespace Obstacles
         {
             int currentIndex = WorldManager.Instance.mAscentManager.CurrentFloorIndex; ;
 
-            // The window floor is picked from one below the current floor up to three above it,
-            // capped below TopFloor - 1; the upper end is excluded.
+            // The window floor is picked from one below the current floor (the first floor at the
+            // bottom) up to three above it, capped below TopFloor - 1; the upper end is excluded.
             int maxWindowIndex = WorldManager.Instance.mLevelManager.TopFloor - 1;
             if(currentIndex + 3 < maxWindowIndex)
             {
@@ -126,7 +126,7 @@ namespace Obstacles
 
             List<Floor> floors = WorldManager.Instance.mLevelManager.ActiveFloors;
 
-            Floor floor = floors[Random.Range( currentIndex - 1 , maxWindowIndex)];
+            Floor floor = floors[Random.Range( Mathf.Max(currentIndex - 1, 0) , maxWindowIndex)];
 
             Window[] windows = floor.Windows;
             // Any slot in the Windows array can be chosen, and an empty slot returns false.
