@@ -123,7 +123,6 @@ namespace UnityEngine
         public bool loop => false;
     }
 
-
     public class StateMachineBehaviour : ScriptableObject
     {
         public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
@@ -148,7 +147,6 @@ namespace UnityEngine
 
         /// <summary>True once the animator has its controller bound (always, here).</summary>
         public bool isInitialized => true;
-
 
         public T GetBehaviour<T>() where T : StateMachineBehaviour =>
             Behaviours.Concat(StateBehaviours.Values.SelectMany(b => b)).OfType<T>().FirstOrDefault();
@@ -243,7 +241,6 @@ namespace UnityEngine
         public int samples;
         public int channels = 1;
     }
-
 
     public class AudioSource : Behaviour
     {

@@ -226,7 +226,6 @@ namespace UnityEngine
             }
             return null;
         }
-
     }
 
     public class WWW : IDisposable

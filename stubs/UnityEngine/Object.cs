@@ -390,7 +390,6 @@ namespace UnityEngine
         public void CancelInvoke(string method) { Invokes.RemoveAll(i => i.Item1 == method); }
         public bool IsInvoking() => Invokes.Count > 0;
         public bool IsInvoking(string method) => Invokes.Any(i => i.Item1 == method);
-
     }
 
     public class ScriptableObject : Object

@@ -70,9 +70,7 @@ namespace UnityEngine
         }
     }
 
-    public class PhysicMaterial : Object
-    {
-    }
+    public class PhysicMaterial : Object { }
 
     public struct Bounds
     {
@@ -189,11 +187,7 @@ namespace UnityEngine
         }
     }
 
-
-
-    public class Joint : Component
-    {
-    }
+    public class Joint : Component { }
 
     public class CharacterJoint : Joint { }
 

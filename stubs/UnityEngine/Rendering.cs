@@ -163,7 +163,6 @@ namespace UnityEngine
         public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
     }
 
-
     public enum LightType { Spot, Directional, Point }
 
     public class Light : Behaviour

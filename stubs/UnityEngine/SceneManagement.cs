@@ -10,7 +10,6 @@ namespace UnityEngine.SceneManagement
     {
         public string name;
         public int buildIndex;
-
     }
 
     public static class SceneManager
@@ -18,7 +17,6 @@ namespace UnityEngine.SceneManagement
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
         public static event UnityAction<Scene> sceneUnloaded;
         static Scene sActive;
-
 
         public static void LoadScene(string name) { LoadScene(name, LoadSceneMode.Single); }
         public static void LoadScene(int index) { LoadScene(index, LoadSceneMode.Single); }

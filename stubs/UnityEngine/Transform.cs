@@ -194,6 +194,5 @@ namespace UnityEngine
         public Vector2 pivot = new Vector2(0.5f, 0.5f);
 
         public Rect rect => new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);
-
     }
 }

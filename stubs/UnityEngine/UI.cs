@@ -5,12 +5,10 @@ using UnityEngine.Events;
 
 namespace UnityEngine
 {
-
     public class Canvas : Behaviour
     {
         public int sortingOrder;
     }
-
 }
 
 namespace UnityEngine.UI
@@ -24,7 +22,6 @@ namespace UnityEngine.UI
     }
 
     public class MaskableGraphic : Graphic { }
-
 
     public class Text : MaskableGraphic
     {
@@ -52,9 +49,7 @@ namespace UnityEngine.UI
 
         public Sprite sprite;
         public Type type;
-
     }
-
 
     public class Selectable : Behaviour
     {
@@ -107,9 +102,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class ToggleGroup : Behaviour
-    {
-    }
+    public class ToggleGroup : Behaviour { }
 
     public class Slider : Selectable
     {
@@ -135,9 +128,6 @@ namespace UnityEngine.UI
             }
         }
     }
-
-
-
 }
 
 namespace UnityEngine
