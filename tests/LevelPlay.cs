@@ -27,8 +27,11 @@ public static class LevelPlay
         WorldManager.Instance.mWorldMapPathFinder.GetComponentsInChildren<BoroughNode>(true).First(b => b.mBuildingModelIndex == 0).Levels[0];
 
     /// <summary>No obstacles fly by (they eat and block pizzas, and customers go unserved): for the tests that serve a whole level.</summary>
-    public static void WithoutObstacles() =>
-        typeof(LevelNode).GetField("mObstacleData", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(FirstLevel(), new ObstacleManager.ObstacleData[0]);
+    public static void WithoutObstacles() => Set(FirstLevel(), "mObstacleData", new ObstacleManager.ObstacleData[0]);
+
+    /// <summary>Sets a private field of a level's data, as the scene's editor did.</summary>
+    public static void Set(object target, string field, object value) =>
+        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
 
     public static Window WaitingCustomer() => WorldManager.Instance.mAscentManager.CurrentFloors.SelectMany(f => f.ActiveWindows)
         .FirstOrDefault(w => w != null && w.CurrentWindowState == Window.WindowState.Open && w.CurrentPerson != null

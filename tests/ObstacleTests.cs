@@ -4,6 +4,7 @@ using System.Reflection;
 using Obstacles;
 using UnityEngine;
 using Xunit;
+using static LevelPlay;
 using Kind = ObstacleManager.Obstacle;
 using Object = UnityEngine.Object;
 
@@ -23,9 +24,6 @@ public class ObstacleTests
         building.Enemies = new[] { Window.EnemyType.None }.Concat(enemies).Select(e => new Window.EnemyData { Type = e, SpawnChance = 1 }).ToArray();
         Set(level, "mBuildingData", building);
     };
-
-    static void Set(object target, string field, object value) =>
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
 
     // Runs frames until the condition holds (a lesson that pauses the game is tapped away); false when it does not within the limit.
     static bool Until(GameRun game, Func<bool> condition, int maxFrames)
