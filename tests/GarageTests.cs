@@ -25,6 +25,8 @@ public class GarageTests
             game.Type("click mBtnNext", "click mBtnBuy");
             Assert.False(world.mUIManager.mPurchaseBox.gameObject.activeSelf);
             Assert.Equal(900, world.mCurrencyManager.Currency);
+            game.Type("back", "back", "frames 20");
+            Assert.False(world.mUIManager.mGaragePartSelect.gameObject.activeInHierarchy || world.mUIManager.mGaragePanelDetails.gameObject.activeSelf);
             Assert.Equal(0, EngineLoop.ExceptionCount);
         }
     }

@@ -35,7 +35,7 @@ public class ProgressTests
                 second.Type("back");
                 Assert.True(second.RunUntil("State: Title", 60), second.Output);
 
-                second.Type("click mMainMenu/mBtnPlay");
+                second.Type("frames 20", "click mMainMenu/mBtnPlay");
                 Assert.True(second.RunUntil("State: World", 60), second.Output);
                 Assert.True(world.mBoroughManager.BoroughByIndex(1).Unlocked);
                 Assert.False(world.mBoroughManager.BoroughByIndex(2).Unlocked);
@@ -55,7 +55,7 @@ public class ProgressTests
             game.Type("back", "back");
             Assert.True(game.RunUntil("State: Title", 60), game.Output);
 
-            game.Type("click mBtnOptions", "click mBtnCheats", "click mBtnReset");
+            game.Type("frames 20", "click mBtnOptions", "click mBtnCheats", "click mBtnReset");
             Assert.False(lessons.HasShownTutorial(GenericTutorialUI.Tutorial.Garage1));
         }
     }

@@ -14,6 +14,8 @@ public class TitleTests
         {
             game.Type("click mBtnPlay");
             Assert.True(game.RunUntil("State: World", 60), game.Output);
+            game.Type("frames 20");
+            Assert.False(Shown("mMainMenu"));
         }
         using (GameRun game = GameRun.AtTitle())
         {
@@ -65,6 +67,8 @@ public class TitleTests
         {
             game.Type("click mBtnOptions", "click HowToPlay");
             Assert.True(game.RunUntil("State: World", 60), game.Output);
+            game.Type("frames 20");
+            Assert.False(Shown("mMainMenu"));
         }
     }
 

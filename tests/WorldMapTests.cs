@@ -28,6 +28,11 @@ public class WorldMapTests
             game.Type("click mBtnPrev", "click mBtnPrev", "back", "frames 5");
             Assert.Equal(0, boroughs.BoroughIndex);
             Assert.False(WorldManager.Instance.mUIManager.mWorldBoroughDetails.gameObject.activeSelf);
+            // Back on a second opened panel closes it too, and stays on the map.
+            int mark = game.Output.Length;
+            game.Type("touch 360 640", "release", "frames 30", "back", "frames 5");
+            Assert.False(WorldManager.Instance.mUIManager.mWorldBoroughDetails.gameObject.activeSelf);
+            Assert.DoesNotContain("State: Title", game.Output.Substring(mark));
             game.Type("touch 360 640", "release", "frames 30", "click mWorldBoroughDetails/mBtnPlay");
             Assert.True(game.RunUntil("State: GamePlay", 30), game.Output);
         }

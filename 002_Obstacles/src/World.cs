@@ -286,12 +286,15 @@ public class World : StateMachine.AState
 
     /// <summary>
     /// Back goes either to the title or to closing the borough details, never both, so each swap
-    /// removes the other pair first.
+    /// removes the other pair first. A back key reaches RemoveDetails twice (directly and through the
+    /// navigation bar), so the title pair is removed too before it is added.
     /// </summary>
     private void SetBackToTitle()
     {
         Signal.RemoveListener("BackPressed", RemoveDetails);
         Signal.RemoveListener("BackButtonPressed", RemoveDetails);
+        Signal.RemoveListener("BackPressed", BackToTitle);
+        Signal.RemoveListener("BackButtonPressed", BackToTitle);
         Signal.AddListener("BackPressed", BackToTitle);
         Signal.AddListener("BackButtonPressed", BackToTitle);
     }

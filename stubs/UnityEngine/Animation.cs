@@ -2,7 +2,7 @@
 // a short time between its behaviours' OnStateEnter and OnStateExit; it plays its default state when it
 // becomes active), legacy Animation (clips play for their length), AudioSource and AudioClip (playing
 // for the clip's length). No art or sound: a clip that the code names and no one made is a blank one of
-// PlaceholderLength.
+// PlaceholderLength. A clip's events call the animated object's behaviours when the clip reaches them.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,6 +15,16 @@ namespace UnityEngine
         public float length = PlaceholderLength;
         public bool legacy = true;
         public WrapMode wrapMode;
+        internal List<AnimationEvent> Events = new List<AnimationEvent>();
+
+        public void AddEvent(AnimationEvent evt) { Events.Add(evt); }
+    }
+
+    /// <summary>A call of functionName on the behaviours of the animated object when its clip reaches time.</summary>
+    public class AnimationEvent
+    {
+        public string functionName;
+        public float time;
     }
 
     public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
@@ -92,7 +102,17 @@ namespace UnityEngine
             {
                 return;
             }
+            float before = mTime;
             mTime += deltaTime;
+            AnimationClip playing = mPlaying;
+            foreach (AnimationEvent e in playing.Events.Where(e => e.time > before && e.time <= mTime).ToList())
+            {
+                gameObject.SendMessage(e.functionName);
+            }
+            if (mPlaying != playing)
+            {
+                return;
+            }
             if (mTime >= mPlaying.length)
             {
                 WrapMode mode = mPlaying.wrapMode != WrapMode.Default ? mPlaying.wrapMode : wrapMode;
