@@ -1,8 +1,8 @@
 // The scenes' wiring, which the engine's editor kept: a walk over the game's components that fills each
 // serialized reference still empty with a blank object named after its field (a child of the object
 // that holds the field). A field of one of the game's own types takes the one already in the same
-// scene or prefab; engine parts (buttons, texts, transforms) are new each time; art and sound are
-// blank placeholders. An array gets one such element (ten of art or sound); a list stays empty; a string is empty.
+// scene or prefab; engine parts (buttons, texts, transforms) and the game's shadowed texts are new
+// each time; art and sound are blank placeholders. An array gets one such element (ten of art or sound); a list stays empty; a string is empty.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -119,7 +119,7 @@ public static class SceneFiller
             }
             else if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract)
             {
-                Component existing = IsGameType(t) || t == typeof(Camera)
+                Component existing = IsGameType(t) && t != typeof(ShadowedText) || t == typeof(Camera)
                     ? roots.SelectMany(r => r.GetComponentsInChildren<Component>(true)).FirstOrDefault(t.IsInstanceOfType)
                     : null;
                 if (existing == null)

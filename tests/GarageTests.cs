@@ -21,6 +21,8 @@ public class GarageTests
             Assert.Equal(900, world.mCurrencyManager.Currency);
             Assert.True(world.UnlockManager.IsEquipped(UnlockManager.TruckUnlockables.Cowboy, UnlockManager.TruckUnlockSlots.Body));
             Assert.Contains("Collect 4 more Cowboy parts", game.Output);
+            Assert.Contains("mTextItemName: Cowboy Body", game.Output);
+            Assert.Contains("mTextPrice: 100", game.Output);
 
             game.Type("click mBtnNext", "click mBtnBuy");
             Assert.False(world.mUIManager.mPurchaseBox.gameObject.activeSelf);

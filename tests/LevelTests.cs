@@ -25,6 +25,8 @@ public class LevelTests
             LevelPlay.Serve(game, () => cleared, 20);
             game.Type("frames 30");
             Assert.Equal(1, top);
+            // The self-launch's hint shows as its panel opens.
+            Assert.True(game.RunUntil("mTextMessage: Fling the octopus at the building!", 150), game.Output);
             Assert.Equal(0, EngineLoop.ExceptionCount);
         }
     }

@@ -12,6 +12,7 @@ public class WorldMapTests
             // The first visit shows the map lesson; a tap sends the truck to the first borough.
             game.Type("click mBtnPlay", "frames 30", "touch 360 640", "release", "frames 10", "back");
             Assert.True(game.RunUntil("State: Title", 60));
+            Assert.Contains("mTextHeader: City Map", game.Output);
 
             game.Type("click mMainMenu/mBtnPlay", "frames 40", "touch 700 640", "release", "frames 60");
             BoroughManager boroughs = WorldManager.Instance.mBoroughManager;

@@ -190,6 +190,10 @@ namespace UnityEngine
             {
                 a.Activated();
             }
+            else if (c is UI.Text text)
+            {
+                text.Show();
+            }
         }
 
         internal static void Disable(GameObject g)

@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine's UI: Canvas, Graphic, Text (a change shown on the console as
-// "NAME: text"), Image, Button (onClick), Toggle (isOn, onValueChanged), Slider. Nothing is drawn.
+// Stand-in for the Unity engine's UI: Canvas, Graphic, Text (shown on the console as "NAME: text" when
+// it changes or comes into view), Image, Button (onClick), Toggle (isOn, onValueChanged), Slider. Nothing is drawn.
 using System;
 using UnityEngine.Events;
 
@@ -28,6 +28,7 @@ namespace UnityEngine.UI
         [SerializeField] string m_Text = "";
         public Font font;
         public int fontSize = 14;
+        [NonSerialized] string mShown = "";
 
         public virtual string text
         {
@@ -37,8 +38,18 @@ namespace UnityEngine.UI
                 if (value != m_Text)
                 {
                     m_Text = value ?? "";
-                    Screen.Show(gameObject, m_Text);
+                    Show();
                 }
+            }
+        }
+
+        /// <summary>Prints the text when it is in view and not printed yet as it stands (on a change, and when its object becomes active).</summary>
+        internal void Show()
+        {
+            if (m_Text != mShown && gameObject.activeInHierarchy)
+            {
+                mShown = m_Text;
+                Screen.Show(gameObject, m_Text);
             }
         }
     }
