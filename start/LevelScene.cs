@@ -74,6 +74,8 @@ public static class LevelScene
         hud.gameObject.AddComponent<RectTransform>().sizeDelta = new Vector2(Screen.width, Screen.height);
         Set(hud, "mImagesMissedCustomers", Enumerable.Range(0, 3).Select(i => Child(hud.gameObject, "mImagesMissedCustomers" + i).AddComponent<UnityEngine.UI.Image>()).ToArray());
         Set(hud, "mMissedIcons", Enumerable.Range(0, 3).Select(i => Child(hud.gameObject, "mMissedIcons" + i).AddComponent<MissedCustomerIcon>()).ToArray());
+        // The pause button is part of the gameplay panel, which the pause menu hides.
+        hud.ButtonPause.transform.SetParent(hud.transform.Find("mGameplay"), false);
 
         // The end screen's own experience bar (the walk lent it the map panel's, hidden by then): a
         // milestone for each of the borough's four levels, filling 100 experience a second.

@@ -45,6 +45,15 @@ public class LevelEndTests
             Assert.Contains("mTitleText: NEW TRUCK PARTS!", game.Output);
             game.Type("frames 5", "back");
             Assert.True(game.RunUntil("State: World", 60), game.Output);
+
+            // The level played again rises after its first section (its slingshot's look-around set anew).
+            int mark = game.Output.Length;
+            game.Type("frames 40", "touch 360 640", "release", "frames 30", "click mWorldBoroughDetails/mBtnPlay");
+            Assert.True(game.RunUntil("mTextCustomers: 10", 300, mark), game.Output.Substring(mark));
+            cleared = 0;
+            LevelPlay.Serve(game, () => cleared, 10);
+            game.Type("frames 120");
+            Assert.Equal(5, world.mAscentManager.CurrentFloorIndex);
             Assert.Equal(0, EngineLoop.ExceptionCount);
 
             using (GameRun next = new GameRun(game.DataPath))
@@ -64,7 +73,9 @@ public class LevelEndTests
         using (GameRun game = LevelPlay.AtLevel())
         {
             GameObject menu = WorldManager.Instance.mUIManager.mHUD.PauseScreen.gameObject;
-            game.Type("frames 10", "click mBtnPause");
+            // A second tap finds the pause button hidden with the gameplay panel.
+            game.Type("frames 10", "click mBtnPause", "click mBtnPause");
+            Assert.Contains("No active button named mBtnPause", game.Output);
             float time = Time.time;
             game.Type("frames 30");
             Assert.True(menu.activeInHierarchy && Time.timeScale == 0f && Time.time == time);
@@ -76,8 +87,7 @@ public class LevelEndTests
             Assert.True(menu.activeInHierarchy && Time.timeScale == 0f);
             game.Type("back");
             Assert.True(!menu.activeInHierarchy && Time.timeScale == 1f);
-            EngineLoop.ApplicationPause(true);
-            game.Type("frames 1");
+            game.Type("background", "frames 30", "foreground");
             Assert.True(menu.activeInHierarchy && Time.timeScale == 0f);
 
             // Reset starts the level again; Quit leaves for the title.

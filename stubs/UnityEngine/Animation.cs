@@ -1,8 +1,9 @@
 // Stand-in for the Unity engine's animation and audio: Animator (parameters; a change plays a state for
 // a short time between its behaviours' OnStateEnter and OnStateExit; it plays its default state when it
-// becomes active), legacy Animation (clips play for their length), AudioSource and AudioClip (playing
-// for the clip's length). No art or sound: a clip that the code names and no one made is a blank one of
-// PlaceholderLength. A clip's events call the animated object's behaviours when the clip reaches them.
+// becomes active, and forgets its parameters when disabled), legacy Animation (clips play for their
+// length), AudioSource and AudioClip (playing for the clip's length). No art or sound: a clip that the
+// code names and no one made is a blank one of PlaceholderLength. A clip's events call the animated
+// object's behaviours when the clip reaches them.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -198,6 +199,9 @@ namespace UnityEngine
             mInState = false;
             Enter(DefaultState);
         }
+
+        // Disabled, or its object deactivated, the animator forgets its parameters, as the engine's does.
+        internal void ResetParameters() { mParameters.Clear(); }
 
         List<StateMachineBehaviour> StateMachine() =>
             Behaviours.Concat(StateBehaviours.TryGetValue(mState.Name ?? "", out List<StateMachineBehaviour> own) ? own : Enumerable.Empty<StateMachineBehaviour>()).ToList();

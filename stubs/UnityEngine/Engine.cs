@@ -215,6 +215,10 @@ namespace UnityEngine
                 // Coroutines end when their object is deactivated.
                 b.StopAllCoroutines();
             }
+            else if (c is Animator a)
+            {
+                a.ResetParameters();
+            }
         }
 
         internal static void AtFrameEnd(Action action) { sAtFrameEnd.Add(action); }
