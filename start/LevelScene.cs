@@ -87,10 +87,13 @@ public static class LevelScene
         Set(end, "mProgressbar", bar);
     }
 
-    // The truck: GameStart gives it its part slots and each slot its models; the tires are one of its own.
-    static void Truck(GameObject truck)
+    // A truck (the gameplay's, the garage's): GameStart gives it its part slots and each slot its models;
+    // the tires are one of its own.
+    internal static TruckEquipManager Truck(GameObject truck)
     {
-        Set(truck.AddComponent<TruckEquipManager>(), "mTires", Child(truck, "mTires").AddComponent<TruckSlot>());
+        TruckEquipManager parts = truck.AddComponent<TruckEquipManager>();
+        Set(parts, "mTires", Child(truck, "mTires").AddComponent<TruckSlot>());
+        return parts;
     }
 
     static OctopusAnimationEvents Events(string start, string end)

@@ -39,6 +39,11 @@ public class ProgressTests
                 Assert.True(second.RunUntil("State: World", 60), second.Output);
                 Assert.True(world.mBoroughManager.BoroughByIndex(1).Unlocked);
                 Assert.False(world.mBoroughManager.BoroughByIndex(2).Unlocked);
+
+                // The next level announces only what it opens: the saved level's unlocks were caught up at the start.
+                second.Type("back", "frames 10", "back", "frames 30", "click mBtnOptions", "click mBtnCheats", "click mBtnExp");
+                Assert.Contains("Theme - TimeMachine", second.Output);
+                Assert.DoesNotContain("Wearable - Cowboy", second.Output);
             }
         }
     }

@@ -9,8 +9,10 @@ public class WorldMapTests
         using (GameRun game = new GameRun())
         {
             Assert.True(game.RunUntil("State: Title"), game.Output);
-            // The first visit shows the map lesson; a tap sends the truck to the first borough.
-            game.Type("click mBtnPlay", "frames 30", "touch 360 640", "release", "frames 10", "back");
+            // The first visit shows the map lesson; a tap sends the truck to the first borough, whose panel opens.
+            game.Type("click mBtnPlay", "frames 30", "touch 360 640", "release", "frames 10");
+            Assert.True(WorldManager.Instance.mUIManager.mWorldBoroughDetails.gameObject.activeSelf);
+            game.Type("back");
             Assert.True(game.RunUntil("State: Title", 60));
             Assert.Contains("mTextHeader: City Map", game.Output);
 
