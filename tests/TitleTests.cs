@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using LanvaZa;
 using UnityEngine;
 using Xunit;
@@ -81,6 +82,10 @@ public class TitleTests
             Assert.Contains("load:file://" + Path.Combine(game.DataPath, "eula.htm"), WebViewObject.Recorded);
             game.Type("click mBackButton");
             Assert.Equal("close", WebViewObject.Recorded[WebViewObject.Recorded.Count - 1]);
+
+            // The back key closes an open page, and only that.
+            game.Type("click Privacy", "click Eula", "back");
+            Assert.True(WebViewObject.Recorded.Last() == "close" && WorldManager.Instance.mUIManager.mMainMenu.Options.gameObject.activeInHierarchy);
         }
     }
 

@@ -198,11 +198,12 @@ public class WebContainerLoader : MonoBehaviour {
 	{
 		if (mWebViewObject != null) {
 			mWebViewObject.Destroy ();
+			mWebViewObject = null;
 		}
 	}
 	
 	public bool WebContentCurrentlyOpen()
 	{
-		return false;
+		return mWebViewObject != null;
 	}
 }

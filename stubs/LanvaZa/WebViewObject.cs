@@ -1,6 +1,7 @@
 // Stand-in for the LanvaZa web-view plugin's native web view, which is not rebuilt: nothing is
 // shown; each call is recorded in Recorded (e.g. "load:file:///...") and logged, the address loaded
-// as "WebView: <url>" and the close as "WebView: closed".
+// as "WebView: <url>" (an android_asset address from the game's StreamingAssets) and the close as
+// "WebView: closed".
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -24,6 +25,12 @@ namespace LanvaZa
 
         public void LoadURL(string url)
         {
+            // On the device, android_asset holds the game's StreamingAssets.
+            const string assets = "file:///android_asset/";
+            if (url.StartsWith(assets))
+            {
+                url = "file://" + System.IO.Path.Combine(Application.streamingAssetsPath, url.Substring(assets.Length));
+            }
             Record("load:" + url, "WebView: " + url);
         }
 
