@@ -347,6 +347,7 @@ public class Window : MonoBehaviour
         CloseWindow();
         Destroy(mCurrentPerson);
         mCurrentPerson = null;
+        mReOpenTime = 0;
     }
 
     /// <summary>
