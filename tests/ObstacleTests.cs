@@ -178,9 +178,8 @@ public class ObstacleTests
         {
             int cleared = 0;
             Signal.AddListener("OpportunityCleared", () => cleared++);
-            // Five floors up: a tap casts as far as the fire point is from the lowest floor, which there reaches past the windows.
-            LevelPlay.Serve(game, () => cleared, 10);
-            Assert.True(Until(game, () => WorldManager.Instance.mAscentManager.CurrentFloorIndex == 5 && LevelPlay.WaitingCustomer() != null, 300));
+            // In the first section, whose windows stand farther from the camera than the fire point from the lowest floor.
+            Assert.True(Until(game, () => LevelPlay.WaitingCustomer() != null, 300));
             Launcher launcher = WorldManager.Instance.mGameplayLauncher;
             launcher.SetLauncher(Launcher.LauncherAugment.RPP);
             Assert.Equal(0.5f, Time.timeScale);
@@ -188,9 +187,10 @@ public class ObstacleTests
             Window window = LevelPlay.WaitingCustomer();
             Vector3 tap = Camera.main.WorldToScreenPoint(window.transform.position);
             game.Type($"touch {tap.x} {tap.y}", "release");
+            Assert.Contains("tap count:0", game.Output);
             Assert.True(Until(game, () => launcher.Type == Launcher.LauncherAugment.BaseLauncher, 100));
             Assert.Equal(1f, Time.timeScale);
-            Assert.True(Until(game, () => cleared == 11, 60), game.Output);
+            Assert.True(Until(game, () => cleared == 1, 60), game.Output);
         }
     }
 

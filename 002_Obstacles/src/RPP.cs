@@ -129,9 +129,9 @@ public class RPP : BaseLauncher, ILauncherTech {
 	}
 	
 	void TapPosition(Vector2 i_position) {
-        // The ray length is the distance from the fire joint to the first active floor, and it
+        // The ray length is the distance from the camera to the first active floor, and it
         // also sets the screen point's depth.
-        float dist = Vector3.Distance(mFireFromJoint.position, WorldManager.Instance.mLevelManager.ActiveFloors[0].transform.position);
+        float dist = Vector3.Distance(Camera.main.transform.position, WorldManager.Instance.mLevelManager.ActiveFloors[0].transform.position);
 
         Vector3 cameraPos = i_position;
         cameraPos.z = dist;
