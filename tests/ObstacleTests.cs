@@ -94,7 +94,7 @@ public class ObstacleTests
             Assert.True(Until(game, () => Object.FindObjectsOfType<Football>().Any(), 150), game.Output);
             Assert.True(Until(game, () => window.CurrentWindowState == Window.WindowState.Open, 150), game.Output);
 
-            // A pizza through the zebra: no more obstacles, the party over the roof, and the lift takes the octopus up to it.
+            // A pizza through the zebra: the windows emptied, no more obstacles, the party over the roof, and the lift takes the octopus up to it.
             Assert.True(Until(game, () =>
             {
                 ActorObstacle zebra = Flying(Kind.Zebra);
@@ -105,6 +105,7 @@ public class ObstacleTests
                 return WorldManager.Instance.mGameplayZerbaParty.activeSelf;
             }, 900), game.Output);
             Assert.False(WorldManager.Instance.mGameplayLauncher.Active);
+            Assert.Null(EnemyWindow());
             Assert.True(Until(game, () => bonus == 1, 300), game.Output);
             Assert.True(WorldManager.Instance.mGameplayLauncher.Active);
             Assert.Equal(0, EngineLoop.ExceptionCount);

@@ -45,6 +45,7 @@ public class ZebraCollision : MonoBehaviour
 
 				WorldManager.Instance.mGameplayLauncher.SetActive(false);
 				WorldManager.Instance.mAscentManager.SetActive(false);
+				WorldManager.Instance.mLevelManager.ClearScreen();
 				WorldManager.Instance.mObstacleManager.SetActive(false);
 
 				// Parent chain camera -> octopus -> scissor lift makes moving the lift carry the
