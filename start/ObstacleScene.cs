@@ -385,7 +385,7 @@ public static class ObstacleScene
         if (enemy is RatEnemy rat)
         {
             // It scratches away what comes within reach of its claws.
-            rat.mDistanceToStratch = 1.5f;
+            rat.mDistanceToStratch = 2f;
             rat.mSlash = Child(g, "mSlash");
             rat.mSlash.SetActive(false);
             Set(rat, "mWait", 0.5f);
