@@ -94,7 +94,7 @@ public class ObstacleTests
             Assert.True(Until(game, () => Object.FindObjectsOfType<Football>().Any(), 150), game.Output);
             Assert.True(Until(game, () => window.CurrentWindowState == Window.WindowState.Open, 150), game.Output);
 
-            // A pizza through the zebra: no more obstacles, the party over the roof, and the lift takes the octopus up to it.
+            // A pizza through the zebra: the windows emptied, no more obstacles, the party over the roof, and the lift takes the octopus up to it.
             Assert.True(Until(game, () =>
             {
                 ActorObstacle zebra = Flying(Kind.Zebra);
@@ -105,6 +105,7 @@ public class ObstacleTests
                 return WorldManager.Instance.mGameplayZerbaParty.activeSelf;
             }, 900), game.Output);
             Assert.False(WorldManager.Instance.mGameplayLauncher.Active);
+            Assert.Null(EnemyWindow());
             Assert.True(Until(game, () => bonus == 1, 300), game.Output);
             Assert.True(WorldManager.Instance.mGameplayLauncher.Active);
             Assert.Equal(0, EngineLoop.ExceptionCount);
@@ -178,9 +179,8 @@ public class ObstacleTests
         {
             int cleared = 0;
             Signal.AddListener("OpportunityCleared", () => cleared++);
-            // Five floors up: a tap casts as far as the fire point is from the lowest floor, which there reaches past the windows.
-            LevelPlay.Serve(game, () => cleared, 10);
-            Assert.True(Until(game, () => WorldManager.Instance.mAscentManager.CurrentFloorIndex == 5 && LevelPlay.WaitingCustomer() != null, 300));
+            // In the first section, whose windows stand farther from the camera than the fire point from the lowest floor.
+            Assert.True(Until(game, () => LevelPlay.WaitingCustomer() != null, 300));
             Launcher launcher = WorldManager.Instance.mGameplayLauncher;
             launcher.SetLauncher(Launcher.LauncherAugment.RPP);
             Assert.Equal(0.5f, Time.timeScale);
@@ -188,9 +188,10 @@ public class ObstacleTests
             Window window = LevelPlay.WaitingCustomer();
             Vector3 tap = Camera.main.WorldToScreenPoint(window.transform.position);
             game.Type($"touch {tap.x} {tap.y}", "release");
+            Assert.Contains("tap count:0", game.Output);
             Assert.True(Until(game, () => launcher.Type == Launcher.LauncherAugment.BaseLauncher, 100));
             Assert.Equal(1f, Time.timeScale);
-            Assert.True(Until(game, () => cleared == 11, 60), game.Output);
+            Assert.True(Until(game, () => cleared == 1, 60), game.Output);
         }
     }
 
