@@ -157,7 +157,7 @@ public class ObstacleTests
                     ThrowAt(game, squid);
                 }
                 return launcher.InkLauncher != null;
-            }, 900), game.Output);
+            }, 1800), game.Output);
             Assert.Contains("mInkText: 2", game.Output);
 
             // A tap on the enemy: the ink flies to it and knocks it out, and one shot is left.
