@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -33,9 +34,9 @@ public static class LevelPlay
     public static void Set(object target, string field, object value) =>
         target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
 
-    public static Window WaitingCustomer() => WorldManager.Instance.mAscentManager.CurrentFloors.SelectMany(f => f.ActiveWindows)
+    public static Window WaitingCustomer(Func<Window, bool> also = null) => WorldManager.Instance.mAscentManager.CurrentFloors.SelectMany(f => f.ActiveWindows)
         .FirstOrDefault(w => w != null && w.CurrentWindowState == Window.WindowState.Open && w.CurrentPerson != null
-            && !w.CurrentPerson.GetComponent<WindowPerson>().Satisfied && !w.IsEnemy);
+            && !w.CurrentPerson.GetComponent<WindowPerson>().Satisfied && !w.IsEnemy && (also == null || also(w)));
 
     // A drag as a player aims: across turns the throw (6 px a degree), down raises the arc (7.1 px a degree).
     public static void ThrowAt(GameRun game, Vector3 target)
@@ -48,14 +49,20 @@ public static class LevelPlay
         game.Type($"touch {x} 400", $"touch {x} {320f - pitch * 1280f / 180f}", "frames 8", "release", "frames 12");
     }
 
-    /// <summary>Throws at waiting customers until the count of cleared ones reaches the number.</summary>
+    /// <summary>
+    /// Throws at waiting customers until the count of cleared ones reaches the number. A customer thrown at is
+    /// left to its pizza for 60 frames (it leaves the octopus about 25 frames after the release): a second
+    /// pizza would find the window empty, and the others would wait meanwhile.
+    /// </summary>
     public static void Serve(GameRun game, Func<int> cleared, int count)
     {
+        Dictionary<GameObject, int> thrown = new Dictionary<GameObject, int>();
         for (int frames = 0; cleared() < count && frames < 3000; frames += 20)
         {
-            Window window = WaitingCustomer();
+            Window window = WaitingCustomer(w => !thrown.TryGetValue(w.CurrentPerson, out int at) || frames - at > 60);
             if (window != null)
             {
+                thrown[window.CurrentPerson] = frames;
                 ThrowAt(game, window.transform.position);
             }
             else
