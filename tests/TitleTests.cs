@@ -1,5 +1,4 @@
 using System.IO;
-using System.Linq;
 using LanvaZa;
 using UnityEngine;
 using Xunit;
@@ -85,7 +84,8 @@ public class TitleTests
 
             // The back key closes an open page, and only that.
             game.Type("click Privacy", "click Eula", "back");
-            Assert.True(WebViewObject.Recorded.Last() == "close" && WorldManager.Instance.mUIManager.mMainMenu.Options.gameObject.activeInHierarchy);
+            Assert.Equal("close", WebViewObject.Recorded[WebViewObject.Recorded.Count - 1]);
+            Assert.True(WorldManager.Instance.mUIManager.mMainMenu.Options.gameObject.activeInHierarchy);
         }
     }
 
