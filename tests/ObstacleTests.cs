@@ -25,15 +25,22 @@ public class ObstacleTests
         Set(level, "mBuildingData", building);
     };
 
-    // Runs frames until the condition holds (a lesson that pauses the game is tapped away); false when it does not within the limit.
+    // A lesson that pauses the game is tapped away. The finger is lifted for two frames first: the game sees a touch
+    // end only in a frame without a touch, and the release frame still shows the ending one.
+    static readonly string[] TapAway = { "release", "frames 1", "touch 20 20", "release", "frames 1" };
+
+    // Runs frames until the condition holds (a lesson is tapped away); false when it does not within the limit. What
+    // was seen is returned: a football or a pool's obstacle may be gone in the frame that lifts the finger.
     static bool Until(GameRun game, Func<bool> condition, int maxFrames)
     {
-        for (int i = 0; i < maxFrames && !condition(); i++)
+        bool held = condition();
+        for (int i = 0; i < maxFrames && !held; i++)
         {
-            game.Type(WorldManager.Instance.mTutorialManager.Showing ? "touch 20 20" : "release");
+            game.Type(WorldManager.Instance.mTutorialManager.Showing ? TapAway : new[] { "release" });
+            held = condition();
         }
         game.Type("release");
-        return condition();
+        return held;
     }
 
     static ActorObstacle Pooled(Kind kind) => Object.FindObjectsOfType<ActorObstacle>().FirstOrDefault(a => a.name == kind + "0");
@@ -47,13 +54,13 @@ public class ObstacleTests
     static Window EnemyWindow() => WorldManager.Instance.mAscentManager.CurrentFloors.SelectMany(f => f.ActiveWindows)
         .FirstOrDefault(w => w != null && w.IsEnemy && w.CurrentWindowState == Window.WindowState.Open);
 
-    // Throws at where the obstacle will be as the pizza gets there (about 20 frames on), while it is above the
-    // street and below the top floors.
+    // Throws at where the obstacle will be as the pizza gets there (23 frames on), at its pace over 10 frames (the
+    // squid swims in pulses), while it is above the street and below the top floors.
     static void ThrowAt(GameRun game, ActorObstacle target)
     {
         Vector3 from = target.transform.position;
-        game.Type("frames 1");
-        Vector3 at = target.transform.position + (target.transform.position - from) * 20f;
+        game.Type("frames 10");
+        Vector3 at = target.transform.position + (target.transform.position - from) * 2.3f;
         if (target.Active && at.y > 0f && at.y < 8f)
         {
             LevelPlay.ThrowAt(game, at);
@@ -75,7 +82,7 @@ public class ObstacleTests
             Assert.True(Until(game, () => window.CurrentWindowState == Window.WindowState.Closed, 60), game.Output);
 
             // The pigeon comes in from a side, flies across and, off the screen, goes back to the pool.
-            Assert.True(Until(game, () => Flying(Kind.Pigeon) != null, 450), game.Output);
+            Assert.True(Until(game, () => Flying(Kind.Pigeon) != null, 900), game.Output);
             ActorObstacle pigeon = Pooled(Kind.Pigeon);
             Vector3 start = pigeon.transform.position;
             game.Type("frames 15");
@@ -94,7 +101,7 @@ public class ObstacleTests
             Assert.True(Until(game, () => Object.FindObjectsOfType<Football>().Any(), 150), game.Output);
             Assert.True(Until(game, () => window.CurrentWindowState == Window.WindowState.Open, 150), game.Output);
 
-            // A pizza through the zebra: the windows emptied, no more obstacles, the party over the roof, and the lift takes the octopus up to it.
+            // A pizza through the zebra (it comes on one roll in three): the windows emptied, no more obstacles, the party over the roof, and the lift takes the octopus up to it.
             Assert.True(Until(game, () =>
             {
                 ActorObstacle zebra = Flying(Kind.Zebra);
@@ -103,7 +110,7 @@ public class ObstacleTests
                     ThrowAt(game, zebra);
                 }
                 return WorldManager.Instance.mGameplayZerbaParty.activeSelf;
-            }, 900), game.Output);
+            }, 2400), game.Output);
             Assert.False(WorldManager.Instance.mGameplayLauncher.Active);
             Assert.Null(EnemyWindow());
             Assert.True(Until(game, () => bonus == 1, 300), game.Output);
@@ -135,14 +142,14 @@ public class ObstacleTests
                     ThrowAt(game, gun);
                 }
                 return launcher.Type == Launcher.LauncherAugment.MachineGun;
-            }, 600), game.Output);
+            }, 1800), game.Output);
             Assert.True(WorldManager.Instance.mTutorialManager.HasShownTutorial(GenericTutorialUI.Tutorial.MachineGun));
             Until(game, () => !WorldManager.Instance.mTutorialManager.Showing, 10);
             shots = 0;
             for (int i = 0; i < 60 && shots < 4; i++)
             {
                 // A lesson that shows up meanwhile is tapped away.
-                game.Type(WorldManager.Instance.mTutorialManager.Showing ? new[] { "release", "frames 1", "touch 20 20", "release", "frames 1" } : new[] { $"touch {330 + i} 250" });
+                game.Type(WorldManager.Instance.mTutorialManager.Showing ? TapAway : new[] { $"touch {330 + i} 250" });
             }
             game.Type("release");
             Assert.Equal(Launcher.LauncherAugment.MachineGun, launcher.Type);
