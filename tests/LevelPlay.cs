@@ -51,8 +51,8 @@ public static class LevelPlay
 
     /// <summary>
     /// Throws at waiting customers until the count of cleared ones reaches the number. A customer thrown at is
-    /// left to its pizza for 60 frames (it leaves the octopus about 25 frames after the release): a second
-    /// pizza would find the window empty, and the others would wait meanwhile.
+    /// left to its pizza for 60 frames (it reaches the window about 14 frames after the release, a few frames
+    /// after the throw is done): a second pizza would find the window empty, and the others would wait meanwhile.
     /// </summary>
     public static void Serve(GameRun game, Func<int> cleared, int count)
     {
