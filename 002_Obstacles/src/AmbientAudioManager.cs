@@ -9,7 +9,7 @@ public class AmbientAudioManager : MonoBehaviour
             _volume = value;
             // Changes apply to the playing track at once and are copied to each newly loaded track
             // in Play.
-            if (currentTrack) currentTrack.source.volume = _volume; } }
+            if (currentTrack) currentTrack.Volume = _volume; } }
     public bool Mute {
         get { return _mute; }
         set { _mute = value;
@@ -50,7 +50,7 @@ public class AmbientAudioManager : MonoBehaviour
 
         currentTrack = LoadAmbientTrack("Audio/SFX/Ambient/" + id);
         currentTrack.source.mute = _mute;
-        currentTrack.source.volume = _volume;
+        currentTrack.Volume = _volume;
         currentTrack.Play();
         currentTrackID = id;
     }

@@ -6,9 +6,15 @@ public class AmbientTrack : MonoBehaviour {
     bool stopped;
     bool destroy;
     float targetVolume;
+    float volume = MAX_VOLUME;
     public AudioSource source { get { return GetComponent<AudioSource>(); } }
     bool _mute;
-    public bool Mute { get { return _mute; } set { _mute = value; } }
+    // Unmuting a track that was not stopped fades it back in, restarting the source that the fade
+    // to zero stopped.
+    public bool Mute { get { return _mute; } set { _mute = value;
+            if (!_mute && !stopped) { targetVolume = volume; if (!source.isPlaying) source.Play(); } } }
+    // The level the track fades to, changed at once while it plays.
+    public float Volume { get { return volume; } set { volume = value; if (!stopped && !_mute) targetVolume = value; } }
     void Update() {
         // Snaps to the target once within FADE_EASE of it, otherwise the proportional step below
         // would only approach it and never land. Stopping happens only after a fade reaches zero.
@@ -17,7 +23,7 @@ public class AmbientTrack : MonoBehaviour {
             if (targetVolume == 0) {
                 source.Stop();
                 if (destroy) {
-                    Destroy(this);
+                    Destroy(gameObject);
                 }
             }
         } else {
@@ -33,7 +39,7 @@ public class AmbientTrack : MonoBehaviour {
         }
     }
     public void Play() {
-        targetVolume = MAX_VOLUME;
+        targetVolume = volume;
         stopped = false;
         source.clip = clip;
         source.volume = 0;

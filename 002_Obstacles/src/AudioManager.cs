@@ -450,12 +450,12 @@ public class AudioManager : MonoBehaviour
         }
     }
     /// <summary>
-    /// Restarts the clip if one source is already playing it; otherwise takes the first idle source
-    /// found before any match. Sources are scanned in order, so a playing source with another clip
-    /// is skipped.
+    /// Restarts the clip if one source is already playing it; otherwise takes the first idle source.
+    /// Sources are scanned in order, so a playing source with another clip is skipped.
     /// </summary>
     public void PlayAudioLoop( AudioClip i_clip )
     {
+        int idle = -1;
         for ( int i = 0 ; i < mAudioSources.Count ; i++)
         {
             if ( mAudioSources[ i ].isPlaying )
@@ -467,19 +467,23 @@ public class AudioManager : MonoBehaviour
                     return;
                 }
             }
-            else
+            else if ( idle < 0 )
             {
-                mAudioSources[ i ].loop = true;
-				mAudioSources[ i ].clip = i_clip;
-				mAudioSources[ i ].Play();
-				return;
+                idle = i;
             }
+        }
+        if ( idle >= 0 )
+        {
+            mAudioSources[ idle ].loop = true;
+            mAudioSources[ idle ].clip = i_clip;
+            mAudioSources[ idle ].Play();
+            return;
         }
         Debug.Log("All Audio sources are used");
     }
     /// <summary>
-    /// Returns at the first playing source, whether or not it holds this clip, so a loop on a later
-    /// source is not stopped if an earlier one is busy with something else.
+    /// Stops the first playing source that holds this clip; sources busy with another clip are
+    /// skipped.
     /// </summary>
     public void StopAudioLoop(AudioClip i_clip)
     {
@@ -491,8 +495,8 @@ public class AudioManager : MonoBehaviour
                 {
                     mAudioSources[i].loop = false;
                     mAudioSources[i].Stop();
+                    return;
                 }
-                return;
             }
         }
         Debug.Log("Could not find audio loop");
@@ -580,8 +584,8 @@ public class AudioManager : MonoBehaviour
     }
 
     /// <summary>
-    /// When every source is busy a new one is created and added to the pool, but this call's clip
-    /// is not played on it; the pool only grows and is never trimmed.
+    /// When every source is busy a new one is created, added to the pool and plays this call's
+    /// clip; the pool only grows and is never trimmed.
     /// </summary>
     private void FindAudioSourceAndPlay(AudioClip clip)
     {
@@ -602,6 +606,8 @@ public class AudioManager : MonoBehaviour
         if ( source != null )
         {
             mAudioSources.Add( source );
+            source.clip = clip;
+            source.Play();
         }
 
     }

@@ -53,6 +53,8 @@ public class BaseLauncher : ILauncherTech
 	public void TouchDown(Vector2 position)
 	{
 		mTouchStarted = true;
+		// Each touch must drag past DeltaMovement again before it can fire.
+		mCanFire = false;
 		mStartScreenSpace = position;
 		// The throw origin is fixed at the bottom-quarter centre of the screen, not where the
 		// finger landed; arc angle and blend values are measured from here.
@@ -139,8 +141,6 @@ public class BaseLauncher : ILauncherTech
 
 	public void TouchEnd(Vector2 position)
 	{
-		// mCanFire is not cleared here, so after one valid drag a later touch can fire without
-		// dragging past DeltaMovement.
 		if (!mTouchStarted || !mCanFire)
 			return;
 

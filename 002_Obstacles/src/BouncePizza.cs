@@ -19,7 +19,7 @@ public class BouncePizza : MonoBehaviour
 			if(rigidbody != null)
 			{
 				// make ball end up going the forward of the launcher
-				Vector3 newForce = rigidbody.transform.forward;
+				Vector3 newForce = WorldManager.Instance.mGameplayLauncher.transform.forward;
 				// Clears incoming velocity so the result does not depend on the angle of arrival.
 				rigidbody.velocity = Vector3.zero;
 				

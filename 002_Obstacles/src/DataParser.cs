@@ -158,7 +158,7 @@ public class DataParser
     }
 
     /// <summary>
-    /// Values are not escaped, so a quote or backslash in any cell yields invalid JSON.
+    /// Backslashes, quotes and line breaks in a cell are escaped, so the file reads back as JSON.
     /// </summary>
     string CreateJsonString()
     {
@@ -175,7 +175,7 @@ public class DataParser
             foreach (string value in list)
             {
                 listIndex++;
-                JsonObj += "\"" + value + "\"";
+                JsonObj += "\"" + value.Replace("\\", "\\\\").Replace("\"", "\\\"").Replace("\n", "\\n") + "\"";
                 if (listIndex != list.Count)
                 {
                     JsonObj += ",";
@@ -196,7 +196,11 @@ public class DataParser
     bool ReadJson()
     {
         mKeyValues.Clear();
-        TextAsset temp = Resources.Load("Json\\" + mJson) as TextAsset;
+        TextAsset temp = Resources.Load("Json/" + mJson) as TextAsset;
+        if (temp == null)
+        {
+            return false;
+        }
         string JsonString = temp.text;
 
         Dictionary<string, object> jsonTable = Json.Deserialize(JsonString) as Dictionary<string, object>;
@@ -242,8 +246,12 @@ public class DataParser
         }
 
 
-        TextAsset temp = Resources.Load("CSV\\" + mCSV) as TextAsset;
-                
+        TextAsset temp = Resources.Load("CSV/" + mCSV) as TextAsset;
+        if (temp == null)
+        {
+            return false;
+        }
+
         using (StreamReader sr = new StreamReader(new MemoryStream(temp.bytes)) )
         {
             while (!sr.EndOfStream)

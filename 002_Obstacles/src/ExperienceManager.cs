@@ -27,7 +27,7 @@ public class ExperienceManager : MonoBehaviour
             {
                 return mLevelExperienceValues[ mLevel + 1 ];
             }
-            return mLevelExperienceValues[ mLevel ];
+            return mLevelExperienceValues[ mLevelExperienceValues.Length - 1 ];
         }
     }
 

@@ -211,11 +211,11 @@ public class Floor : MonoBehaviour
 
     /// <summary>
     /// Picks random slots until it finds one that is not empty and not blocked. With no such slot,
-    /// this loop never ends.
+    /// no money is shown.
     /// </summary>
     public void ShowMoney()
     {
-        if(mTips > 0)
+        if(mTips > 0 && System.Array.Exists(mActiveWindows, w => w != null && !w.Blocked()))
         {
             int randomWindow;
             do

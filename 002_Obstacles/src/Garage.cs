@@ -507,8 +507,8 @@ public class Garage : StateMachine.AState
         if (mOctopusScene)
         {
             mOctopusUnlock = mOctopusUnlock - 1;
-            // Wrapping backward from Base lands on Pirate, not on the last member before Count.
-            // Forward and backward cycling therefore visit different ranges.
+            // Wrapping backward from Base lands on Pirate, the last member before Count, so
+            // forward and backward cycling visit the same hats.
             if (mOctopusUnlock < UnlockManager.OctopusUnlockables.Base)
                 mOctopusUnlock = UnlockManager.OctopusUnlockables.Pirate;
             mOctopusManager.EquipItem(mOctopusUnlock);

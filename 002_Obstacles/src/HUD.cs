@@ -99,7 +99,7 @@ public class HUD : MonoBehaviour
 		
 	/// <summary>
 	/// Pairs with Exit. Every listener added here has to be removed there, or it would fire again
-	/// on the next entry. SecondaryFire is added here but never removed.
+	/// on the next entry.
 	/// </summary>
 	public void OnEnter()
 	{
@@ -169,6 +169,7 @@ public class HUD : MonoBehaviour
 		Signal.RemoveListener("ResumePressed", ResumeGame);
 		Signal.RemoveListener("CurrentFloor", NextSegment);
 		Signal.RemoveListener<int>("UpdateInk", UpdateInkCount);
+		Signal.RemoveListener<Launcher.SecondaryFire, bool>("SecondaryFire", SecondaryFire);
 		Signal.RemoveListener <int, Vector2>("MissedCustomer", MissedIcon);
 		Signal.RemoveListener <Vector3>("CollectedTip", CollectedTip);
 		Signal.RemoveListener("BackButtonPressed", OnBackButtonPressed);

@@ -422,9 +422,8 @@ public class Launcher : MonoBehaviour
         i_target.y = 0;
         mBallistics.transform.rotation = Quaternion.LookRotation(i_target - directionString);
 
-        // Quaternion.y is a component, not degrees, yet UpdateRotations treats mBallisticRotation
-        // as a yaw angle in degrees.
-        mBallisticRotation = mBallistics.transform.rotation.y;
+        // UpdateRotations treats mBallisticRotation as a yaw angle in degrees.
+        mBallisticRotation = mBallistics.transform.rotation.eulerAngles.y;
     }
 
     /// <summary>
@@ -488,14 +487,14 @@ public class Launcher : MonoBehaviour
 
     /// <summary>
     /// VelocityChange ignores mass, so every pizza leaves at PIZZAFORCE along the arc plus a
-    /// sideways mCurve from the last aim-assist pass.
+    /// sideways mCurve (a world X gap) from the last aim-assist pass.
     /// </summary>
     public void FireProjectile(GameObject i_object)
     {
         Rigidbody rb = i_object.GetComponent<Rigidbody>();
         Vector3 verticalForce = PIZZAFORCE * Mathf.Sin(mArcAngle * Mathf.PI / 180) * mBallistics.transform.up;
         Vector3 forwardForce = PIZZAFORCE * Mathf.Cos(mArcAngle * Mathf.PI / 180) * mBallistics.transform.forward;
-        Vector3 horizontalForce = mCurve * mBallistics.transform.right;
+        Vector3 horizontalForce = mCurve * Vector3.right;
 
         rb.AddForce(verticalForce + forwardForce + horizontalForce, ForceMode.VelocityChange);
 
@@ -522,12 +521,13 @@ public class Launcher : MonoBehaviour
     /// <summary>
     /// Samples the arc in steps of 3×fixedDeltaTime until a segment crosses a Floor or
     /// MAXLINEPOINTS is reached. A hit near an open window sets mCurve to the X gap; otherwise
-    /// mCurve keeps its last value.
+    /// mCurve is 0.
     /// </summary>
     public void CreateBallisticArcAimAssist(Transform i_origin, float i_power)
     {
         mArcV2.Clear();
         mArcV3.Clear();
+        mCurve = 0f;
 
         float time = 0.0f;
 
@@ -536,8 +536,8 @@ public class Launcher : MonoBehaviour
         Vector3 end = Vector3.zero;
 
         Vector3 startPoint = mBallistics.transform.position;
-        // The start point is stored at index 0, so mArcV3 runs one ahead of mArcV2 and the last
-        // computed point is never drawn.
+        // The start point is stored at index 0, so mArcV3 runs one ahead of mArcV2 and is drawn
+        // whole.
         mArcV3.Add(startPoint);
         bool hitObject = false;
 
@@ -594,8 +594,8 @@ public class Launcher : MonoBehaviour
             mReticleObject.transform.position = pos;
         }
 
-        mLineRenderer.SetVertexCount(maxPoints);
-        for (int i = 0; i < maxPoints; i++)
+        mLineRenderer.SetVertexCount(mArcV3.Count);
+        for (int i = 0; i < mArcV3.Count; i++)
         {
             mLineRenderer.SetPosition(i, mArcV3[i]);
         }

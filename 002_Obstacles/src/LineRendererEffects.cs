@@ -100,9 +100,8 @@ public class LineRendererEffects : MonoBehaviour {
     }
 
     private void AnimateLine(){
-        // The offset scrolls and wraps back to 1 so it stays within one texture repeat, though it
-        // advances by the fixed timestep every rendered frame.
-        mOffset.x -= Time.fixedDeltaTime * mAnimationSpeed;
+        // The offset scrolls and wraps back to 1 so it stays within one texture repeat.
+        mOffset.x -= Time.deltaTime * mAnimationSpeed;
         if (mOffset.x < 0.0f) {
             mOffset.x = 1.0f;
         }
@@ -116,10 +115,10 @@ public class LineRendererEffects : MonoBehaviour {
             mPlus = !mPlus;
         }
         if(mPlus) {
-            mAlpha += Time.fixedDeltaTime * mPulseSpeed;
+            mAlpha += Time.deltaTime * mPulseSpeed;
         }
         else {
-            mAlpha -= Time.fixedDeltaTime * mPulseSpeed;
+            mAlpha -= Time.deltaTime * mPulseSpeed;
         }
         mColor.a = mAlpha;
         mMaterial.color = mColor;

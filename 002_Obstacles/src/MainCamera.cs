@@ -57,9 +57,8 @@ public class MainCamera : MonoBehaviour {
     public void ChangeFieldOfView(int desiredFieldOfView, float duration){
         float currentFieldOfView = Camera.main.fieldOfView;
         float change = desiredFieldOfView - currentFieldOfView;
-        // The per-frame step is the total change times this frame's delta times duration, so a
-        // larger duration gives a faster change.
-        mFieldOfViewChange = (change * Time.deltaTime) * duration;
+        // The change per second, so the whole change takes the duration; a duration of 0 snaps.
+        mFieldOfViewChange = change / duration;
         mDesiredFieldOfView = desiredFieldOfView;
     }
 
@@ -89,13 +88,13 @@ public class MainCamera : MonoBehaviour {
 
         // Change FOV
         if (mDesiredFieldOfView != Camera.main.fieldOfView ) {
-            // The snap compares against the signed remaining gap, so it assumes the FOV is rising;
-            // while it falls the overshoot test misbehaves.
-            if (mFieldOfViewChange > mDesiredFieldOfView - Camera.main.fieldOfView) {
+            // Snaps once this frame's step reaches the remaining gap, rising or falling.
+            float step = mFieldOfViewChange * Time.deltaTime;
+            if (Mathf.Abs(step) >= Mathf.Abs(mDesiredFieldOfView - Camera.main.fieldOfView)) {
                 Camera.main.fieldOfView = mDesiredFieldOfView;
             }
             else {
-                Camera.main.fieldOfView += mFieldOfViewChange;
+                Camera.main.fieldOfView += step;
             }
         }
 
@@ -183,9 +182,8 @@ public class MainCamera : MonoBehaviour {
     /// </summary>
     private IEnumerator Shake(float duration, float magnitude) {
         float elapsed = 0.0f;
-        // The start position is captured once, so camera moves made during the shake are
-        // overwritten each frame.
-        Vector3 originalCamPos = Camera.main.transform.position;
+        // Only the offset is replaced each frame, so camera moves made during the shake are kept.
+        Vector3 offset = Vector3.zero;
 
         while (elapsed < duration) {
             elapsed += Time.deltaTime;
@@ -198,16 +196,17 @@ public class MainCamera : MonoBehaviour {
             float y = UnityEngine.Random.value * 2.0f - 1.0f;
             x *= magnitude * damper;
             y *= magnitude * damper;
-            Camera.main.transform.position = new Vector3(originalCamPos.x + x, originalCamPos.y + y, originalCamPos.z);
+            Camera.main.transform.position += new Vector3(x, y, 0.0f) - offset;
+            offset = new Vector3(x, y, 0.0f);
 
             if (!mShake) {
-                // Stopping early leaves the camera at its last shaken offset instead of restoring
-                // the original position.
+                // Stopping early takes the last offset off as well.
+                Camera.main.transform.position -= offset;
                 yield break;
             }
             yield return null;
         }
         mShake = false;
-        Camera.main.transform.position = originalCamPos;
+        Camera.main.transform.position -= offset;
     }
 }

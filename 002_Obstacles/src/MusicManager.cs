@@ -22,6 +22,10 @@ public class MusicManager : MonoBehaviour
         {
             Debug.Log("Setting Volume to: " + value.ToString());
             _volume = value;
+            if (currentMusicTrack)
+            {
+                currentMusicTrack.Volume = value;
+            }
         }
     }
 

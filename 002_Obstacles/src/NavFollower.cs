@@ -192,15 +192,15 @@ public class NavFollower : MonoBehaviour
     /// </summary>
     void CloseIn()
     {
-        // Stop moving NavFollower when land on last node
-        Signal.Send("ReachedNode");
-
         float distance = Vector3.Distance(transform.position, mClosePosition);
 
         if (distance > mLastCloseIn)
         {
             mCloseIn = false;
             transform.position = mClosePosition;
+
+            // Stop moving NavFollower when land on last node
+            Signal.Send("ReachedNode");
 
             // Stop moving sound
             AudioManager.Instance.StopAudioLoop(AudioManager.Instance.mTruckLoop[0]);

@@ -26,7 +26,7 @@ public class Octopus : MonoBehaviour
 
     public Transform mCelebrateCameraPosition;
 
-    private Vector2 mStartPosPlinko;
+    private Vector3 mStartPosPlinko;
     private Vector3 mStartPosFly;
     private Quaternion mStartRotPlinko;
     private Quaternion mStartRotFly;

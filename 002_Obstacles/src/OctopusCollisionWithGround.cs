@@ -164,11 +164,11 @@ public class OctopusCollisionWithGround : MonoBehaviour
     private void ClampDownwardSpeed()
     {
         Vector3 vel = mRigidbody.velocity;
-        // Checks speed in either direction, but then always sets it downward, so a fast upward
-        // bounce is turned into a fall at the cap.
+        // Checks speed in either direction and caps it in the direction it has, so a fast upward
+        // bounce is limited, not turned into a fall.
         if (Mathf.Abs(vel.y) > mMaxDownwardVelocity)
         {
-            vel.y = -mMaxDownwardVelocity;
+            vel.y = Mathf.Sign(vel.y) * mMaxDownwardVelocity;
             mRigidbody.velocity = vel;
         }
     }

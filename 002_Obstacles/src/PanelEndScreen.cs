@@ -350,7 +350,10 @@ public class PanelEndScreen : MonoBehaviour
 					{
 						// Plays the default clip on mAnimation, which Update then waits on before
 						// the next step.
-						mAnimation.Play();
+						if ( mAnimation != null )
+						{
+							mAnimation.Play();
+						}
 						if ( mFailed == false )
 						{
 							Signal.Send( "NewHighScore" );

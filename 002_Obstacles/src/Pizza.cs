@@ -24,8 +24,7 @@ public class Pizza : MonoBehaviour {
     private bool mDelivered;
 
     public bool ClusterBomb {
-        // The value is ignored, so assigning false still arms the cluster bomb.
-        set { mClusterBomb = true; }
+        set { mClusterBomb = value; }
     }
 
     public bool UltraMagnetic {

@@ -33,11 +33,11 @@ public class PizzaSplat : MonoBehaviour {
     public bool Active{
         get { return mActive; }
         set {
-            // SetActive runs before the material lookup, and lazy init lets the pool deactivate
-            // splats before their Start.
+            // SetActive runs before the material lookup, which searches inactive children too, and
+            // lazy init lets the pool deactivate splats before their Start.
             mActive = value; this.gameObject.SetActive(mActive);
             if (mMaterial == null) {
-                mMaterial = GetComponentInChildren<Renderer>().material;
+                mMaterial = GetComponentInChildren<Renderer>(true).material;
                 mColor = mMaterial.color;
             }
             if (mActive) {

@@ -134,7 +134,7 @@ public class ProgressBar : MonoBehaviour
 
 			current = mBoroughManager.BoroughByIndex(highVal);
 			next = mBoroughManager.BoroughByIndex(highVal+1);
-			mTextName.text = mBoroughManager.Borough.BoroughName;
+			mTextName.text = (current != null ? current : mBoroughManager.Borough).BoroughName;
 			mImageBorough.sprite = mSpritesBoroughs[highVal];
 		}
 		else
@@ -172,7 +172,7 @@ public class ProgressBar : MonoBehaviour
 		}
 
 
-		BeforeUpdateProgressBar(current.BuildingModelIndex);
+		BeforeUpdateProgressBar(current != null ? current.BuildingModelIndex : 0);
 	}
 
 	public void StartProgress(float i_exp)
@@ -223,20 +223,18 @@ public class ProgressBar : MonoBehaviour
 	{
 		mExpForBar += mIncreaseRate * Time.deltaTime;
 
-		// At the end of the bar, fill is capped, one level is counted and filling stops.
+		// At the end of the bar, or at the target, fill is capped and filling stops; the filler and
+		// the markers below then show it, and the last marker counts the level of a full bar.
 		// ProgressBarUpdateComplete is sent only once per OnEnter.
 		if(mExpForBar >= mExpToFillBar)
 		{
 			mExpForBar = mExpToFillBar;
-			mNewUnlock = true;
 			mUpdateBar = false;
-			++mLevel;
 			if(mBarUpdateComplete == false)
 			{
 				Signal.Send("ProgressBarUpdateComplete");
 				mBarUpdateComplete = true;
 			}
-			return;
 		}
 		else if(mExpForBar > mExpToAdd)
 		{
@@ -247,7 +245,6 @@ public class ProgressBar : MonoBehaviour
 				Signal.Send("ProgressBarUpdateComplete");
 				mBarUpdateComplete = true;
 			}
-			return;
 		}
 		else
 		{

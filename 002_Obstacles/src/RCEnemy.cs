@@ -45,6 +45,11 @@ public class RCEnemy : AttackingEnemy {
         Signal.AddListener("DroneComplete" + mDroneIndex, UpdateRoute);
     }
 
+    void OnDestroy()
+    {
+        Signal.RemoveListener("DroneComplete" + mDroneIndex, UpdateRoute);
+    }
+
     /// <summary>
     /// Each arrival sends "DroneComplete" plus the index, which starts the next leg. Positions wrap
     /// to 0 after the last.

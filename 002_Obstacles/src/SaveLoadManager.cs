@@ -264,12 +264,11 @@ public class SaveLoadManager
         #region Save and Load
         public void Save(BinaryWriter writer)
         {
-            // A field with no data is skipped entirely but still marked clean, so it disappears
-            // from the file.
+            // A field with no data is written with no bytes, so the record's field count holds.
+            mId.Save(writer);                   // write the save id
+            writer.Write(mData != null ? mData.Length : 0);         // num bytes in mData
             if (mData != null)
             {
-                mId.Save(writer);                   // write the save id
-                writer.Write(mData.Length);         // num bytes in mData
                 writer.Write(mData);                // write the data.
             }
 

@@ -24,12 +24,12 @@ public class Translator : MonoBehaviour
 	private DataParser mParser;
 
 	/// <summary>
-	/// Only some cases set mFontIndex; every other language keeps the index from the previous call,
-	/// so a switch from Polish to Greek leaves font slot 2 in use.
+	/// Only some cases set mFontIndex; every other language uses slot 0, the text's own font.
 	/// </summary>
 	public void SetLanguage(SystemLanguage language)
 	{
 		mLanguage = language;
+		mFontIndex = 0;
 		// Languages with no case here, and the three Chinese variants beyond their shared column,
 		// leave mParser.Language at its previous value.
 		switch(mLanguage)

@@ -29,7 +29,7 @@ public class TruckEquipManager : MonoBehaviour {
 
     /// <summary>
     /// Does nothing until Start has built the dictionary. Tires are set from the item only for the
-    /// Tires slot; any other slot resets them to Base and makes them visible.
+    /// Tires slot; any other slot leaves them as they are.
     /// </summary>
     public void EquipItem(UnlockManager.TruckUnlockSlots i_slot, UnlockManager.TruckUnlockables i_item)
     {
@@ -50,7 +50,7 @@ public class TruckEquipManager : MonoBehaviour {
                 mTires.SetEquipItem(UnlockManager.TruckUnlockables.Submarine);
                 mTires.gameObject.SetActive(true);
             }
-            else
+            else if (i_slot == UnlockManager.TruckUnlockSlots.Tires)
             {
                 mTires.SetEquipItem(UnlockManager.TruckUnlockables.Base);
                 mTires.gameObject.SetActive(true);
@@ -91,7 +91,7 @@ public class TruckEquipManager : MonoBehaviour {
                         mTires.SetEquipItem(UnlockManager.TruckUnlockables.Submarine);
                         mTires.gameObject.SetActive(true);
                     }
-                    else
+                    else if (slot == UnlockManager.TruckUnlockSlots.Tires)
                     {
                         mTires.SetEquipItem(UnlockManager.TruckUnlockables.Base);
                         mTires.gameObject.SetActive(true);

@@ -312,9 +312,9 @@ public class UnlockDialogBox : MessageBoxOkCancel
                     WorldManager.Instance.mTutorialManager.SetTutorial(GenericTutorialUI.Tutorial.BoroughUnlock);
                 }
                 BoroughNode bNode = (BoroughNode)newUnlock;
-                // The key is one-based, e.g. index 0 gives "Neighborhood1Name". The index passed
-                // on is zero-based, but SetUnlockTown subtracts 1 again.
-                SetUnlockTown(Translator.Instance.Token("Neighborhood" + (bNode.BuildingModelIndex + 1) + "Name"), bNode.BuildingModelIndex);
+                // The key is one-based, e.g. index 0 gives "Neighborhood1Name", and so is the index
+                // passed on, since SetUnlockTown subtracts 1.
+                SetUnlockTown(Translator.Instance.Token("Neighborhood" + (bNode.BuildingModelIndex + 1) + "Name"), bNode.BuildingModelIndex + 1);
                 #endregion
             }
             else

@@ -261,9 +261,9 @@ public class UnlockManager
 			mUnlockedThemes[i] = false;
 		}
 
-		// The sci-fi counter is reset but mSciFiPartsMod is not, so the delivery bonus keeps its
-		// value until the next load or Space unlock.
+		// The sci-fi counter and its delivery bonus are reset together.
 		mSciFiPartsUnlocked = 0;
+		mSciFiPartsMod = 0;
 	}
 
 	/// <summary>

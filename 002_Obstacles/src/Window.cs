@@ -222,6 +222,7 @@ public class Window : MonoBehaviour
                 if (mPatronsData[i].Type == PatronType.Cowboy && mCurrentPerson == null)
                 {
                     PlacePerson(mPatrons[(int)mPatronsData[i].Type],EnemyType.None);
+                    mCurrentPatronData = mPatronsData[i];
                     return true;
                 }
             }
@@ -254,9 +255,10 @@ public class Window : MonoBehaviour
                 while (attempts > 0 && indexOfPatron(nearbyPatrons, mPatronsData[randomPatronIndex].Type) == -1 || mPatronsData[randomPatronIndex].Type == PatronType.Cowboy)
                 {
                     --attempts;
-                    // A rejected patron keeps weight 1 rather than 0, so it can still be chosen
-                    // and the weighted pick never runs out of entries.
-                    weights[randomPatronIndex] = 1;
+                    // A rejected patron keeps weight 1 rather than 0, so it can still be chosen;
+                    // a Cowboy, never placed here, drops to 0, and with nothing else left the pick
+                    // gives -1.
+                    weights[randomPatronIndex] = mPatronsData[randomPatronIndex].Type == PatronType.Cowboy ? 0 : 1;
                     randomPatronIndex = WeighedIndex.RandomWeighedIndex(weights);
 
                     if (randomPatronIndex == -1)

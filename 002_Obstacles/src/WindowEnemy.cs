@@ -104,10 +104,11 @@ public class WindowEnemy : WindowPerson
         mAnimation.state.Complete -= GoIdle;
         if(!mPatron)
         {
-            // A random start time desynchronises the idle loops of enemies spawned together.
-            mAnimation.state.SetTimeOnTrack(0,Random.Range(0.0f, mAnimation.skeletonDataAsset.GetSkeletonData(true).FindAnimation("Idle").Duration));
             mAnimation.loop = true;
             mAnimation.AnimationName = "Idle";
+            // A random start time, set once Idle plays, desynchronises the idle loops of enemies
+            // spawned together.
+            mAnimation.state.SetTimeOnTrack(0,Random.Range(0.0f, mAnimation.skeletonDataAsset.GetSkeletonData(true).FindAnimation("Idle").Duration));
         }
         else
         {

@@ -223,6 +223,7 @@ public class World : StateMachine.AState
         Signal.RemoveListener("BackButtonPressed",     BackToTitle);
         Signal.RemoveListener("BackButtonPressed",     RemoveDetails);
         Signal.RemoveListener("BackButtonPressed",     OnBackTutorial);
+        Signal.RemoveListener("ReachedNode",           ReachedNode);
 
         mBoroughDetails.OnExit();
 

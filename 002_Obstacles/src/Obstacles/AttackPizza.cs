@@ -49,9 +49,8 @@ namespace Obstacles
 			Vector3 dirForward = transform.right;
 			dirForward.z = 0;
 
-			// Uses the pizza's world position as a direction from the origin, not relative to this
-			// object.
-			Vector3 toPizza = i_pizza.transform.position;
+			// The direction from this object to the pizza.
+			Vector3 toPizza = i_pizza.transform.position - transform.position;
 			toPizza.z = 0;
 			toPizza.Normalize();
 

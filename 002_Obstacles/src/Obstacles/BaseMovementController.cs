@@ -54,7 +54,7 @@ namespace Obstacles
         /// <summary>
         /// Removes the ink listener so the signal no longer calls into this controller.
         /// </summary>
-        public virtual void OnDestory()
+        public virtual void OnDestroy()
         {
             Signal.RemoveListener<ActorObstacle>("Inked", Inked);
         }

@@ -68,7 +68,11 @@ namespace Obstacles
 
         public override void UpdateController()
         {
-            // This runs even while the squirrel is inactive.
+            // Nothing moves while the squirrel is inactive, or inked.
+            if (!mActive)
+            {
+                return;
+            }
             if (!mReachedWindow)
             {
                 MoveToWindow();

@@ -194,17 +194,18 @@ namespace Obstacles
             tempScale.x = distance;
             mLineRenderer.material.mainTextureScale = tempScale;
 
-            // One vertex per whole unit, with fractions dropped. For example, 3.7 units gives 3
-            // vertices spaced 3.7 / 3 ≈ 1.23 apart. A distance under 1 gives 0 vertices, and the
-            // step below would then divide by zero, but the loop does not run.
-            mLineRenderer.SetVertexCount((int)distance);
+            // One segment per whole unit, with fractions dropped and at least one, and a vertex at
+            // each end. For example, 3.7 units gives 3 segments of 3.7 / 3 ≈ 1.23, from the start
+            // up to the spawn point.
+            int segments = Mathf.Max((int)distance, 1);
+            mLineRenderer.SetVertexCount(segments + 1);
 
             Vector3 location = mLineStart.transform.position;
             // update the positions
-            for (int i = 0; i < (int)distance; ++i)
+            for (int i = 0; i <= segments; ++i)
             {
                 mLineRenderer.SetPosition(i, location);
-                location.y += distance / (int)distance;
+                location.y += distance / segments;
             }
         }
 

@@ -36,10 +36,9 @@ namespace Transitions
 					if(mRecTrans.anchoredPosition.y != 0)
 					{
 						Vector2 resultLocation = new Vector2(mRecTrans.anchoredPosition.x, mRecTrans.anchoredPosition.y - (mMoveSpeed * Time.deltaTime));
-						// The position snaps within mCloseEnough. That value should be at least
-						// one frame's step (mMoveSpeed * deltaTime) so the exact end checks can
-						// match.
-						if(resultLocation.y > -mCloseEnough && resultLocation.y < mCloseEnough)
+						// The position snaps within mCloseEnough of the end, or past it, so the
+						// exact end checks match even after a long frame.
+						if(resultLocation.y < mCloseEnough)
 						{
 							resultLocation.y = 0;
 						}
@@ -58,7 +57,7 @@ namespace Transitions
 					{
 						Vector2 resultLocation = new Vector2(mRecTrans.anchoredPosition.x, mRecTrans.anchoredPosition.y + (mMoveSpeed * Time.deltaTime));
 						float difference = (resultLocation.y - mOpenLocation.y);
-						if( difference > -mCloseEnough && difference < mCloseEnough )
+						if( difference > -mCloseEnough )
 						{
 							resultLocation.y = mOpenLocation.y;
 						}
