@@ -9,12 +9,19 @@ public class GarageTests
         using (GameRun game = new GameRun())
         {
             Assert.True(game.RunUntil("State: Title"), game.Output);
+            // The Submarine tires stay on beside a Space roof (a theme after theirs), as the garage puts the saved parts on.
+            UnlockManager unlocks = WorldManager.Instance.UnlockManager;
+            unlocks.Unlock(UnlockManager.TruckUnlockables.Submarine, UnlockManager.TruckUnlockSlots.Tires);
+            unlocks.Equip(UnlockManager.TruckUnlockables.Submarine, UnlockManager.TruckUnlockSlots.Tires);
+            unlocks.Unlock(UnlockManager.TruckUnlockables.Space, UnlockManager.TruckUnlockSlots.Roof);
+            unlocks.Equip(UnlockManager.TruckUnlockables.Space, UnlockManager.TruckUnlockSlots.Roof);
             // A thousand in the bank and level one, which opens the Cowboy parts; the unlock dialogs and their lesson closed.
             game.Type("click mBtnOptions", "click mBtnCheats", "click mBtnMoney", "click mBtnExp",
                 "click mButtonCancel", "click mButtonCancel", "touch 10 10", "release", "click mBtnExit", "frames 30",
                 "click mMainMenu/mBtnShop");
             Assert.True(game.RunUntil("State: Garage", 60), game.Output);
             WorldManager world = WorldManager.Instance;
+            Assert.True(world.mGarageLift.transform.Find("GarageTruck/mTires/Submarine").gameObject.activeSelf);
 
             // The garage lesson shows first; back closes it.
             game.Type("back", "click mBtnBody", "click mBtnNext", "click mBtnBuy", "click mPurchaseBox/mButtonOK");

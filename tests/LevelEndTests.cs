@@ -1,4 +1,6 @@
+using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class LevelEndTests
@@ -64,6 +66,40 @@ public class LevelEndTests
                 Assert.Equal(earned, world.mBoroughManager.BoroughByIndex(0).Levels[0].HighScore);
                 Assert.Equal(level, world.mExperienceManager.Level);
             }
+        }
+    }
+
+    [Fact]
+    public void AFlingAimedAsideHitsItsWindowAndABarFilledToItsEndOpensTheNextBoroughWithItsTown()
+    {
+        // Ten experience short of the first borough's four levels, so the level fills its bar.
+        using (GameRun game = LevelPlay.AtLevel(() => { LevelPlay.WithoutObstacles(); WorldManager.Instance.mExperienceManager.SetLevelExperience(3, 240); }))
+        {
+            WorldManager world = WorldManager.Instance;
+            int cleared = 0;
+            Vector3 hit = Vector3.zero;
+            Signal.AddListener("OpportunityCleared", () => cleared++);
+            Signal.AddListener<Vector3>("HitBuilding", at => hit = world.mGameplayOctopus.mOctopusFly.transform.position);
+            LevelPlay.Serve(game, () => cleared, 20);
+            // Aimed aside, the flung octopus flies at the window that its reticle marks.
+            game.Type("frames 30", "touch 360 400", "touch 200 200", "frames 30");
+            Vector3 aim = world.mGameplayLauncher.ReticleObject.transform.position;
+            game.Type("release");
+            Assert.True(game.RunUntil("mTitleText: AWESOME JOB!", 600), game.Output);
+            Assert.True(Mathf.Abs(aim.x) > 1f && Mathf.Abs(hit.x - aim.x) < 0.5f, $"{aim.x:F3} {hit.x:F3}");
+
+            Transform bar = world.mUIManager.mGameplayEndScreen.transform.Find("mProgressbar");
+            Assert.True(game.RunUntil("mTitleText: NEW", 600), game.Output);
+            Assert.Equal(100f, bar.Find("mImageFiller").GetComponent<Image>().rectTransform.sizeDelta.x);
+            Assert.True(bar.Find("mMilesStones3").GetComponent<MileStone>().Unlocked);
+            game.Type("touch 360 640", "release");
+            for (int i = 0; i < 8 && !game.Output.Contains("mTitleText: NEW NEIGHBORHOOD!"); i++)
+            {
+                game.Type("click mButtonCancel");
+            }
+            Image town = world.mUIManager.mUnlockBox.GetComponentsInChildren<Image>(true).First(image => image.name == "mImageItem");
+            Assert.Equal("mSpriteTowns1", town.sprite.name);
+            Assert.Equal(0, EngineLoop.ExceptionCount);
         }
     }
 

@@ -14,6 +14,8 @@ public class SaveFileTests
             SaveLoadManager writer = new SaveLoadManager();
             writer.Initialize();
             SaveLoadManager.SaveLoadRecord record = writer.GetSaveLoadFile().GetSaveLoadRecord("record", true);
+            // A field made but never set keeps its place in the file.
+            record.GetSaveLoadField("unset", true);
             record.GetSaveLoadField("int", true).Integer = -123456;
             record.GetSaveLoadField("float", true).Float = 2.5f;
             record.GetSaveLoadField("bool", true).Boolean = true;

@@ -53,8 +53,6 @@ public class BaseLauncher : ILauncherTech
 	public void TouchDown(Vector2 position)
 	{
 		mTouchStarted = true;
-		// Each touch must drag past DeltaMovement again before it can fire.
-		mCanFire = false;
 		mStartScreenSpace = position;
 		// The throw origin is fixed at the bottom-quarter centre of the screen, not where the
 		// finger landed; arc angle and blend values are measured from here.
@@ -141,6 +139,9 @@ public class BaseLauncher : ILauncherTech
 
 	public void TouchEnd(Vector2 position)
 	{
+		// mCanFire is not cleared here: the input sends each touch's first TouchContinue in the
+		// frame it begins, and CanFire clears it for a touch that has not dragged past
+		// DeltaMovement.
 		if (!mTouchStarted || !mCanFire)
 			return;
 
