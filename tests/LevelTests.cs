@@ -47,4 +47,33 @@ public class LevelTests
             Assert.Equal(5, WorldManager.Instance.mAscentManager.CurrentFloorIndex);
         }
     }
+
+    [Fact]
+    public void TheAimAssistBendsAThrowOnlyWhenItsArcEndsByAnOpenWindow()
+    {
+        // The laser scope hat turns the aim assist on.
+        using (GameRun game = LevelPlay.AtLevel(() =>
+        {
+            LevelPlay.WithoutObstacles();
+            WorldManager.Instance.UnlockManager.Unlock(UnlockManager.OctopusUnlockables.LazerScope);
+            WorldManager.Instance.UnlockManager.Equip(UnlockManager.OctopusUnlockables.LazerScope);
+        }))
+        {
+            // After a first throw (the launcher is ready), an aim just beside a window bends toward it; the next,
+            // straight down to the street, does not bend.
+            int cleared = 0;
+            Signal.AddListener("OpportunityCleared", () => cleared++);
+            LevelPlay.Serve(game, () => cleared, 1);
+            Window window = null;
+            for (int i = 0; i < 30 && (window = LevelPlay.WaitingCustomer()) == null; i++)
+            {
+                game.Type("frames 10");
+            }
+            LevelPlay.ThrowAt(game, window.transform.position + Vector3.right * 0.8f);
+            game.Type("frames 60", "touch 360 400", "touch 360 700", "frames 60", "release", "frames 1");
+            Vector3 from = WorldManager.Instance.mGameplayLauncher.mFireFromJoint.position;
+            Pizza pizza = UnityEngine.Object.FindObjectsOfType<Pizza>().OrderBy(p => Vector3.Distance(p.transform.position, from)).First();
+            Assert.Equal(0f, pizza.GetComponent<Rigidbody>().velocity.x, 2);
+        }
+    }
 }

@@ -241,6 +241,19 @@ public class ObstacleTests
     }
 
     [Fact]
+    public void TheSuperHerosRopeReachesUpToWhereItHangsFrom()
+    {
+        using (GameRun game = LevelPlay.AtLevel(Level(new[] { Kind.SuperHero })))
+        {
+            Func<SuperHeroMovement> hero = () => Pooled(Kind.SuperHero)?.GetComponent<SuperHeroMovement>();
+            Assert.True(Until(game, () => hero() != null && hero().mLineRenderer.positionCount > 2, 1800), game.Output);
+            Vector3 start = (Vector3)typeof(SuperHeroMovement).GetField("mStartLocation", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(hero());
+            LineRenderer rope = hero().mLineRenderer;
+            Assert.Equal(start.y, rope.Positions[rope.positionCount - 1].y, 1);
+        }
+    }
+
+    [Fact]
     public void AWeighedIndexIsDrawnInProportionToItsWeight()
     {
         int[] counts = new int[4];
