@@ -67,13 +67,13 @@ namespace UnityEngine
         {
             for (DirectoryInfo d = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); d != null; d = d.Parent)
             {
-                string candidate = Path.Combine(d.FullName, "002_Obstacles");
+                string candidate = Path.Combine(d.FullName, "Assets");
                 if (Directory.Exists(candidate))
                 {
                     return candidate;
                 }
             }
-            return Path.Combine(Directory.GetCurrentDirectory(), "002_Obstacles");
+            return Path.Combine(Directory.GetCurrentDirectory(), "Assets");
         }
     }
 
