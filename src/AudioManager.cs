@@ -537,8 +537,7 @@ public class AudioManager : MonoBehaviour
     {
         if (i_clips.Length >= 1)
         {
-            int temp = Random.Range(0, i_clips.Length);
-            i_source.clip = i_clips[temp];
+            i_source.clip = i_clips[Random.Range(0, i_clips.Length)];
             i_source.Play();
         }
     }

@@ -87,7 +87,7 @@ public class BasicUIEffect : MonoBehaviour
 		{
 			// Random.Range with int arguments excludes the max, so any prefab can be picked; an
 			// empty mImagePrefab throws.
-			Image element = (Image)Instantiate(mImagePrefab[Random.Range(0, mImagePrefab.Length)]);
+			Image element = Instantiate(mImagePrefab[Random.Range(0, mImagePrefab.Length)]);
 			element.name = "Particle";
 			element.transform.SetParent(this.transform);
 			element.rectTransform.anchoredPosition = Vector3.zero;

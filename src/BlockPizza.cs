@@ -18,7 +18,7 @@ public class BlockPizza : MonoBehaviour
 		{
 			if(mParticleEffect != null)
 			{
-				ParticleSystem effect  = (ParticleSystem)Instantiate(mParticleEffect);
+				ParticleSystem effect  = Instantiate(mParticleEffect);
 				effect.transform.position = transform.position; 
 			}
 			
