@@ -306,10 +306,10 @@ public class AscentManager : MonoBehaviour
         Signal.AddListener("OctopusMoved", OctopusMoved);
         // The target y is the chosen floor's y plus the lift's current height above the octopus,
         // minus 1.5.
-        Vector3 newLiftPosition2 = RepositionCalculations(liftTransform.gameObject, liftTransform.position.y - WorldManager.Instance.mGameplayOctopus.transform.position.y - 1.5f);
+        Vector3 newLiftPosition = RepositionCalculations(liftTransform.gameObject, liftTransform.position.y - WorldManager.Instance.mGameplayOctopus.transform.position.y - 1.5f);
 
         Hashtable parameters = new Hashtable();
-        parameters.Add("position", newLiftPosition2);
+        parameters.Add("position", newLiftPosition);
 		parameters.Add("oncompletetarget", gameObject);
 		parameters.Add("oncomplete", "OnAscentComplete");
 		parameters.Add("time", 2.5f);

@@ -399,20 +399,20 @@ public class AudioManager : MonoBehaviour
             Debug.Log("No key for obstacle audio: " + i_key);
             return;
         }
-        ObstacleObject obj = mAudioClipObstacles[i_key];
+        ObstacleObject obstacle = mAudioClipObstacles[i_key];
         switch (i_type)
         {
             case ClipType.Idle:
-                if (obj.ClipIdle != null)
-                    PlayAudioClip(mAudioSourcesObstacles, obj.ClipIdle);
+                if (obstacle.ClipIdle != null)
+                    PlayAudioClip(mAudioSourcesObstacles, obstacle.ClipIdle);
                 else
                     Debug.Log("Missing audio for: " + i_key + " type: " + i_type.ToString());
                 break;
             case ClipType.Hit:
                 // Obstacle hits bypass the obstacle pool and use fixed track 3, so the track array
                 // needs at least four entries.
-                if (obj.ClipHit != null)
-                    PlayRandomClip(mAudioSourcesFXTracks[3], obj.ClipHit);
+                if (obstacle.ClipHit != null)
+                    PlayRandomClip(mAudioSourcesFXTracks[3], obstacle.ClipHit);
                 else
                     Debug.Log("Missing audio for: " + i_key + " type: " + i_type.ToString());
                 break;
@@ -523,9 +523,9 @@ public class AudioManager : MonoBehaviour
                 return;
             }
         }
-        AudioSource source1 = i_audio.AudioQueue.Dequeue();
-        PlayRandomClip(source1, i_clip);
-        i_audio.AudioQueue.Enqueue(source1);
+        AudioSource oldestSource = i_audio.AudioQueue.Dequeue();
+        PlayRandomClip(oldestSource, i_clip);
+        i_audio.AudioQueue.Enqueue(oldestSource);
     }
 
 

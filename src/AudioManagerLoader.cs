@@ -14,8 +14,8 @@ public class AudioManagerLoader : MonoBehaviour
 
     private void LoadAudioManager()
     {
-        Object g = Resources.Load("Audio/AudioManager");
-        GameObject am = Instantiate(g) as GameObject;
+        Object prefab = Resources.Load("Audio/AudioManager");
+        GameObject am = Instantiate(prefab) as GameObject;
         // Parents it under this object so it shares this object's lifetime.
         am.transform.parent = this.transform;
     }

@@ -128,19 +128,19 @@ public class BoroughDetailsPanel : MonoBehaviour
 		AudioManager.Instance.PlayEffect(3, AudioManager.BUTTONKEY);
 
 		// Play always starts the borough's first level.
-		int i = 0;
+		int levelIndex = 0;
 		
-		LevelNode level = mBoroughManager.Borough.Levels[i];
+		LevelNode level = mBoroughManager.Borough.Levels[levelIndex];
 
 		// send data to ominutre to track statistics
-		Dictionary<string, string> d = new Dictionary<string, string>();
-		d.Add(BririRen.mSuiteName + ".Map", mBoroughManager.Borough.EnglishBoroughName);
+		Dictionary<string, string> data = new Dictionary<string, string>();
+		data.Add(BririRen.mSuiteName + ".Map", mBoroughManager.Borough.EnglishBoroughName);
 		// Reports the English borough name so analytics stay the same across languages.
-		BririRen.CallOmniture("Map", d);
+		BririRen.CallOmniture("Map", data);
 
 		// set the current level
 		mBoroughManager.Borough.Level = level;
-		mBoroughManager.Borough.LevelIndex = i;
+		mBoroughManager.Borough.LevelIndex = levelIndex;
 
 		// populate spawner preks
 		WorldManager.Instance.mLevelManager.SetSpawningData(level.Building.Patrons, level.Building.Enemies);

@@ -66,13 +66,13 @@ public class CollectedTip : MonoBehaviour
 
 		transform.position = transform.position + (direction * mSpeed * Time.fixedDeltaTime);
 
-		float dt = Vector2.Distance(mTarget.transform.position, transform.position);
+		float distance = Vector2.Distance(mTarget.transform.position, transform.position);
 
 		// Stops once the distance no longer shrinks, meaning the tip reached or overshot the
 		// target; a zero speed also stops it after one step.
-		if (dt < mLastDistance)
+		if (distance < mLastDistance)
 		{
-			mLastDistance = dt;
+			mLastDistance = distance;
 		}
 		else
 		{

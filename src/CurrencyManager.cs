@@ -74,9 +74,9 @@ public class CurrencyManager : MonoBehaviour
         }
         if ( mShowAmount < mTrueAmount )
         {
-            int test = mTrueAmount - mShowAmount;
+            int difference = mTrueAmount - mShowAmount;
             int inc = 1;
-            if ( test > 100 )
+            if ( difference > 100 )
             {
                 inc = 10;
             }
@@ -84,9 +84,9 @@ public class CurrencyManager : MonoBehaviour
         }
         else 
         {
-            int test = mShowAmount - mTrueAmount;
+            int difference = mShowAmount - mTrueAmount;
             int inc = 1;
-            if ( test > 100 )
+            if ( difference > 100 )
             {
                 inc = 10;
             }

@@ -196,12 +196,12 @@ public class DataParser
     bool ReadJson()
     {
         mKeyValues.Clear();
-        TextAsset temp = Resources.Load("Json/" + mJson) as TextAsset;
-        if (temp == null)
+        TextAsset jsonAsset = Resources.Load("Json/" + mJson) as TextAsset;
+        if (jsonAsset == null)
         {
             return false;
         }
-        string JsonString = temp.text;
+        string JsonString = jsonAsset.text;
 
         Dictionary<string, object> jsonTable = Json.Deserialize(JsonString) as Dictionary<string, object>;
 
@@ -216,13 +216,13 @@ public class DataParser
         var it = jsonTable.Keys.GetEnumerator();
         while (it.MoveNext())
         {
-            List<object> r = (List<object>)jsonTable[it.Current];
-            List <string> str = new List<string>(r.Count);
-            for (int i = 0; i < r.Count; i++)
+            List<object> row = (List<object>)jsonTable[it.Current];
+            List <string> values = new List<string>(row.Count);
+            for (int i = 0; i < row.Count; i++)
             {
-                str.Add((string)r[i]);
+                values.Add((string)row[i]);
             }
-            mDataTable.Add(it.Current, str);
+            mDataTable.Add(it.Current, values);
         }
 
         
@@ -246,20 +246,20 @@ public class DataParser
         }
 
 
-        TextAsset temp = Resources.Load("CSV/" + mCSV) as TextAsset;
-        if (temp == null)
+        TextAsset csvAsset = Resources.Load("CSV/" + mCSV) as TextAsset;
+        if (csvAsset == null)
         {
             return false;
         }
 
-        using (StreamReader sr = new StreamReader(new MemoryStream(temp.bytes)) )
+        using (StreamReader sr = new StreamReader(new MemoryStream(csvAsset.bytes)) )
         {
             while (!sr.EndOfStream)
             {
-                string str = sr.ReadLine();
+                string line = sr.ReadLine();
                 // Plain split on commas: real commas, line breaks and quotes inside a cell must be
                 // written as |c|, |nl| and |qt| in the file.
-                string[] val = str.Split(',');
+                string[] val = line.Split(',');
                 string replaceCommaPattern = @"\|c\|";
                 string replaceNewLinePattern = @"\|nl\|";
                 string replaceQuotePattern = @"\|qt\|";

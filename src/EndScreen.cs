@@ -178,12 +178,12 @@ public class EndScreen : StateMachine.AState
     }
     private void PlayPressed()
     {
-        BoroughManager borough = WorldManager.Instance.mBoroughManager;
-        BoroughNode last = borough.LastUnlockedBorough();
+        BoroughManager boroughManager = WorldManager.Instance.mBoroughManager;
+        BoroughNode last = boroughManager.LastUnlockedBorough();
         if (last != null)
         {
             // Moves the truck to the last unlocked borough before returning to the map.
-            Signal.Send<NavNode>("MoveTruckTo", (borough.BoroughByIndex(last.BuildingModelIndex)).GetComponent<NavNode>());
+            Signal.Send<NavNode>("MoveTruckTo", (boroughManager.BoroughByIndex(last.BuildingModelIndex)).GetComponent<NavNode>());
         }
         WorldManager.Instance.mGameFlowStateMachine.JumpToState("World");
     }

@@ -20,11 +20,11 @@ public class FootballEnemy : PeriodicEnemy {
         GameObject newWeapon = Instantiate(mFootball);
         newWeapon.transform.position = mThrowSpot.transform.position;
 
-        Vector3 vel = WorldManager.CalculateForward(gameObject.transform.position, WorldManager.Instance.mGameplayOctopus.transform.position);
+        Vector3 direction = WorldManager.CalculateForward(gameObject.transform.position, WorldManager.Instance.mGameplayOctopus.transform.position);
         Rigidbody rigidBody = newWeapon.GetComponent<Rigidbody>();
 
         // AddForce in its default force mode scales with mass, so mFootballThrowPower depends on
         // the prefab's Rigidbody.
-        rigidBody.AddForce(mFootballThrowPower * vel);
+        rigidBody.AddForce(mFootballThrowPower * direction);
     }
 }
