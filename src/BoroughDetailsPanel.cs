@@ -110,7 +110,7 @@ public class BoroughDetailsPanel : MonoBehaviour
 
 	void OnClickNext()
 	{
-		AudioManager.Instance.PlayEffect(3, AudioManager.BUTTONKEY);
+		AudioManager.Instance.PlayEffect((int)GameplayFX.UIBUTTON, AudioManager.BUTTONKEY);
 		mPathFinder.Next();
 		// Re-enter after moving so lock state, score and arrow buttons reflect the new borough.
 		OnEnter();
@@ -118,14 +118,14 @@ public class BoroughDetailsPanel : MonoBehaviour
 
 	void OnClickPrev()
 	{
-		AudioManager.Instance.PlayEffect(3, AudioManager.BUTTONKEY);
+		AudioManager.Instance.PlayEffect((int)GameplayFX.UIBUTTON, AudioManager.BUTTONKEY);
 		mPathFinder.Prev();
 		OnEnter();
 	}
 
 	void OnClickPlay()
 	{
-		AudioManager.Instance.PlayEffect(3, AudioManager.BUTTONKEY);
+		AudioManager.Instance.PlayEffect((int)GameplayFX.UIBUTTON, AudioManager.BUTTONKEY);
 
 		// Play always starts the borough's first level.
 		int levelIndex = 0;
