@@ -232,7 +232,7 @@ public class GamePlay : StateMachine.AState
     {
         // Picks a random effect prefab and a random location each call; both arrays must be
         // non-empty.
-        ParticleSystem system = (ParticleSystem)GameObject.Instantiate(mParticleSystems[UnityEngine.Random.Range(0, mParticleSystems.Length)]);
+        ParticleSystem system = GameObject.Instantiate(mParticleSystems[UnityEngine.Random.Range(0, mParticleSystems.Length)]);
         system.transform.position = mFireworkLocations[UnityEngine.Random.Range(0, mFireworkLocations.Length)].transform.position;
         AudioManager.Instance.PlayEffect(1, "Explosion");
     }

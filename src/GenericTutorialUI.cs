@@ -171,7 +171,7 @@ public class GenericTutorialUI : MonoBehaviour
 
 			if (tutorial.mCustomPrefab != null)
 			{
-				mCustomTutorialObject = Instantiate(tutorial.mCustomPrefab) as GameObject;
+				mCustomTutorialObject = Instantiate(tutorial.mCustomPrefab);
 				// Passing false keeps the prefab's local layout, so it lines up inside this panel
 				// instead of keeping its world position.
 				mCustomTutorialObject.transform.SetParent(gameObject.transform, false);
@@ -181,7 +181,7 @@ public class GenericTutorialUI : MonoBehaviour
 				mScrim.gameObject.SetActive(false);
 				// The custom scrim is created without a parent, so it sits outside this panel.
 				// Only ClearOld destroys it.
-				mCustomScrim = Instantiate(tutorial.mCustomScrim) as GameObject;
+				mCustomScrim = Instantiate(tutorial.mCustomScrim);
 				// The gameplay UI is hidden only if it was visible. The flag records this, so
 				// ClearOld re-enables only what this panel turned off.
 				if (WorldManager.Instance.mUIManager.mGamepalyUI.activeSelf)

@@ -292,7 +292,7 @@ public class Launcher : MonoBehaviour
 
         mArcV2 = new List<Vector2>();
         mArcV3 = new List<Vector3>();
-        mHoldPizza = GameObject.Instantiate(mHoldPizzaPrefab) as GameObject;
+        mHoldPizza = GameObject.Instantiate(mHoldPizzaPrefab);
         mHoldPizza.SetActive(false);
 
         mAimerRet.GetComponentInChildren<Renderer>().sortingOrder = 3;
@@ -688,14 +688,14 @@ public class Launcher : MonoBehaviour
 
     public GameObject CreateTapAimer(Vector3 i_location)
     {
-        GameObject tapAimer = Instantiate(mTapAimerPrefab) as GameObject;
+        GameObject tapAimer = Instantiate(mTapAimerPrefab);
         tapAimer.transform.position = i_location;
         return tapAimer;
     }
 
     public GameObject CreateTargetIcon(Vector3 i_location)
     {
-        GameObject Target = Instantiate(mRPPTargetPrefab) as GameObject;
+        GameObject Target = Instantiate(mRPPTargetPrefab);
         Target.transform.position = i_location;
         return Target;
     }

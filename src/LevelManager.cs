@@ -163,7 +163,7 @@ public class LevelManager : MonoBehaviour
                 floor = mFloors[index];
             }
 
-            GameObject f = (GameObject)Instantiate(floor);	//instantiate the floor prefab
+            GameObject f = Instantiate(floor);	//instantiate the floor prefab
             f.name = "Floor " + i;
             f.transform.parent = building.transform;
             // Each floor is centred half its collider height above the running height, so floors
