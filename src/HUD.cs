@@ -297,8 +297,7 @@ public class HUD : MonoBehaviour
 
 	private void CollectedTip(Vector3 i_pos)
 	{
-		CollectedTip ct = GetCollectTip();
-		ct.SetTarget(mTextBank.rectTransform, i_pos); 
+		GetCollectTip().SetTarget(mTextBank.rectTransform, i_pos); 
 	}
 
 	private void MissedIcon(int i_number, Vector2 i_viewport)
@@ -308,17 +307,16 @@ public class HUD : MonoBehaviour
 		missedIcon.gameObject.SetActive(true);
 		missedIcon.transform.SetParent(transform); // For display purposes temporarily
 
-		RectTransform rectself = GetComponent<RectTransform>();
-		Rect pos = rectself.rect;
+		Rect rect = GetComponent<RectTransform>().rect;
 
 		// Converts viewport (0..1, origin bottom-left) into an offset from the HUD centre, for
 		// example x 0.75 on an 800-wide rect gives +200. The y expression simplifies to (y - 0.5)
 		// times the height.
 		float x = i_viewport.x - 0.5f;
-		x = pos.width * x;
+		x = rect.width * x;
 
 		float y = .5f - (1f - i_viewport.y);
-		y = pos.height * y;
+		y = rect.height * y;
 
 		missedIcon.RecTrans.anchoredPosition = new Vector2(x, y);
 

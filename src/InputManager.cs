@@ -75,8 +75,7 @@ public class InputManager : MonoBehaviour
     {
         if ( Input.touchCount == 1 )
         {
-            Touch Touch = Input.GetTouch( 0 );
-            TouchDown( Touch.position );
+            TouchDown( Input.GetTouch( 0 ).position );
         }
         else if ( mTouching )
         {
@@ -138,9 +137,7 @@ public class InputManager : MonoBehaviour
     {
         if ( mTouching )
         {
-            Vector2 touch = Vector2.zero;
-            touch = Input.GetTouch( 0 ).position;
-            return touch;
+            return Input.GetTouch( 0 ).position;
         }
         else
         {

@@ -541,8 +541,6 @@ public class Launcher : MonoBehaviour
         mArcV3.Add(startPoint);
         bool hitObject = false;
 
-        int maxPoints = 0;
-
         for (int i = 0; !hitObject && i < MAXLINEPOINTS; i++)
         {
             mArcV2.Add(BallisticArc(time, i_power, mArcAngle));
@@ -563,15 +561,12 @@ public class Launcher : MonoBehaviour
 
                 if (DistanceToWindows(floorHit, end, ref windowPosition))
                 {
-                    float dist = windowPosition.x - endPoint.x;
-
-                    mCurve = dist;
+                    mCurve = windowPosition.x - endPoint.x;
                 }
             }
 
             startPoint = endPoint;
             time += Time.fixedDeltaTime * 3;
-            maxPoints = i + 1;
         }
 
         if (!hitObject)
