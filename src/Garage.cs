@@ -335,9 +335,9 @@ public class Garage : StateMachine.AState
     {
         for (int i = 0; i < (int)UnlockManager.TruckUnlockables.Count; ++i)
         {
-            UnlockManager.TruckUnlockables dummy = (UnlockManager.TruckUnlockables)i;
-            if (mUnlockManager.IsEquipped(dummy, i_slot))
-                return dummy;
+            UnlockManager.TruckUnlockables unlockable = (UnlockManager.TruckUnlockables)i;
+            if (mUnlockManager.IsEquipped(unlockable, i_slot))
+                return unlockable;
         }
 
         return UnlockManager.TruckUnlockables.Base;

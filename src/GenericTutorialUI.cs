@@ -59,13 +59,13 @@ public class GenericTutorialUI : MonoBehaviour
 			mCustomPrefab = null;
 			mCustomScrim = null;
 		}
-		public GenericTutorial(Sprite sprite, string header, string body, GameObject customPrefab, GameObject useCustomScrim = null)
+		public GenericTutorial(Sprite sprite, string header, string body, GameObject customPrefab, GameObject customScrim = null)
 		{
 			mSprite = sprite;
 			mHeader = header;
 			mBody = body;
 			mCustomPrefab = customPrefab;
-			mCustomScrim = useCustomScrim;
+			mCustomScrim = customScrim;
 		}
 	}
 

@@ -257,9 +257,9 @@ public class HUD : MonoBehaviour
 			mCollectedTipIndex = 0;
 		}
 
-		CollectedTip cash = mCollectTipPool[mCollectedTipIndex];
+		CollectedTip tip = mCollectTipPool[mCollectedTipIndex];
 		mCollectedTipIndex++;
-		return cash;
+		return tip;
 	}
 	private void OnEnterMoneyPool()
 	{

@@ -90,9 +90,9 @@ public class InputManager : MonoBehaviour
         Signal.Send<Vector2>( "TouchEnd" , mLastTouchPoint );
     }
 
-    private void OnTouchBegin(Vector2 t)
+    private void OnTouchBegin(Vector2 point)
     {
-        Signal.Send<Vector2>("TouchBegin", t);
+        Signal.Send<Vector2>("TouchBegin", point);
     }
 
     private void CheckKeyboardInputs()
@@ -115,9 +115,9 @@ public class InputManager : MonoBehaviour
     {
         if ( mTouching )
         {
-            Vector2 output = mLastTouchPoint;
+            Vector2 previousPoint = mLastTouchPoint;
             mLastTouchPoint = Input.GetTouch( 0 ).position;
-            return output;
+            return previousPoint;
         }
         else
         {
@@ -151,25 +151,25 @@ public class InputManager : MonoBehaviour
     /// last point. Once distance from the start exceeds mDragTolerance, swiping stays set until
     /// release.
     /// </summary>
-    private void TouchDown( Vector2 t )
+    private void TouchDown( Vector2 point )
     {
         if ( !mTouching )
         {
-            mTouchBeginPoint = t;
-            mLastTouchPoint = t;
-            mTouchDown = t;
-            OnTouchBegin(t);
+            mTouchBeginPoint = point;
+            mLastTouchPoint = point;
+            mTouchDown = point;
+            OnTouchBegin(point);
         }
         else
         {
             DeltaLastTouchPosition();
         }
         mTouching = true;
-        if ( Vector2.Distance( mTouchDown , t ) > mDragTolerance )
+        if ( Vector2.Distance( mTouchDown , point ) > mDragTolerance )
         {
             mSwiping = true;
         }
 
-        Signal.Send<Vector2>( "TouchDownAlt" , t );
+        Signal.Send<Vector2>( "TouchDownAlt" , point );
     }
 }

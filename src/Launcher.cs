@@ -346,11 +346,11 @@ public class Launcher : MonoBehaviour
     /// Ammo is the number of ink hits allowed; TouchStart drops the ink launcher when it falls
     /// below 1.
     /// </summary>
-    public void SetSecondaryFire(Launcher.SecondaryFire inkLauncher, int Ammo)
+    public void SetSecondaryFire(Launcher.SecondaryFire fireMode, int Ammo)
     {
         mSecondaryFireShots = Ammo;
         Signal.Send<int>("UpdateInk", mSecondaryFireShots);
-        mInkLauncher = mSecondaryFireModes[(int)inkLauncher];
+        mInkLauncher = mSecondaryFireModes[(int)fireMode];
     }
 
     public void ClearSecondaryFire()
@@ -417,10 +417,10 @@ public class Launcher : MonoBehaviour
 
     public void AimAtLocation(Vector3 i_target)
     {
-        Vector3 directionString = mBallistics.transform.position;
-        directionString.y = 0;
+        Vector3 origin = mBallistics.transform.position;
+        origin.y = 0;
         i_target.y = 0;
-        mBallistics.transform.rotation = Quaternion.LookRotation(i_target - directionString);
+        mBallistics.transform.rotation = Quaternion.LookRotation(i_target - origin);
 
         // UpdateRotations treats mBallisticRotation as a yaw angle in degrees.
         mBallisticRotation = mBallistics.transform.rotation.eulerAngles.y;

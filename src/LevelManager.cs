@@ -120,9 +120,9 @@ public class LevelManager : MonoBehaviour
     /// A position of zero marks the playable tower; any other position builds a background tower.
     /// Returns the total height, or -1 if a playable tower already exists.
     /// </summary>
-    public float BuildLevel(Vector3 position, int floors, int windows, int index)
+    public float BuildLevel(Vector3 position, int floors, int windows, int modelIndex)
     {
-        mModelIndex = index;
+        mModelIndex = modelIndex;
 
         if (mBuilding != null && position == Vector3.zero)
         {
@@ -152,28 +152,28 @@ public class LevelManager : MonoBehaviour
 
             if (i == 0)
             {
-                floor = mGroundFloor[index];
+                floor = mGroundFloor[modelIndex];
             }
             else if (i == floors + 1)
             {
-                floor = mRoofs[index];
+                floor = mRoofs[modelIndex];
             }
             else
             {
-                floor = mFloors[index];
+                floor = mFloors[modelIndex];
             }
 
-            GameObject f = Instantiate(floor);	//instantiate the floor prefab
-            f.name = "Floor " + i;
-            f.transform.parent = building.transform;
+            GameObject floorObject = Instantiate(floor);	//instantiate the floor prefab
+            floorObject.name = "Floor " + i;
+            floorObject.transform.parent = building.transform;
             // Each floor is centred half its collider height above the running height, so floors
             // stack without a gap or overlap.
-            f.transform.localPosition = new Vector3(0, BuildingHeight + f.GetComponent<BoxCollider>().bounds.extents.y, 0);
-            BuildingHeight += f.GetComponent<BoxCollider>().bounds.extents.y * 2f;
+            floorObject.transform.localPosition = new Vector3(0, BuildingHeight + floorObject.GetComponent<BoxCollider>().bounds.extents.y, 0);
+            BuildingHeight += floorObject.GetComponent<BoxCollider>().bounds.extents.y * 2f;
 
             
             //build the floor
-            Floor floorComp = f.GetComponent<Floor>();
+            Floor floorComp = floorObject.GetComponent<Floor>();
 
             floorComp.Index = i;
             floorComp.SetupPlinko(i);
@@ -245,7 +245,7 @@ public class LevelManager : MonoBehaviour
             }
             else if (i == floors + 1 && position == Vector3.zero)
             {
-                mRoof = f;
+                mRoof = floorObject;
             }
         }
 
