@@ -1,6 +1,5 @@
 /// <summary>
-/// Effect tracks of AudioManager.PlayEffect; UIBUTTON is the track every other button press passes
-/// as 3.
+/// Effect tracks of AudioManager.PlayEffect; UIBUTTON is the track that button presses play on.
 /// </summary>
 public enum GameplayFX
 {

@@ -262,16 +262,15 @@ public class Garage : StateMachine.AState
 
     private void SetStringsFromTranslator()
     {
-        // Every truck slot uses the same detail text. The array sizes here (5, 8, 11) must grow
-        // with the slot and item enums, or indexing by a new member throws.
-        mStrSlotsDetails = new string[5];
+        // Every truck slot uses the same detail text. Each array is sized by its enum's Count.
+        mStrSlotsDetails = new string[(int)UnlockManager.TruckUnlockSlots.Count];
         mStrSlotsDetails[(int)UnlockManager.TruckUnlockSlots.Body] = Translator.Instance.Token("TruckDescription2");
         mStrSlotsDetails[(int)UnlockManager.TruckUnlockSlots.Bumbers] = Translator.Instance.Token("TruckDescription2");
         mStrSlotsDetails[(int)UnlockManager.TruckUnlockSlots.Roof] = Translator.Instance.Token("TruckDescription2");
         mStrSlotsDetails[(int)UnlockManager.TruckUnlockSlots.Tires] = Translator.Instance.Token("TruckDescription2");
         mStrSlotsDetails[(int)UnlockManager.TruckUnlockSlots.Sign] = Translator.Instance.Token("TruckDescription2");
 
-        mStrTruckUnlocks = new string[8];
+        mStrTruckUnlocks = new string[(int)UnlockManager.TruckUnlockables.Count];
         mStrTruckUnlocks[(int)UnlockManager.TruckUnlockables.Base] = Translator.Instance.Token("TruckUnlock_Base");
         mStrTruckUnlocks[(int)UnlockManager.TruckUnlockables.Hippy] = Translator.Instance.Token("TruckUnlock_Hippy");
         mStrTruckUnlocks[(int) UnlockManager.TruckUnlockables.Dino] = Translator.Instance.Token("TruckUnlock_Dino");
@@ -281,7 +280,7 @@ public class Garage : StateMachine.AState
         mStrTruckUnlocks[(int) UnlockManager.TruckUnlockables.Submarine] = Translator.Instance.Token("TruckUnlock_Submarine");
         mStrTruckUnlocks[(int) UnlockManager.TruckUnlockables.Space] = Translator.Instance.Token("TruckUnlock_Space");
 
-        mStrTruckDescriptions = new string[8];
+        mStrTruckDescriptions = new string[(int)UnlockManager.TruckUnlockables.Count];
         mStrTruckDescriptions[(int)UnlockManager.TruckUnlockables.Base] = Translator.Instance.Token("TruckUnlock_Base_Description");
         mStrTruckDescriptions[(int)UnlockManager.TruckUnlockables.Cowboy] = Translator.Instance.Token("TruckUnlock_Cowboy_Description");
         mStrTruckDescriptions[(int)UnlockManager.TruckUnlockables.Dino] = Translator.Instance.Token("TruckUnlock_Dino_Description");
@@ -291,7 +290,7 @@ public class Garage : StateMachine.AState
         mStrTruckDescriptions[(int)UnlockManager.TruckUnlockables.Submarine] = Translator.Instance.Token("TruckUnlock_Submarine_Description");
         mStrTruckDescriptions[(int)UnlockManager.TruckUnlockables.TimeMachine] = Translator.Instance.Token("TruckUnlock_TimeMachine_Description");
         
-        mStrTruckUnlocksDescriptions = new string[8];
+        mStrTruckUnlocksDescriptions = new string[(int)UnlockManager.TruckUnlockables.Count];
         mStrTruckUnlocksDescriptions[(int)UnlockManager.TruckUnlockables.Base] = Translator.Instance.Token("TruckUnlock_Base_Description");
         mStrTruckUnlocksDescriptions[(int)UnlockManager.TruckUnlockables.Cowboy] = Translator.Instance.Token("TruckUnlock_Cowboy_DescriptionUnlocked");
         mStrTruckUnlocksDescriptions[(int)UnlockManager.TruckUnlockables.Dino] = Translator.Instance.Token("TruckUnlock_Dino_DescriptionUnlocked");
@@ -301,7 +300,7 @@ public class Garage : StateMachine.AState
         mStrTruckUnlocksDescriptions[(int)UnlockManager.TruckUnlockables.Submarine] = Translator.Instance.Token("TruckUnlock_Submarine_DescriptionUnlocked");
         mStrTruckUnlocksDescriptions[(int)UnlockManager.TruckUnlockables.TimeMachine] = Translator.Instance.Token("TruckUnlock_TimeMachine_DescriptionUnlocked");
         
-        mStrHatUnlocks = new string[11];
+        mStrHatUnlocks = new string[(int)UnlockManager.OctopusUnlockables.Count];
         mStrHatUnlocks[(int)UnlockManager.OctopusUnlockables.Base] = Translator.Instance.Token("HatUnlock_Base");
         mStrHatUnlocks[(int)UnlockManager.OctopusUnlockables.WahooPunch] = Translator.Instance.Token("HatUnlock_WahooPunch");
         mStrHatUnlocks[(int)UnlockManager.OctopusUnlockables.Space] = Translator.Instance.Token("HatUnlock_Space");
@@ -313,7 +312,7 @@ public class Garage : StateMachine.AState
         mStrHatUnlocks[(int)UnlockManager.OctopusUnlockables.LazerScope] = Translator.Instance.Token("HatUnlock_LazerScope");
         mStrHatUnlocks[(int)UnlockManager.OctopusUnlockables.Cowboy] = Translator.Instance.Token("HatUnlock_Cowboy");
         mStrHatUnlocks[(int)UnlockManager.OctopusUnlockables.Football] = Translator.Instance.Token("HatUnlock_Football");
-        mStrHatDetails = new string[11];
+        mStrHatDetails = new string[(int)UnlockManager.OctopusUnlockables.Count];
         mStrHatDetails[(int)UnlockManager.OctopusUnlockables.Base] = Translator.Instance.Token("HatUnlock_BaseD");
         mStrHatDetails[(int)UnlockManager.OctopusUnlockables.WahooPunch] = Translator.Instance.Token("HatUnlock_WahooPunchD");
         mStrHatDetails[(int)UnlockManager.OctopusUnlockables.Space] = Translator.Instance.Token("HatUnlock_SpaceD");
@@ -374,7 +373,7 @@ public class Garage : StateMachine.AState
     {
         // Unregisters both dismiss listeners first, so that a second touch cannot wire up the
         // garage listeners twice.
-        AudioManager.Instance.PlayEffect(3, AudioManager.BUTTONKEY);
+        AudioManager.Instance.PlayEffect((int)GameplayFX.UIBUTTON, AudioManager.BUTTONKEY);
         Signal.RemoveListener<Vector2>("TouchBegin", OnTouchTutorial);
         Signal.RemoveListener("BackButtonPressed", OnBackTutorial);
         SetNonTutorial();
@@ -382,7 +381,7 @@ public class Garage : StateMachine.AState
 
     private void OnClickOctopus()
     {
-        AudioManager.Instance.PlayEffect(3, AudioManager.BUTTONKEY);
+        AudioManager.Instance.PlayEffect((int)GameplayFX.UIBUTTON, AudioManager.BUTTONKEY);
         mPartSelector.OnExit();
         
         mPanelDetails.OnEnter();
@@ -403,7 +402,7 @@ public class Garage : StateMachine.AState
 
     private void OnClickAssignPart()
     {
-        AudioManager.Instance.PlayEffect(3, AudioManager.BUTTONKEY);
+        AudioManager.Instance.PlayEffect((int)GameplayFX.UIBUTTON, AudioManager.BUTTONKEY);
 
         // The truck introduction line plays only the first time a slot is opened during a visit.
         // The flag is reset in Enter.
@@ -449,7 +448,7 @@ public class Garage : StateMachine.AState
     /// </summary>
     private void OnClickBack()
     {
-        AudioManager.Instance.PlayEffect(3, AudioManager.BUTTONKEY);
+        AudioManager.Instance.PlayEffect((int)GameplayFX.UIBUTTON, AudioManager.BUTTONKEY);
         
         mPanelDetails.OnExit();
         mPartSelector.OnEnter();
@@ -475,7 +474,7 @@ public class Garage : StateMachine.AState
 
     private void OnClickNextItem()
     {
-        AudioManager.Instance.PlayEffect(3, AudioManager.BUTTONKEY);
+        AudioManager.Instance.PlayEffect((int)GameplayFX.UIBUTTON, AudioManager.BUTTONKEY);
         
         if (mOctopusScene)
         {
@@ -502,7 +501,7 @@ public class Garage : StateMachine.AState
 
     private void OnClickPrevItem()
     {
-        AudioManager.Instance.PlayEffect(3, AudioManager.BUTTONKEY);
+        AudioManager.Instance.PlayEffect((int)GameplayFX.UIBUTTON, AudioManager.BUTTONKEY);
         
         if (mOctopusScene)
         {
@@ -530,7 +529,7 @@ public class Garage : StateMachine.AState
 
     private void OnClickAction()
     {
-        AudioManager.Instance.PlayEffect(3, AudioManager.BUTTONKEY);
+        AudioManager.Instance.PlayEffect((int)GameplayFX.UIBUTTON, AudioManager.BUTTONKEY);
         
         // ExpLocked and MoneyLocked do nothing here. CanBuy opens the purchase box, and Free
         // equips the item and returns to the overview.

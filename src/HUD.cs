@@ -283,7 +283,7 @@ public class HUD : MonoBehaviour
 
 	private void OnClickPause()
 	{
-		AudioManager.Instance.PlayEffect(3, AudioManager.BUTTONKEY);
+		AudioManager.Instance.PlayEffect((int)GameplayFX.UIBUTTON, AudioManager.BUTTONKEY);
 		// Freezes time-scaled gameplay. ResumeGame restores a time scale of 1, not the value that
 		// was in effect before pausing.
 		Time.timeScale = 0;
