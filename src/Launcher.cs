@@ -246,7 +246,7 @@ public class Launcher : MonoBehaviour
     // Use this for initialization
     public void Start()
     {
-        // Listeners are registered here and never removed in the code shown.
+        // Listeners are registered here and never removed.
         Signal.AddListener<Vector2>("TouchBegin", TouchStart);
         Signal.AddListener<Vector2>("TouchEnd", TouchEnd);
         Signal.AddListener<Vector2>("TouchDownAlt", TouchContinue);
