@@ -246,7 +246,7 @@ public class Launcher : MonoBehaviour
     // Use this for initialization
     public void Start()
     {
-        // Listeners are registered here and never removed in the code shown.
+        // Listeners are registered here and never removed.
         Signal.AddListener<Vector2>("TouchBegin", TouchStart);
         Signal.AddListener<Vector2>("TouchEnd", TouchEnd);
         Signal.AddListener<Vector2>("TouchDownAlt", TouchContinue);
@@ -292,7 +292,7 @@ public class Launcher : MonoBehaviour
 
         mArcV2 = new List<Vector2>();
         mArcV3 = new List<Vector3>();
-        mHoldPizza = GameObject.Instantiate(mHoldPizzaPrefab) as GameObject;
+        mHoldPizza = GameObject.Instantiate(mHoldPizzaPrefab);
         mHoldPizza.SetActive(false);
 
         mAimerRet.GetComponentInChildren<Renderer>().sortingOrder = 3;
@@ -346,11 +346,11 @@ public class Launcher : MonoBehaviour
     /// Ammo is the number of ink hits allowed; TouchStart drops the ink launcher when it falls
     /// below 1.
     /// </summary>
-    public void SetSecondaryFire(Launcher.SecondaryFire inkLauncher, int Ammo)
+    public void SetSecondaryFire(Launcher.SecondaryFire fireMode, int Ammo)
     {
         mSecondaryFireShots = Ammo;
         Signal.Send<int>("UpdateInk", mSecondaryFireShots);
-        mInkLauncher = mSecondaryFireModes[(int)inkLauncher];
+        mInkLauncher = mSecondaryFireModes[(int)fireMode];
     }
 
     public void ClearSecondaryFire()
@@ -417,10 +417,10 @@ public class Launcher : MonoBehaviour
 
     public void AimAtLocation(Vector3 i_target)
     {
-        Vector3 directionString = mBallistics.transform.position;
-        directionString.y = 0;
+        Vector3 origin = mBallistics.transform.position;
+        origin.y = 0;
         i_target.y = 0;
-        mBallistics.transform.rotation = Quaternion.LookRotation(i_target - directionString);
+        mBallistics.transform.rotation = Quaternion.LookRotation(i_target - origin);
 
         // UpdateRotations treats mBallisticRotation as a yaw angle in degrees.
         mBallisticRotation = mBallistics.transform.rotation.eulerAngles.y;
@@ -502,7 +502,7 @@ public class Launcher : MonoBehaviour
         {
             case LauncherAugment.BaseLauncher:
                 {
-                    AudioManager.Instance.PlayEffect(0, mAudioReleaseKey);
+                    AudioManager.Instance.PlayEffect((int)AudioManager.AudioType.Nonspacial, mAudioReleaseKey);
                     break;
                 }
             case LauncherAugment.MachineGun:
@@ -512,7 +512,7 @@ public class Launcher : MonoBehaviour
                 }
             default:
                 {
-                    AudioManager.Instance.PlayEffect(0, mAudioReleaseKey);
+                    AudioManager.Instance.PlayEffect((int)AudioManager.AudioType.Nonspacial, mAudioReleaseKey);
                     break;
                 }
         }
@@ -541,8 +541,6 @@ public class Launcher : MonoBehaviour
         mArcV3.Add(startPoint);
         bool hitObject = false;
 
-        int maxPoints = 0;
-
         for (int i = 0; !hitObject && i < MAXLINEPOINTS; i++)
         {
             mArcV2.Add(BallisticArc(time, i_power, mArcAngle));
@@ -563,15 +561,12 @@ public class Launcher : MonoBehaviour
 
                 if (DistanceToWindows(floorHit, end, ref windowPosition))
                 {
-                    float dist = windowPosition.x - endPoint.x;
-
-                    mCurve = dist;
+                    mCurve = windowPosition.x - endPoint.x;
                 }
             }
 
             startPoint = endPoint;
             time += Time.fixedDeltaTime * 3;
-            maxPoints = i + 1;
         }
 
         if (!hitObject)
@@ -688,14 +683,14 @@ public class Launcher : MonoBehaviour
 
     public GameObject CreateTapAimer(Vector3 i_location)
     {
-        GameObject tapAimer = Instantiate(mTapAimerPrefab) as GameObject;
+        GameObject tapAimer = Instantiate(mTapAimerPrefab);
         tapAimer.transform.position = i_location;
         return tapAimer;
     }
 
     public GameObject CreateTargetIcon(Vector3 i_location)
     {
-        GameObject Target = Instantiate(mRPPTargetPrefab) as GameObject;
+        GameObject Target = Instantiate(mRPPTargetPrefab);
         Target.transform.position = i_location;
         return Target;
     }
@@ -829,7 +824,7 @@ public class Launcher : MonoBehaviour
 
             mCurrentLauncher.TouchDown(position);
 
-            AudioManager.Instance.PlayEffect(0, mAudioPullbackKey);
+            AudioManager.Instance.PlayEffect((int)AudioManager.AudioType.Nonspacial, mAudioPullbackKey);
         }
     }
 
