@@ -72,7 +72,7 @@ public class MachineGun : ILauncherTech {
         // The next shot is timed from this shot, so the real rate also depends on how often
         // TouchContinue arrives.
         mNextFireAt = Time.time + mLauncher.mMachineGunFireRateDelay;
-        Pizza pizza = GameObject.Instantiate(mLauncher.mPizza) as Pizza;
+        Pizza pizza = GameObject.Instantiate(mLauncher.mPizza);
         pizza.transform.position = mLauncher.mFireFromJoint.position;
         mLauncher.FireProjectile(pizza.gameObject);
         mOctopieAnimation.SetTrigger("Fire");

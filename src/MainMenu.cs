@@ -106,7 +106,7 @@ public class MainMenu : MonoBehaviour
     this.mAnimaitonTruck.gameObject.SetActive(true);
     this.gameObject.SetActive(true);
     // With no Animation component the menu just shows; there is no enter animation to play.
-    if (!((UnityEngine.Object) this.mAnimator != (UnityEngine.Object) null))
+    if (this.mAnimator == null)
       return;
     this.mAnimator.Play(this.mEnterAnimtion);
   }
@@ -120,7 +120,7 @@ public class MainMenu : MonoBehaviour
     this.mOptionsMenu.gameObject.SetActive(false);
     // Without an animator, Exit hides the object at once; otherwise Exit is left to be called when
     // the exit animation ends.
-    if ((UnityEngine.Object) this.mAnimator == (UnityEngine.Object) null)
+    if (this.mAnimator == null)
       this.Exit();
     else
       this.mAnimator.Play(this.mExitAnimation);
@@ -210,10 +210,10 @@ public class MainMenu : MonoBehaviour
   private void OnBackButtonPressed()
   {
     GameObject gameObject = GameObject.Find("WebLoader");
-    if ((UnityEngine.Object) gameObject != (UnityEngine.Object) null)
+    if (gameObject != null)
     {
       WebContainerLoader component = gameObject.GetComponent<WebContainerLoader>();
-      if ((UnityEngine.Object) component != (UnityEngine.Object) null && component.WebContentCurrentlyOpen())
+      if (component != null && component.WebContentCurrentlyOpen())
       {
         component.WebContentClosed();
         return;
@@ -235,7 +235,7 @@ public class MainMenu : MonoBehaviour
 
   public void OnQuit()
   {
-    Debug.Log((object) "Quit Game");
+    Debug.Log("Quit Game");
     AudioManager.Instance.PlayEffect(3, AudioManager.BUTTONKEY);
     Application.Quit();
   }

@@ -73,10 +73,10 @@ public class MainOptionsMenu : MonoBehaviour
     for (int index = 0; index < this.mDisableWhenOpen.Count; ++index)
       this.mDisableWhenOpen[index].SetActive(true);
     GameObject gameObject = GameObject.Find("WebLoader");
-    if (!((UnityEngine.Object) gameObject != (UnityEngine.Object) null))
+    if (gameObject == null)
       return;
     WebContainerLoader component = gameObject.GetComponent<WebContainerLoader>();
-    if (!((UnityEngine.Object) component != (UnityEngine.Object) null))
+    if (component == null)
       return;
     component.WebContentClosed();
   }
@@ -208,7 +208,7 @@ public class MainOptionsMenu : MonoBehaviour
   /// </summary>
   public void HowToPlayButton()
   {
-    WorldManager.Instance.mBoroughManager.Borough = (BoroughNode) null;
+    WorldManager.Instance.mBoroughManager.Borough = null;
     WorldManager.Instance.mWorldMapPathFinder.CurrentNode = 0;
     WorldManager.Instance.mWorldMapNavFollower.Reset(true);
     WorldManager.Instance.mTutorialManager.ResetTutorials();

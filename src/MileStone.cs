@@ -56,9 +56,9 @@ public class MileStone : MonoBehaviour
   /// </summary>
   private void Update()
   {
-    if (!((Object) this.mImageEffect != (Object) null) || !this.mUnlocked)
+    if (this.mImageEffect == null || !this.mUnlocked)
       return;
-    ((Graphic) this.mImageEffect).rectTransform.Rotate(0.0f, 0.0f, this.mRotationRate * Time.deltaTime);
+    this.mImageEffect.rectTransform.Rotate(0.0f, 0.0f, this.mRotationRate * Time.deltaTime);
   }
 
   public void SwapSprite(Sprite i_sprite)
@@ -76,12 +76,12 @@ public class MileStone : MonoBehaviour
   /// </summary>
   public void Unlock(bool i_value)
   {
-    if (!((Object) this.mImageEffect != (Object) null))
+    if (this.mImageEffect == null)
       return;
     this.mUnlocked = i_value;
     if (i_value)
-      ((Component) this.mImageEffect).gameObject.SetActive(true);
+      this.mImageEffect.gameObject.SetActive(true);
     else
-      ((Component) this.mImageEffect).gameObject.SetActive(false);
+      this.mImageEffect.gameObject.SetActive(false);
   }
 }

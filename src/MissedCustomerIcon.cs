@@ -17,7 +17,7 @@ public class MissedCustomerIcon : MonoBehaviour
   {
     get
     {
-      if ((Object) this.mRectTransform == (Object) null)
+      if (this.mRectTransform == null)
         this.mRectTransform = this.GetComponent<RectTransform>();
       return this.mRectTransform;
     }
@@ -25,7 +25,7 @@ public class MissedCustomerIcon : MonoBehaviour
 
   private void Start()
   {
-    if (!((Object) this.mRectTransform == (Object) null))
+    if (this.mRectTransform != null)
       return;
     this.mRectTransform = this.GetComponent<RectTransform>();
   }
@@ -45,7 +45,7 @@ public class MissedCustomerIcon : MonoBehaviour
     // Starting at the largest float makes the first step always count as getting closer.
     this.mLastDistance = float.MaxValue;
     AudioManager.Instance.PlayEffect(2, "NegativeEmoji");
-    if (!((Object) this.mParticleSystem != (Object) null))
+    if (this.mParticleSystem == null)
       return;
     Object.Instantiate((Object) this.mParticleSystem, this.transform.position, Quaternion.identity);
   }
@@ -57,11 +57,11 @@ public class MissedCustomerIcon : MonoBehaviour
   /// </summary>
   private void MoveToTarget()
   {
-    Vector2 vector2 = ((Graphic) this.mTarget).rectTransform.anchoredPosition - this.mRectTransform.anchoredPosition;
+    Vector2 vector2 = this.mTarget.rectTransform.anchoredPosition - this.mRectTransform.anchoredPosition;
     vector2.Normalize();
     this.mRectTransform.anchoredPosition = this.mRectTransform.anchoredPosition + vector2 * this.mMovementSpeed * Time.fixedDeltaTime;
-    float num = Vector2.Distance(((Graphic) this.mTarget).rectTransform.anchoredPosition, this.mRectTransform.anchoredPosition);
-    if ((double) num < (double) this.mLastDistance)
+    float num = Vector2.Distance(this.mTarget.rectTransform.anchoredPosition, this.mRectTransform.anchoredPosition);
+    if (num < this.mLastDistance)
     {
       this.mLastDistance = num;
     }
@@ -74,7 +74,7 @@ public class MissedCustomerIcon : MonoBehaviour
 
   private void Remove()
   {
-    if ((Object) this.mParticleSystem != (Object) null)
+    if (this.mParticleSystem != null)
     {
       Object.Instantiate((Object) this.mParticleSystem, this.transform.position, Quaternion.identity);
     }

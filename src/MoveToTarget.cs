@@ -15,7 +15,7 @@ public class MoveToTarget : MonoBehaviour
   {
     get
     {
-      if ((Object) this.mRecTrans == (Object) null)
+      if (this.mRecTrans == null)
         this.mRecTrans = this.GetComponent<RectTransform>();
       return this.mRecTrans;
     }
@@ -23,7 +23,7 @@ public class MoveToTarget : MonoBehaviour
 
   private void Start()
   {
-    if (!((Object) this.mRecTrans == (Object) null))
+    if (this.mRecTrans != null)
       return;
     this.mRecTrans = this.GetComponent<RectTransform>();
   }
@@ -45,7 +45,7 @@ public class MoveToTarget : MonoBehaviour
 
   protected virtual void ReachTarget()
   {
-    Object.Destroy((Object) this.gameObject);
+    Object.Destroy(this.gameObject);
   }
 
   private void UpdatePosition()
@@ -53,7 +53,7 @@ public class MoveToTarget : MonoBehaviour
     Vector3 vector3 = this.mTarget - this.transform.position;
     // The distance check includes z while movement is in x and y only, so a z gap keeps the
     // distance from reaching zero.
-    if ((double) vector3.magnitude > (double) this.mLastDist)
+    if (vector3.magnitude > this.mLastDist)
     {
       this.ReachTarget();
     }

@@ -153,7 +153,7 @@ public class MusicManager : MonoBehaviour
         // The id must match the name of one of the assigned prefabs, or the lookup throws.
         MusicTrack prefab = mMusicTracks[path];
 
-        MusicTrack musicTrack = (MusicTrack)MusicTrack.Instantiate(prefab);
+        MusicTrack musicTrack = MusicTrack.Instantiate(prefab);
 
         musicTrack.transform.parent = transform;
         return musicTrack;

@@ -210,8 +210,7 @@ public class NavFollower : MonoBehaviour
             mLastCloseIn = distance;
             // The step shrinks with distance: at half of mDistanceToSpot, it moves half of
             // mSpeed*dt.
-            Vector3 pos = transform.position + transform.forward * mSpeed * Time.fixedDeltaTime * distance / mDistanceToSpot;
-            mRigidbody.transform.position = pos;
+            mRigidbody.transform.position = transform.position + transform.forward * mSpeed * Time.fixedDeltaTime * distance / mDistanceToSpot;
         }
     }
 }

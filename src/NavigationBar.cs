@@ -59,7 +59,7 @@ public class NavigationBar : MonoBehaviour
   {
     this.mTextBank.text = WorldManager.Instance.mCurrencyManager.Currency.ToString();
     this.gameObject.SetActive(true);
-    if ((Object) this.mAnimator != (Object) null)
+    if (this.mAnimator != null)
       this.mAnimator.Play(this.mEnterAnimation);
     this.EnablePlayBtn(i_showPlayBtn);
     Signal.AddListener("BackButtonPressed", new Callback(this.OnBackButtonPressed));
@@ -68,7 +68,7 @@ public class NavigationBar : MonoBehaviour
   public void OnExit()
   {
     Signal.RemoveListener("BackButtonPressed", new Callback(this.OnBackButtonPressed));
-    if ((Object) this.mAnimator != (Object) null)
+    if (this.mAnimator != null)
       this.mAnimator.Play(this.mExitAnimation);
     else
       this.Exit();
@@ -81,7 +81,7 @@ public class NavigationBar : MonoBehaviour
 
   public void EnablePlayBtn(bool i_value)
   {
-    ((Component) this.mBtnPlay).gameObject.SetActive(i_value);
+    this.mBtnPlay.gameObject.SetActive(i_value);
   }
 
   private void OnClickPlay()
@@ -99,7 +99,7 @@ public class NavigationBar : MonoBehaviour
     if (WorldManager.Instance.mUIManager.mUnlockBox.isActiveAndEnabled)
       return;
     AudioManager.Instance.PlayEffect(3, AudioManager.BUTTONKEY);
-    if (((Component) this.mBtnPlay).gameObject.activeSelf)
+    if (this.mBtnPlay.gameObject.activeSelf)
       UpsightWrapper.ShopScreenBackButton();
     Signal.Send("BackPressed");
   }

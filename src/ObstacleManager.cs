@@ -177,7 +177,7 @@ public class ObstacleManager : MonoBehaviour
 				for(int j = 0; j < mObstacleDataList[i].NumberInPool; ++j)
 				{					
 					int index = ((int)mObstacleDataList[i].Type) - 1;
-					GameObject received = Instantiate(mObstaclesPrefabs[index], WAITLOCATION, Quaternion.identity) as GameObject;					
+					GameObject received = Instantiate(mObstaclesPrefabs[index], WAITLOCATION, Quaternion.identity);					
 					Obstacles.ActorObstacle obstacleScript = received.GetComponent<Obstacles.ActorObstacle>();	
 					obstacleScript.name= mObstacleDataList[i].Type.ToString() + j;					
 									
@@ -324,7 +324,6 @@ public class ObstacleManager : MonoBehaviour
 
 	private int AddPowerupModifier(int i_spawnRate, Obstacle i_type)
 	{
-		int comparison = (int)i_type;
 		if((int)i_type >= 10)		
 			return (int)((float)i_spawnRate * WorldManager.Instance.UnlockManager.PowerupModifier);
 

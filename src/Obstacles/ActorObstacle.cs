@@ -78,8 +78,7 @@ namespace Obstacles
 		#region public static
 		public static Vector3 MultVectors(Vector3 i_lhs, Vector3 i_rhs)
 		{
-			Vector3 result = new Vector3(i_lhs.x * i_rhs.x, i_lhs.y * i_rhs.y, i_lhs.z * i_rhs.z);
-			return result;
+			return new Vector3(i_lhs.x * i_rhs.x, i_lhs.y * i_rhs.y, i_lhs.z * i_rhs.z);
 		}
 		
 		

@@ -75,8 +75,7 @@ namespace Obstacles
 
                 // Motion is along local right, so the 180 degree turn alone reverses the
                 // direction.
-                Vector3 pos = transform.position + (transform.right * mCurrentSpeed * Time.deltaTime);
-                transform.position = pos;
+                transform.position = transform.position + (transform.right * mCurrentSpeed * Time.deltaTime);
             }
         }
     }

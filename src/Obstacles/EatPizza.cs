@@ -20,7 +20,7 @@ namespace Obstacles
 
                 if (mParticle != null)
                 {
-                    ParticleSystem fx = (ParticleSystem)Instantiate(mParticle, mMouthTransfrom.position, mMouthTransfrom.rotation);
+                    ParticleSystem fx = Instantiate(mParticle, mMouthTransfrom.position, mMouthTransfrom.rotation);
                     // The effect is parented so it moves with the obstacle and is removed along
                     // with it.
                     fx.transform.parent = transform;
