@@ -209,13 +209,13 @@ public class MainMenu : MonoBehaviour
   /// </summary>
   private void OnBackButtonPressed()
   {
-    GameObject gameObject = GameObject.Find("WebLoader");
-    if (gameObject != null)
+    GameObject webLoaderObject = GameObject.Find("WebLoader");
+    if (webLoaderObject != null)
     {
-      WebContainerLoader component = gameObject.GetComponent<WebContainerLoader>();
-      if (component != null && component.WebContentCurrentlyOpen())
+      WebContainerLoader webLoader = webLoaderObject.GetComponent<WebContainerLoader>();
+      if (webLoader != null && webLoader.WebContentCurrentlyOpen())
       {
-        component.WebContentClosed();
+        webLoader.WebContentClosed();
         return;
       }
     }

@@ -72,13 +72,13 @@ public class MainOptionsMenu : MonoBehaviour
     this.ChangeMenu();
     for (int index = 0; index < this.mDisableWhenOpen.Count; ++index)
       this.mDisableWhenOpen[index].SetActive(true);
-    GameObject gameObject = GameObject.Find("WebLoader");
-    if (gameObject == null)
+    GameObject webLoaderObject = GameObject.Find("WebLoader");
+    if (webLoaderObject == null)
       return;
-    WebContainerLoader component = gameObject.GetComponent<WebContainerLoader>();
-    if (component == null)
+    WebContainerLoader webLoader = webLoaderObject.GetComponent<WebContainerLoader>();
+    if (webLoader == null)
       return;
-    component.WebContentClosed();
+    webLoader.WebContentClosed();
   }
 
   public void SetToogleMusic(bool i_value)

@@ -57,13 +57,13 @@ public class MissedCustomerIcon : MonoBehaviour
   /// </summary>
   private void MoveToTarget()
   {
-    Vector2 vector2 = this.mTarget.rectTransform.anchoredPosition - this.mRectTransform.anchoredPosition;
-    vector2.Normalize();
-    this.mRectTransform.anchoredPosition = this.mRectTransform.anchoredPosition + vector2 * this.mMovementSpeed * Time.fixedDeltaTime;
-    float num = Vector2.Distance(this.mTarget.rectTransform.anchoredPosition, this.mRectTransform.anchoredPosition);
-    if (num < this.mLastDistance)
+    Vector2 direction = this.mTarget.rectTransform.anchoredPosition - this.mRectTransform.anchoredPosition;
+    direction.Normalize();
+    this.mRectTransform.anchoredPosition = this.mRectTransform.anchoredPosition + direction * this.mMovementSpeed * Time.fixedDeltaTime;
+    float distance = Vector2.Distance(this.mTarget.rectTransform.anchoredPosition, this.mRectTransform.anchoredPosition);
+    if (distance < this.mLastDistance)
     {
-      this.mLastDistance = num;
+      this.mLastDistance = distance;
     }
     else
     {

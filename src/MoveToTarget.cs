@@ -50,20 +50,20 @@ public class MoveToTarget : MonoBehaviour
 
   private void UpdatePosition()
   {
-    Vector3 vector3 = this.mTarget - this.transform.position;
+    Vector3 toTarget = this.mTarget - this.transform.position;
     // The distance check includes z while movement is in x and y only, so a z gap keeps the
     // distance from reaching zero.
-    if (vector3.magnitude > this.mLastDist)
+    if (toTarget.magnitude > this.mLastDist)
     {
       this.ReachTarget();
     }
     else
     {
-      this.mLastDist = vector3.magnitude;
-      vector3.z = 0.0f;
-      vector3.Normalize();
-      vector3 = vector3 * this.mSpeed * Time.deltaTime;
-      this.transform.Translate(vector3);
+      this.mLastDist = toTarget.magnitude;
+      toTarget.z = 0.0f;
+      toTarget.Normalize();
+      toTarget = toTarget * this.mSpeed * Time.deltaTime;
+      this.transform.Translate(toTarget);
     }
   }
 }

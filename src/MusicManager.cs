@@ -148,10 +148,10 @@ public class MusicManager : MonoBehaviour
         Mute = !Mute;
     }
 
-    MusicTrack LoadMusicTrack(string path)
+    MusicTrack LoadMusicTrack(string id)
     {
         // The id must match the name of one of the assigned prefabs, or the lookup throws.
-        MusicTrack prefab = mMusicTracks[path];
+        MusicTrack prefab = mMusicTracks[id];
 
         MusicTrack musicTrack = MusicTrack.Instantiate(prefab);
 

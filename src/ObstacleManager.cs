@@ -164,7 +164,7 @@ public class ObstacleManager : MonoBehaviour
 		
 		for(int i = 0; i < mObstacleDataList.Length; ++i)
 		{
-			Obstacles.ActorObstacle[] theArray = new Obstacles.ActorObstacle[mObstacleDataList[i].NumberInPool];
+			Obstacles.ActorObstacle[] memoryPool = new Obstacles.ActorObstacle[mObstacleDataList[i].NumberInPool];
 
 			GameObject poolObj = new GameObject();
 			poolObj.name = mObstacleDataList[i].Type.ToString();
@@ -177,13 +177,13 @@ public class ObstacleManager : MonoBehaviour
 				for(int j = 0; j < mObstacleDataList[i].NumberInPool; ++j)
 				{					
 					int index = ((int)mObstacleDataList[i].Type) - 1;
-					GameObject received = Instantiate(mObstaclesPrefabs[index], WAITLOCATION, Quaternion.identity);					
-					Obstacles.ActorObstacle obstacleScript = received.GetComponent<Obstacles.ActorObstacle>();	
+					GameObject obstacleObject = Instantiate(mObstaclesPrefabs[index], WAITLOCATION, Quaternion.identity);					
+					Obstacles.ActorObstacle obstacleScript = obstacleObject.GetComponent<Obstacles.ActorObstacle>();	
 					obstacleScript.name= mObstacleDataList[i].Type.ToString() + j;					
 									
 					obstacleScript.transform.parent = poolObj.transform;					
 					obstacleScript.Active = false;
-					theArray[j] = obstacleScript;	
+					memoryPool[j] = obstacleScript;	
 				}
 			}
 
@@ -191,7 +191,7 @@ public class ObstacleManager : MonoBehaviour
 			// weights.
 			chanceCountTotal += AddPowerupModifier(mObstacleDataList[i].SpawnChance, mObstacleDataList[i].Type);
 			mChanceType.Add(chanceCountTotal, mObstacleDataList[i].Type);
-			mMemoryPools.Add(mObstacleDataList[i].Type, theArray);
+			mMemoryPools.Add(mObstacleDataList[i].Type, memoryPool);
 		}
 		
 		mTime = Time.time;
@@ -269,21 +269,21 @@ public class ObstacleManager : MonoBehaviour
 
 	private void ModifyInkHelpers()
 	{
-		ObstacleData[] modifiedOD = new ObstacleData[mObstacleDataList.Length];
+		ObstacleData[] modifiedData = new ObstacleData[mObstacleDataList.Length];
 
 		for(int i = 0; i < mObstacleDataList.Length; ++i)
 		{
-			modifiedOD[i] = mObstacleDataList[i];
+			modifiedData[i] = mObstacleDataList[i];
 			// Values 16 to 18 are the ink helpers Squid, RainbowTrout and Chicken.
 			if((int)mObstacleDataList[i].Type >= 16 && (int)mObstacleDataList[i].Type < 19)
 			{
 				// The data is a struct, so this changes the copy and not the serialized list. A
 				// modifier of 0.5 turns a weight of 7 into 3.
-				modifiedOD[i].SpawnChance = (int)((float)mObstacleDataList[i].SpawnChance * WorldManager.Instance.UnlockManager.InkHelperModifier);
-				Debug.Log("---- Ink Helper Mod Type: " + modifiedOD[i].Type + " New Spawn: "+modifiedOD[i].SpawnChance);
+				modifiedData[i].SpawnChance = (int)((float)mObstacleDataList[i].SpawnChance * WorldManager.Instance.UnlockManager.InkHelperModifier);
+				Debug.Log("---- Ink Helper Mod Type: " + modifiedData[i].Type + " New Spawn: "+modifiedData[i].SpawnChance);
 			}
 		}
-		mObstacleDataList = modifiedOD;
+		mObstacleDataList = modifiedData;
 	}
 
 	private void ModifyListToIncludePowerups()
@@ -312,11 +312,11 @@ public class ObstacleManager : MonoBehaviour
 			ObstacleData[] newList = new ObstacleData[mObstacleDataList.Length + powerUpsToAdd.Count];
 			mObstacleDataList.CopyTo(newList, 0); 
 
-			int thePUcounter = 0;
+			int powerUpIndex = 0;
 			for(int j = mObstacleDataList.Length; j < mObstacleDataList.Length + powerUpsToAdd.Count; j++)
 			{
-				newList[j] = powerUpsToAdd[thePUcounter];
-				thePUcounter++;
+				newList[j] = powerUpsToAdd[powerUpIndex];
+				powerUpIndex++;
 			}
 			mObstacleDataList = newList;
 		}
@@ -354,20 +354,20 @@ public class ObstacleManager : MonoBehaviour
 		return true;
 	}
 
-	private void ActivateObstacle(Obstacle mForceType = Obstacle.None)
+	private void ActivateObstacle(Obstacle i_forceType = Obstacle.None)
 	{
 		Obstacle type = Obstacle.None;
 		// With no forced type, a weighted roll picks the type, and None means no spawn this time.
-		if((int)mForceType == 0)
+		if((int)i_forceType == 0)
 		{
-			int theNumber = GenerateNumberInChanceRange();
-			type = GetTypeFromNumber(theNumber);
+			int roll = GenerateNumberInChanceRange();
+			type = GetTypeFromNumber(roll);
 			if((int)type == 0 || type == Obstacle.Count)
 				return;
 		}
 		else
 		{
-			type = mForceType;
+			type = i_forceType;
 		}
 
 		Obstacles.ActorObstacle[] memoryPool = mMemoryPools[type];
@@ -419,17 +419,17 @@ public class ObstacleManager : MonoBehaviour
 
 	private Obstacle GetTypeFromNumber(int i_num)
 	{
-		int remembered = 0;
+		int previousTotal = 0;
 
 		foreach(KeyValuePair<int , Obstacle> each in mChanceType)
 		{
-			int theIndex = each.Key;
+			int chanceTotal = each.Key;
 			// Keys rise in insertion order, so the first total at or above the roll wins.
 			// Zero-width keys are skipped.
-			if(theIndex > remembered && i_num <= theIndex)			
+			if(chanceTotal > previousTotal && i_num <= chanceTotal)			
 				return each.Value;
 			
-			remembered = theIndex;
+			previousTotal = chanceTotal;
 		}
 		return Obstacle.None;
 	}
@@ -440,9 +440,9 @@ public class ObstacleManager : MonoBehaviour
 
 		foreach(KeyValuePair<int , Obstacle> each in mChanceType)
 		{
-			int theIndex = each.Key;
-			if(theIndex > max)	
-				max = theIndex;
+			int chanceTotal = each.Key;
+			if(chanceTotal > max)	
+				max = chanceTotal;
 		}
 
 		// The range is 0 to max inclusive, so a roll of 0 lands on the first entry with a weight.

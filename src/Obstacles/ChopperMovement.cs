@@ -119,9 +119,9 @@ namespace Obstacles
         private Vector3 MoveAround(Vector3 i_centerOrbit , Vector3 i_centerObj , Vector3 i_axis ,float i_angle)
         {
             Quaternion q = Quaternion.AngleAxis(i_angle, i_axis);
-            Vector3 objDistAng = i_centerObj - i_centerOrbit;
-            objDistAng = q * objDistAng;        // rotate the object accordingly with the quaternion
-            i_centerObj = i_centerOrbit + objDistAng;   // calculate the rotated obj position
+            Vector3 offset = i_centerObj - i_centerOrbit;
+            offset = q * offset;        // rotate the object accordingly with the quaternion
+            i_centerObj = i_centerOrbit + offset;   // calculate the rotated obj position
             return i_centerObj;
         }
     }

@@ -34,13 +34,13 @@ namespace Obstacles
         /// </summary>
         public override void UpdateController()
         {
-            Vector3 lVectorMove = mBoundsLeft;
-            lVectorMove.y += 5.0f;
-            Debug.DrawLine(mBoundsLeft, lVectorMove, Color.yellow);
+            Vector3 lineEnd = mBoundsLeft;
+            lineEnd.y += 5.0f;
+            Debug.DrawLine(mBoundsLeft, lineEnd, Color.yellow);
 
-            lVectorMove = mBoundsRight;
-            lVectorMove.y += 5.0f;
-            Debug.DrawLine(mBoundsRight, lVectorMove, Color.yellow);
+            lineEnd = mBoundsRight;
+            lineEnd.y += 5.0f;
+            Debug.DrawLine(mBoundsRight, lineEnd, Color.yellow);
 
             if (mActive)
             {
