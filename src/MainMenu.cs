@@ -172,25 +172,25 @@ public class MainMenu : MonoBehaviour
 
   private void OnClickPlay()
   {
-    AudioManager.Instance.PlayEffect(3, AudioManager.BUTTONKEY);
+    AudioManager.Instance.PlayEffect((int)GameplayFX.UIBUTTON, AudioManager.BUTTONKEY);
     Signal.Send("PlayPressed");
   }
 
   private void OnClickShop()
   {
-    AudioManager.Instance.PlayEffect(3, AudioManager.BUTTONKEY);
+    AudioManager.Instance.PlayEffect((int)GameplayFX.UIBUTTON, AudioManager.BUTTONKEY);
     Signal.Send("ShopPressed");
   }
 
   private void OnClickMoreNick()
   {
-    AudioManager.Instance.PlayEffect(3, AudioManager.BUTTONKEY);
+    AudioManager.Instance.PlayEffect((int)GameplayFX.UIBUTTON, AudioManager.BUTTONKEY);
     Signal.Send("MoreNickPressed");
   }
 
   private void OnClickOptions()
   {
-    AudioManager.Instance.PlayEffect(3, AudioManager.BUTTONKEY);
+    AudioManager.Instance.PlayEffect((int)GameplayFX.UIBUTTON, AudioManager.BUTTONKEY);
     this.EnableOptions(true);
   }
 
@@ -229,14 +229,14 @@ public class MainMenu : MonoBehaviour
 
   public void OnReallyQuitClose()
   {
-    AudioManager.Instance.PlayEffect(3, AudioManager.BUTTONKEY);
+    AudioManager.Instance.PlayEffect((int)GameplayFX.UIBUTTON, AudioManager.BUTTONKEY);
     this.EnableQuitPanel(false);
   }
 
   public void OnQuit()
   {
     Debug.Log("Quit Game");
-    AudioManager.Instance.PlayEffect(3, AudioManager.BUTTONKEY);
+    AudioManager.Instance.PlayEffect((int)GameplayFX.UIBUTTON, AudioManager.BUTTONKEY);
     Application.Quit();
   }
 }

@@ -175,14 +175,14 @@ public class MainOptionsMenu : MonoBehaviour
 
   private void OnClickCheats()
   {
-    AudioManager.Instance.PlayEffect(3, AudioManager.BUTTONKEY);
+    AudioManager.Instance.PlayEffect((int)GameplayFX.UIBUTTON, AudioManager.BUTTONKEY);
     this.OnExit();
     this.mCheatsMenu.OnEnter();
   }
 
   private void OnClickExit()
   {
-    AudioManager.Instance.PlayEffect(3, AudioManager.BUTTONKEY);
+    AudioManager.Instance.PlayEffect((int)GameplayFX.UIBUTTON, AudioManager.BUTTONKEY);
     this.mBackground.SetActive(true);
     this.mMainMenu.EnableOptions(false);
     this.OnExit();
@@ -190,14 +190,14 @@ public class MainOptionsMenu : MonoBehaviour
 
   public void PopCredits()
   {
-    AudioManager.Instance.PlayEffect(3, AudioManager.BUTTONKEY);
+    AudioManager.Instance.PlayEffect((int)GameplayFX.UIBUTTON, AudioManager.BUTTONKEY);
     this.ChangeMenu();
     this.mCreditsMenu.SetActive(true);
   }
 
   public void PopGameShakers()
   {
-    AudioManager.Instance.PlayEffect(3, AudioManager.BUTTONKEY);
+    AudioManager.Instance.PlayEffect((int)GameplayFX.UIBUTTON, AudioManager.BUTTONKEY);
     this.ChangeMenu();
     this.mGameShakersMenu.SetActive(true);
   }
@@ -218,7 +218,7 @@ public class MainOptionsMenu : MonoBehaviour
 
   public void PopPrivacy()
   {
-    AudioManager.Instance.PlayEffect(3, AudioManager.BUTTONKEY);
+    AudioManager.Instance.PlayEffect((int)GameplayFX.UIBUTTON, AudioManager.BUTTONKEY);
     this.ChangeMenu();
     this.mPrivacyMenu.SetActive(true);
   }
@@ -231,7 +231,7 @@ public class MainOptionsMenu : MonoBehaviour
   {
     if (!this.mPrivacyScreen)
     {
-      AudioManager.Instance.PlayEffect(3, AudioManager.BUTTONKEY);
+      AudioManager.Instance.PlayEffect((int)GameplayFX.UIBUTTON, AudioManager.BUTTONKEY);
       this.ChangeMenu();
       this.mOptionsMenu.SetActive(true);
       this.mBackButton.SetActive(false);
@@ -248,7 +248,7 @@ public class MainOptionsMenu : MonoBehaviour
 
   public void SetPrivacy()
   {
-    AudioManager.Instance.PlayEffect(3, AudioManager.BUTTONKEY);
+    AudioManager.Instance.PlayEffect((int)GameplayFX.UIBUTTON, AudioManager.BUTTONKEY);
     this.mPrivacyScreen = true;
     this.ChangeMenu();
     this.mBackground.SetActive(false);

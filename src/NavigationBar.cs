@@ -86,7 +86,7 @@ public class NavigationBar : MonoBehaviour
 
   private void OnClickPlay()
   {
-    AudioManager.Instance.PlayEffect(3, AudioManager.BUTTONKEY);
+    AudioManager.Instance.PlayEffect((int)GameplayFX.UIBUTTON, AudioManager.BUTTONKEY);
     Signal.Send("PlayPressed");
   }
 
@@ -98,7 +98,7 @@ public class NavigationBar : MonoBehaviour
   {
     if (WorldManager.Instance.mUIManager.mUnlockBox.isActiveAndEnabled)
       return;
-    AudioManager.Instance.PlayEffect(3, AudioManager.BUTTONKEY);
+    AudioManager.Instance.PlayEffect((int)GameplayFX.UIBUTTON, AudioManager.BUTTONKEY);
     if (this.mBtnPlay.gameObject.activeSelf)
       UpsightWrapper.ShopScreenBackButton();
     Signal.Send("BackPressed");

@@ -297,13 +297,13 @@ public class ObstacleManager : MonoBehaviour
 			{
 				ObstacleData newData;
 				// Power-up flag i maps to enum value i + 10, so flag 0 is MachineGun.
-				newData.Type = (Obstacle)(i + 10);
+				newData.Type = (Obstacle)(i + (int)Obstacle.MachineGun);
 				// A power-up weighs more in later boroughs. With a chance of 2, borough index 2
 				// gives 2 * 6 = 12.
 				newData.SpawnChance =(int)(mPowerupSpawnChance * ((WorldManager.Instance.mBoroughManager.BoroughIndex + 1) * 2f));
 				newData.NumberInPool = 1;
 				powerUpsToAdd.Add(newData);
-				Debug.Log("---- Adding Powerup : " + (Obstacle)(i + 10) +" to obstacles ----");
+				Debug.Log("---- Adding Powerup : " + (Obstacle)(i + (int)Obstacle.MachineGun) +" to obstacles ----");
 			}
 		}
 
@@ -324,7 +324,7 @@ public class ObstacleManager : MonoBehaviour
 
 	private int AddPowerupModifier(int i_spawnRate, Obstacle i_type)
 	{
-		if((int)i_type >= 10)		
+		if((int)i_type >= (int)Obstacle.MachineGun)		
 			return (int)((float)i_spawnRate * WorldManager.Instance.UnlockManager.PowerupModifier);
 
 		return i_spawnRate;
@@ -343,7 +343,7 @@ public class ObstacleManager : MonoBehaviour
 		}
 
 		// No ink helper is in the table for this level.
-		if((int)type == 0)
+		if(type == Obstacle.None)
 			return false;
 
 		if(!WorldManager.Instance.mTutorialManager.mCanSpawnInk)
@@ -358,11 +358,11 @@ public class ObstacleManager : MonoBehaviour
 	{
 		Obstacle type = Obstacle.None;
 		// With no forced type, a weighted roll picks the type, and None means no spawn this time.
-		if((int)i_forceType == 0)
+		if(i_forceType == Obstacle.None)
 		{
 			int roll = GenerateNumberInChanceRange();
 			type = GetTypeFromNumber(roll);
-			if((int)type == 0 || type == Obstacle.Count)
+			if(type == Obstacle.None || type == Obstacle.Count)
 				return;
 		}
 		else
