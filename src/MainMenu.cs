@@ -106,7 +106,7 @@ public class MainMenu : MonoBehaviour
     this.mAnimaitonTruck.gameObject.SetActive(true);
     this.gameObject.SetActive(true);
     // With no Animation component the menu just shows; there is no enter animation to play.
-    if (!((UnityEngine.Object) this.mAnimator != (UnityEngine.Object) null))
+    if (this.mAnimator == null)
       return;
     this.mAnimator.Play(this.mEnterAnimtion);
   }
@@ -120,7 +120,7 @@ public class MainMenu : MonoBehaviour
     this.mOptionsMenu.gameObject.SetActive(false);
     // Without an animator, Exit hides the object at once; otherwise Exit is left to be called when
     // the exit animation ends.
-    if ((UnityEngine.Object) this.mAnimator == (UnityEngine.Object) null)
+    if (this.mAnimator == null)
       this.Exit();
     else
       this.mAnimator.Play(this.mExitAnimation);
@@ -172,25 +172,25 @@ public class MainMenu : MonoBehaviour
 
   private void OnClickPlay()
   {
-    AudioManager.Instance.PlayEffect(3, AudioManager.BUTTONKEY);
+    AudioManager.Instance.PlayEffect((int)GameplayFX.UIBUTTON, AudioManager.BUTTONKEY);
     Signal.Send("PlayPressed");
   }
 
   private void OnClickShop()
   {
-    AudioManager.Instance.PlayEffect(3, AudioManager.BUTTONKEY);
+    AudioManager.Instance.PlayEffect((int)GameplayFX.UIBUTTON, AudioManager.BUTTONKEY);
     Signal.Send("ShopPressed");
   }
 
   private void OnClickMoreNick()
   {
-    AudioManager.Instance.PlayEffect(3, AudioManager.BUTTONKEY);
+    AudioManager.Instance.PlayEffect((int)GameplayFX.UIBUTTON, AudioManager.BUTTONKEY);
     Signal.Send("MoreNickPressed");
   }
 
   private void OnClickOptions()
   {
-    AudioManager.Instance.PlayEffect(3, AudioManager.BUTTONKEY);
+    AudioManager.Instance.PlayEffect((int)GameplayFX.UIBUTTON, AudioManager.BUTTONKEY);
     this.EnableOptions(true);
   }
 
@@ -209,13 +209,13 @@ public class MainMenu : MonoBehaviour
   /// </summary>
   private void OnBackButtonPressed()
   {
-    GameObject gameObject = GameObject.Find("WebLoader");
-    if ((UnityEngine.Object) gameObject != (UnityEngine.Object) null)
+    GameObject webLoaderObject = GameObject.Find("WebLoader");
+    if (webLoaderObject != null)
     {
-      WebContainerLoader component = gameObject.GetComponent<WebContainerLoader>();
-      if ((UnityEngine.Object) component != (UnityEngine.Object) null && component.WebContentCurrentlyOpen())
+      WebContainerLoader webLoader = webLoaderObject.GetComponent<WebContainerLoader>();
+      if (webLoader != null && webLoader.WebContentCurrentlyOpen())
       {
-        component.WebContentClosed();
+        webLoader.WebContentClosed();
         return;
       }
     }
@@ -229,14 +229,14 @@ public class MainMenu : MonoBehaviour
 
   public void OnReallyQuitClose()
   {
-    AudioManager.Instance.PlayEffect(3, AudioManager.BUTTONKEY);
+    AudioManager.Instance.PlayEffect((int)GameplayFX.UIBUTTON, AudioManager.BUTTONKEY);
     this.EnableQuitPanel(false);
   }
 
   public void OnQuit()
   {
-    Debug.Log((object) "Quit Game");
-    AudioManager.Instance.PlayEffect(3, AudioManager.BUTTONKEY);
+    Debug.Log("Quit Game");
+    AudioManager.Instance.PlayEffect((int)GameplayFX.UIBUTTON, AudioManager.BUTTONKEY);
     Application.Quit();
   }
 }

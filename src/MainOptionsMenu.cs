@@ -72,13 +72,13 @@ public class MainOptionsMenu : MonoBehaviour
     this.ChangeMenu();
     for (int index = 0; index < this.mDisableWhenOpen.Count; ++index)
       this.mDisableWhenOpen[index].SetActive(true);
-    GameObject gameObject = GameObject.Find("WebLoader");
-    if (!((UnityEngine.Object) gameObject != (UnityEngine.Object) null))
+    GameObject webLoaderObject = GameObject.Find("WebLoader");
+    if (webLoaderObject == null)
       return;
-    WebContainerLoader component = gameObject.GetComponent<WebContainerLoader>();
-    if (!((UnityEngine.Object) component != (UnityEngine.Object) null))
+    WebContainerLoader webLoader = webLoaderObject.GetComponent<WebContainerLoader>();
+    if (webLoader == null)
       return;
-    component.WebContentClosed();
+    webLoader.WebContentClosed();
   }
 
   public void SetToogleMusic(bool i_value)
@@ -175,14 +175,14 @@ public class MainOptionsMenu : MonoBehaviour
 
   private void OnClickCheats()
   {
-    AudioManager.Instance.PlayEffect(3, AudioManager.BUTTONKEY);
+    AudioManager.Instance.PlayEffect((int)GameplayFX.UIBUTTON, AudioManager.BUTTONKEY);
     this.OnExit();
     this.mCheatsMenu.OnEnter();
   }
 
   private void OnClickExit()
   {
-    AudioManager.Instance.PlayEffect(3, AudioManager.BUTTONKEY);
+    AudioManager.Instance.PlayEffect((int)GameplayFX.UIBUTTON, AudioManager.BUTTONKEY);
     this.mBackground.SetActive(true);
     this.mMainMenu.EnableOptions(false);
     this.OnExit();
@@ -190,14 +190,14 @@ public class MainOptionsMenu : MonoBehaviour
 
   public void PopCredits()
   {
-    AudioManager.Instance.PlayEffect(3, AudioManager.BUTTONKEY);
+    AudioManager.Instance.PlayEffect((int)GameplayFX.UIBUTTON, AudioManager.BUTTONKEY);
     this.ChangeMenu();
     this.mCreditsMenu.SetActive(true);
   }
 
   public void PopGameShakers()
   {
-    AudioManager.Instance.PlayEffect(3, AudioManager.BUTTONKEY);
+    AudioManager.Instance.PlayEffect((int)GameplayFX.UIBUTTON, AudioManager.BUTTONKEY);
     this.ChangeMenu();
     this.mGameShakersMenu.SetActive(true);
   }
@@ -208,7 +208,7 @@ public class MainOptionsMenu : MonoBehaviour
   /// </summary>
   public void HowToPlayButton()
   {
-    WorldManager.Instance.mBoroughManager.Borough = (BoroughNode) null;
+    WorldManager.Instance.mBoroughManager.Borough = null;
     WorldManager.Instance.mWorldMapPathFinder.CurrentNode = 0;
     WorldManager.Instance.mWorldMapNavFollower.Reset(true);
     WorldManager.Instance.mTutorialManager.ResetTutorials();
@@ -218,7 +218,7 @@ public class MainOptionsMenu : MonoBehaviour
 
   public void PopPrivacy()
   {
-    AudioManager.Instance.PlayEffect(3, AudioManager.BUTTONKEY);
+    AudioManager.Instance.PlayEffect((int)GameplayFX.UIBUTTON, AudioManager.BUTTONKEY);
     this.ChangeMenu();
     this.mPrivacyMenu.SetActive(true);
   }
@@ -231,7 +231,7 @@ public class MainOptionsMenu : MonoBehaviour
   {
     if (!this.mPrivacyScreen)
     {
-      AudioManager.Instance.PlayEffect(3, AudioManager.BUTTONKEY);
+      AudioManager.Instance.PlayEffect((int)GameplayFX.UIBUTTON, AudioManager.BUTTONKEY);
       this.ChangeMenu();
       this.mOptionsMenu.SetActive(true);
       this.mBackButton.SetActive(false);
@@ -248,7 +248,7 @@ public class MainOptionsMenu : MonoBehaviour
 
   public void SetPrivacy()
   {
-    AudioManager.Instance.PlayEffect(3, AudioManager.BUTTONKEY);
+    AudioManager.Instance.PlayEffect((int)GameplayFX.UIBUTTON, AudioManager.BUTTONKEY);
     this.mPrivacyScreen = true;
     this.ChangeMenu();
     this.mBackground.SetActive(false);

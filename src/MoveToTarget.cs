@@ -15,7 +15,7 @@ public class MoveToTarget : MonoBehaviour
   {
     get
     {
-      if ((Object) this.mRecTrans == (Object) null)
+      if (this.mRecTrans == null)
         this.mRecTrans = this.GetComponent<RectTransform>();
       return this.mRecTrans;
     }
@@ -23,7 +23,7 @@ public class MoveToTarget : MonoBehaviour
 
   private void Start()
   {
-    if (!((Object) this.mRecTrans == (Object) null))
+    if (this.mRecTrans != null)
       return;
     this.mRecTrans = this.GetComponent<RectTransform>();
   }
@@ -45,25 +45,25 @@ public class MoveToTarget : MonoBehaviour
 
   protected virtual void ReachTarget()
   {
-    Object.Destroy((Object) this.gameObject);
+    Object.Destroy(this.gameObject);
   }
 
   private void UpdatePosition()
   {
-    Vector3 vector3 = this.mTarget - this.transform.position;
+    Vector3 toTarget = this.mTarget - this.transform.position;
     // The distance check includes z while movement is in x and y only, so a z gap keeps the
     // distance from reaching zero.
-    if ((double) vector3.magnitude > (double) this.mLastDist)
+    if (toTarget.magnitude > this.mLastDist)
     {
       this.ReachTarget();
     }
     else
     {
-      this.mLastDist = vector3.magnitude;
-      vector3.z = 0.0f;
-      vector3.Normalize();
-      vector3 = vector3 * this.mSpeed * Time.deltaTime;
-      this.transform.Translate(vector3);
+      this.mLastDist = toTarget.magnitude;
+      toTarget.z = 0.0f;
+      toTarget.Normalize();
+      toTarget = toTarget * this.mSpeed * Time.deltaTime;
+      this.transform.Translate(toTarget);
     }
   }
 }

@@ -148,12 +148,12 @@ public class MusicManager : MonoBehaviour
         Mute = !Mute;
     }
 
-    MusicTrack LoadMusicTrack(string path)
+    MusicTrack LoadMusicTrack(string id)
     {
         // The id must match the name of one of the assigned prefabs, or the lookup throws.
-        MusicTrack prefab = mMusicTracks[path];
+        MusicTrack prefab = mMusicTracks[id];
 
-        MusicTrack musicTrack = (MusicTrack)MusicTrack.Instantiate(prefab);
+        MusicTrack musicTrack = MusicTrack.Instantiate(prefab);
 
         musicTrack.transform.parent = transform;
         return musicTrack;

@@ -164,7 +164,7 @@ public class ObstacleManager : MonoBehaviour
 		
 		for(int i = 0; i < mObstacleDataList.Length; ++i)
 		{
-			Obstacles.ActorObstacle[] theArray = new Obstacles.ActorObstacle[mObstacleDataList[i].NumberInPool];
+			Obstacles.ActorObstacle[] memoryPool = new Obstacles.ActorObstacle[mObstacleDataList[i].NumberInPool];
 
 			GameObject poolObj = new GameObject();
 			poolObj.name = mObstacleDataList[i].Type.ToString();
@@ -177,13 +177,13 @@ public class ObstacleManager : MonoBehaviour
 				for(int j = 0; j < mObstacleDataList[i].NumberInPool; ++j)
 				{					
 					int index = ((int)mObstacleDataList[i].Type) - 1;
-					GameObject received = Instantiate(mObstaclesPrefabs[index], WAITLOCATION, Quaternion.identity) as GameObject;					
-					Obstacles.ActorObstacle obstacleScript = received.GetComponent<Obstacles.ActorObstacle>();	
+					GameObject obstacleObject = Instantiate(mObstaclesPrefabs[index], WAITLOCATION, Quaternion.identity);					
+					Obstacles.ActorObstacle obstacleScript = obstacleObject.GetComponent<Obstacles.ActorObstacle>();	
 					obstacleScript.name= mObstacleDataList[i].Type.ToString() + j;					
 									
 					obstacleScript.transform.parent = poolObj.transform;					
 					obstacleScript.Active = false;
-					theArray[j] = obstacleScript;	
+					memoryPool[j] = obstacleScript;	
 				}
 			}
 
@@ -191,7 +191,7 @@ public class ObstacleManager : MonoBehaviour
 			// weights.
 			chanceCountTotal += AddPowerupModifier(mObstacleDataList[i].SpawnChance, mObstacleDataList[i].Type);
 			mChanceType.Add(chanceCountTotal, mObstacleDataList[i].Type);
-			mMemoryPools.Add(mObstacleDataList[i].Type, theArray);
+			mMemoryPools.Add(mObstacleDataList[i].Type, memoryPool);
 		}
 		
 		mTime = Time.time;
@@ -269,21 +269,21 @@ public class ObstacleManager : MonoBehaviour
 
 	private void ModifyInkHelpers()
 	{
-		ObstacleData[] modifiedOD = new ObstacleData[mObstacleDataList.Length];
+		ObstacleData[] modifiedData = new ObstacleData[mObstacleDataList.Length];
 
 		for(int i = 0; i < mObstacleDataList.Length; ++i)
 		{
-			modifiedOD[i] = mObstacleDataList[i];
+			modifiedData[i] = mObstacleDataList[i];
 			// Values 16 to 18 are the ink helpers Squid, RainbowTrout and Chicken.
 			if((int)mObstacleDataList[i].Type >= 16 && (int)mObstacleDataList[i].Type < 19)
 			{
 				// The data is a struct, so this changes the copy and not the serialized list. A
 				// modifier of 0.5 turns a weight of 7 into 3.
-				modifiedOD[i].SpawnChance = (int)((float)mObstacleDataList[i].SpawnChance * WorldManager.Instance.UnlockManager.InkHelperModifier);
-				Debug.Log("---- Ink Helper Mod Type: " + modifiedOD[i].Type + " New Spawn: "+modifiedOD[i].SpawnChance);
+				modifiedData[i].SpawnChance = (int)((float)mObstacleDataList[i].SpawnChance * WorldManager.Instance.UnlockManager.InkHelperModifier);
+				Debug.Log("---- Ink Helper Mod Type: " + modifiedData[i].Type + " New Spawn: "+modifiedData[i].SpawnChance);
 			}
 		}
-		mObstacleDataList = modifiedOD;
+		mObstacleDataList = modifiedData;
 	}
 
 	private void ModifyListToIncludePowerups()
@@ -297,13 +297,13 @@ public class ObstacleManager : MonoBehaviour
 			{
 				ObstacleData newData;
 				// Power-up flag i maps to enum value i + 10, so flag 0 is MachineGun.
-				newData.Type = (Obstacle)(i + 10);
+				newData.Type = (Obstacle)(i + (int)Obstacle.MachineGun);
 				// A power-up weighs more in later boroughs. With a chance of 2, borough index 2
 				// gives 2 * 6 = 12.
 				newData.SpawnChance =(int)(mPowerupSpawnChance * ((WorldManager.Instance.mBoroughManager.BoroughIndex + 1) * 2f));
 				newData.NumberInPool = 1;
 				powerUpsToAdd.Add(newData);
-				Debug.Log("---- Adding Powerup : " + (Obstacle)(i + 10) +" to obstacles ----");
+				Debug.Log("---- Adding Powerup : " + (Obstacle)(i + (int)Obstacle.MachineGun) +" to obstacles ----");
 			}
 		}
 
@@ -312,11 +312,11 @@ public class ObstacleManager : MonoBehaviour
 			ObstacleData[] newList = new ObstacleData[mObstacleDataList.Length + powerUpsToAdd.Count];
 			mObstacleDataList.CopyTo(newList, 0); 
 
-			int thePUcounter = 0;
+			int powerUpIndex = 0;
 			for(int j = mObstacleDataList.Length; j < mObstacleDataList.Length + powerUpsToAdd.Count; j++)
 			{
-				newList[j] = powerUpsToAdd[thePUcounter];
-				thePUcounter++;
+				newList[j] = powerUpsToAdd[powerUpIndex];
+				powerUpIndex++;
 			}
 			mObstacleDataList = newList;
 		}
@@ -324,8 +324,7 @@ public class ObstacleManager : MonoBehaviour
 
 	private int AddPowerupModifier(int i_spawnRate, Obstacle i_type)
 	{
-		int comparison = (int)i_type;
-		if((int)i_type >= 10)		
+		if((int)i_type >= (int)Obstacle.MachineGun)		
 			return (int)((float)i_spawnRate * WorldManager.Instance.UnlockManager.PowerupModifier);
 
 		return i_spawnRate;
@@ -344,7 +343,7 @@ public class ObstacleManager : MonoBehaviour
 		}
 
 		// No ink helper is in the table for this level.
-		if((int)type == 0)
+		if(type == Obstacle.None)
 			return false;
 
 		if(!WorldManager.Instance.mTutorialManager.mCanSpawnInk)
@@ -355,20 +354,20 @@ public class ObstacleManager : MonoBehaviour
 		return true;
 	}
 
-	private void ActivateObstacle(Obstacle mForceType = Obstacle.None)
+	private void ActivateObstacle(Obstacle i_forceType = Obstacle.None)
 	{
 		Obstacle type = Obstacle.None;
 		// With no forced type, a weighted roll picks the type, and None means no spawn this time.
-		if((int)mForceType == 0)
+		if(i_forceType == Obstacle.None)
 		{
-			int theNumber = GenerateNumberInChanceRange();
-			type = GetTypeFromNumber(theNumber);
-			if((int)type == 0 || type == Obstacle.Count)
+			int roll = GenerateNumberInChanceRange();
+			type = GetTypeFromNumber(roll);
+			if(type == Obstacle.None || type == Obstacle.Count)
 				return;
 		}
 		else
 		{
-			type = mForceType;
+			type = i_forceType;
 		}
 
 		Obstacles.ActorObstacle[] memoryPool = mMemoryPools[type];
@@ -420,17 +419,17 @@ public class ObstacleManager : MonoBehaviour
 
 	private Obstacle GetTypeFromNumber(int i_num)
 	{
-		int remembered = 0;
+		int previousTotal = 0;
 
 		foreach(KeyValuePair<int , Obstacle> each in mChanceType)
 		{
-			int theIndex = each.Key;
+			int chanceTotal = each.Key;
 			// Keys rise in insertion order, so the first total at or above the roll wins.
 			// Zero-width keys are skipped.
-			if(theIndex > remembered && i_num <= theIndex)			
+			if(chanceTotal > previousTotal && i_num <= chanceTotal)			
 				return each.Value;
 			
-			remembered = theIndex;
+			previousTotal = chanceTotal;
 		}
 		return Obstacle.None;
 	}
@@ -441,9 +440,9 @@ public class ObstacleManager : MonoBehaviour
 
 		foreach(KeyValuePair<int , Obstacle> each in mChanceType)
 		{
-			int theIndex = each.Key;
-			if(theIndex > max)	
-				max = theIndex;
+			int chanceTotal = each.Key;
+			if(chanceTotal > max)	
+				max = chanceTotal;
 		}
 
 		// The range is 0 to max inclusive, so a roll of 0 lands on the first entry with a weight.
