@@ -14,7 +14,7 @@ namespace Obstacles
         [SerializeField] private float mUpwardForceMin;
         [SerializeField] private float mFwdForceMax;
         [SerializeField] private float mFwdForceMin;
-        private bool mAddForce;
+        private bool mForceAdded;
 
         public RocketDogMovement()
         {
@@ -61,7 +61,7 @@ namespace Obstacles
                 base.Active = value;
                 if (mActive)
                 {
-                    mAddForce = false;
+                    mForceAdded = false;
 
                     // The body is woken and zeroed so a stale velocity does not add to the new
                     // launch.
@@ -71,13 +71,13 @@ namespace Obstacles
 
                     // This only computes the force; the impulse is applied on the next
                     // UpdateController.
-                    AddForce();
+                    ChooseForce();
                 }
                 else
                 {
                     // Setting the flag while inactive stops UpdateController from firing the
                     // impulse.
-                    mAddForce = true;
+                    mForceAdded = true;
 
                     mActor.GetRigidbody.useGravity = false;
                     mActor.GetRigidbody.velocity = Vector3.zero;
@@ -90,14 +90,14 @@ namespace Obstacles
         public override void UpdateController()
         {
             // This runs whether or not mActive is set, so the impulse fires once per activation.
-            if (!mAddForce)
+            if (!mForceAdded)
             {
-                mAddForce = true;
+                mForceAdded = true;
                 mRigidbody.AddForce(mForce, ForceMode.Impulse);
             }
         }
 
-        private void AddForce()
+        private void ChooseForce()
         {
             mForce = transform.up * Random.Range(mUpwardForceMin, mUpwardForceMax) + transform.right * Random.Range(mFwdForceMin, mFwdForceMax);
         }

@@ -145,13 +145,13 @@ namespace Obstacles
             float zValue = Mathf.Abs(Camera.main.transform.position.z);
             // Depth from the camera is its distance less half the first floor collider's z size
             // plus 3. For example, a camera at z -20 and a floor 10 deep gives 20 - (5 + 3) = 12.
-            float viewportSize = WorldManager.Instance.mLevelManager.ActiveFloors[0].GetComponent<BoxCollider>().size.z * .5f + 3;
-            Vector3 viewportOrientation = new Vector3(xValue, yValue, zValue - viewportSize);
+            float floorDepth = WorldManager.Instance.mLevelManager.ActiveFloors[0].GetComponent<BoxCollider>().size.z * .5f + 3;
+            Vector3 viewportOrientation = new Vector3(xValue, yValue, zValue - floorDepth);
             Vector3 worldPoint = Camera.main.ViewportToWorldPoint(viewportOrientation);
 
-            Floor[] temp = WorldManager.Instance.mAscentManager.CurrentFloors;
+            Floor[] currentFloors = WorldManager.Instance.mAscentManager.CurrentFloors;
 
-            Floor startFloor = temp[UnityEngine.Random.Range(0, temp.Length)];
+            Floor startFloor = currentFloors[UnityEngine.Random.Range(0, currentFloors.Length)];
             Window anchor = startFloor.Windows[UnityEngine.Random.Range(0, startFloor.Windows.Length)];
 
             // With no window in the chosen slot the spawn is dropped and the positions from the
@@ -168,7 +168,7 @@ namespace Obstacles
             mEndLocation = worldPoint;
             // The stopping height is that of a random current floor, picked apart from the floor
             // that gave the window.
-            mEndLocation.y = temp[UnityEngine.Random.Range(0, temp.Length)].transform.position.y;
+            mEndLocation.y = currentFloors[UnityEngine.Random.Range(0, currentFloors.Length)].transform.position.y;
 
             mActor.transform.position = mStartLocation;
             mActor.transform.rotation = spawnRotation;
@@ -188,11 +188,11 @@ namespace Obstacles
                 return;
             }
 
-            Vector2 tempScale = mLineRenderer.material.mainTextureScale;
+            Vector2 textureScale = mLineRenderer.material.mainTextureScale;
             // The texture repeats once per world unit of rope so it keeps its scale as the rope
             // changes length.
-            tempScale.x = distance;
-            mLineRenderer.material.mainTextureScale = tempScale;
+            textureScale.x = distance;
+            mLineRenderer.material.mainTextureScale = textureScale;
 
             // One segment per whole unit, with fractions dropped and at least one, and a vertex at
             // each end. For example, 3.7 units gives 3 segments of 3.7 / 3 ≈ 1.23, from the start
