@@ -53,8 +53,8 @@ public class OctopieEquipManager : MonoBehaviour
             mUnlockManager = WorldManager.Instance.UnlockManager;
         }
 
-        UnlockManager.OctopusUnlockables unlockItemManager = mUnlockManager.OctopusEquipped();
+        UnlockManager.OctopusUnlockables equippedItem = mUnlockManager.OctopusEquipped();
 
-        EquipItem(unlockItemManager);
+        EquipItem(equippedItem);
     }
 }

@@ -51,15 +51,15 @@ public class OctopieManager : MonoBehaviour
 
         // Reads the equipped item from the unlock manager so the animators follow the same item
         // the equip managers just showed.
-        UnlockManager.OctopusUnlockables unlockItemManager = WorldManager.Instance.UnlockManager.OctopusEquipped();
+        UnlockManager.OctopusUnlockables equippedItem = WorldManager.Instance.UnlockManager.OctopusEquipped();
 
         for (int i = 0; i < mOctopieAnimators.Length; i++)
         {
             if(mOctopieAnimators[i].isActiveAndEnabled)
             {
-                if (unlockItemManager == UnlockManager.OctopusUnlockables.Football || 
-                    unlockItemManager == UnlockManager.OctopusUnlockables.Ninja ||
-                    unlockItemManager == UnlockManager.OctopusUnlockables.Space)
+                if (equippedItem == UnlockManager.OctopusUnlockables.Football || 
+                    equippedItem == UnlockManager.OctopusUnlockables.Ninja ||
+                    equippedItem == UnlockManager.OctopusUnlockables.Space)
                 {
                     mOctopieAnimators[i].SetBool("Goiter", true);
                 }

@@ -13,7 +13,7 @@ public class OctopieVOLoader : MonoBehaviour {
 	private void LoadOctopieVO() {
 		// Instantiate throws if this resource path does not load.
 		Object octopieVO = Resources.Load ("Audio/OctopieVOManager");
-		GameObject o = Instantiate (octopieVO) as GameObject;
-		o.transform.parent = transform;
+		GameObject voManager = Instantiate (octopieVO) as GameObject;
+		voManager.transform.parent = transform;
 	}
 }

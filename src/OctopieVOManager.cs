@@ -58,7 +58,7 @@ public class OctopieVOManager : MonoBehaviour {
 	private bool mMute = false;
 
 	bool doPizzaPie = false;
-	int pizzaPieInt = 0;
+	int pizzaPieIndex = 0;
 	AudioClip delayedAudioClip;
 	
 	public static OctopieVOManager Instance
@@ -126,15 +126,15 @@ public class OctopieVOManager : MonoBehaviour {
 		//While doPizzaPie is set, the sequential pizza pie list is stepped through instead and no clip from the pizza VO list is played.
 		if(doPizzaPie && clipArray == deliveredPizzaVO)
 		{
-			clip = pizzaPieVO[pizzaPieInt];
+			clip = pizzaPieVO[pizzaPieIndex];
 
-			if(pizzaPieInt == pizzaPieVO.Length-1)
+			if(pizzaPieIndex == pizzaPieVO.Length-1)
 			{
 				ResetPizzaPie();
 			}
 			else
 			{
-				pizzaPieInt ++;
+				pizzaPieIndex ++;
 			}
 		}//Otherwise there is a 40% chance that no delivered pizza VO clip is played at all.
 		else
@@ -186,7 +186,7 @@ public class OctopieVOManager : MonoBehaviour {
 	
 	private void ResetPizzaPie()
 	{
-		pizzaPieInt = 0;
+		pizzaPieIndex = 0;
 		doPizzaPie = false;
 	}
 

@@ -92,8 +92,8 @@ public class OctopusColliderWithFloor : MonoBehaviour
             {
                 for (int i = 0; i < hits.Length; i++)
                 {
-                    Collider obj = hits[i].collider;
-                    if (obj.GetComponent<FloorModel>() != null)
+                    Collider hitCollider = hits[i].collider;
+                    if (hitCollider.GetComponent<FloorModel>() != null)
                     {
                         mOctopus.SwitchAnimationToLand();
                         return;

@@ -66,8 +66,8 @@ public class OctopusCollisionWithGround : MonoBehaviour
         {
             // Device tilt on x becomes a sideways acceleration, so the force does not depend on
             // mass.
-            Vector3 vel = new Vector3(Input.acceleration.x, 0, 0) * mMovementMultiplyer;
-            mRigidbody.AddForce(vel, ForceMode.Acceleration);
+            Vector3 acceleration = new Vector3(Input.acceleration.x, 0, 0) * mMovementMultiplyer;
+            mRigidbody.AddForce(acceleration, ForceMode.Acceleration);
         }
 
         ClampDownwardSpeed();
@@ -119,8 +119,8 @@ public class OctopusCollisionWithGround : MonoBehaviour
                 mRigidbody = GetComponent<Rigidbody>();
             }
 
-            Vector3 nor = collision.contacts[0].normal;
-            float angle = Vector3.Angle(nor,
+            Vector3 normal = collision.contacts[0].normal;
+            float angle = Vector3.Angle(normal,
                                         mRigidbody.transform.up);
             // Only near head-on hits (normal close to the body's up) get the sideways kick, so
             // glancing hits roll on.

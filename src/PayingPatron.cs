@@ -143,8 +143,8 @@ public class PayingPatron : WindowPerson
 
     private void AnimationEvent(Spine.AnimationState state, int trackIndex, Spine.Event e)
     {
-        string a = e.Data.name;
-        if(a == "Idle_tummyRumble" || a== "cowboy_idle_audio_01")
+        string eventName = e.Data.name;
+        if(eventName == "Idle_tummyRumble" || eventName== "cowboy_idle_audio_01")
         {
             AudioManager.Instance.PlayWindowPatronClip(mAudioKey, AudioManager.ClipType.IdleEvent);
         }
@@ -186,8 +186,8 @@ public class PayingPatron : WindowPerson
     protected virtual void PatronFail()
     {
         // Skeletons without a Fail animation play Exit instead. Both end through FailComplete.
-        Spine.Animation a = mAnimation.state.Data.SkeletonData.FindAnimation("Fail");
-        if (a != null)
+        Spine.Animation failAnimation = mAnimation.state.Data.SkeletonData.FindAnimation("Fail");
+        if (failAnimation != null)
         {
             mAnimation.AnimationName = "Fail";
             AudioManager.Instance.PlayWindowPatronClip(mAudioKey, AudioManager.ClipType.Fail);

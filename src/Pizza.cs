@@ -20,7 +20,7 @@ public class Pizza : MonoBehaviour {
     private bool mClusterBomb;
     private List<WindowOpening> mNearbyWindows = new List<WindowOpening>();
 
-    private bool Created;
+    private bool mSplatPlaced;
     private bool mDelivered;
 
     public bool ClusterBomb {
@@ -82,7 +82,7 @@ public class Pizza : MonoBehaviour {
             window = null;
         }
 
-        if (!Created) {
+        if (!mSplatPlaced) {
             if (collision.gameObject.GetComponent<FloorModel>() != null || window != null) {
                 int count = 0;
                 Vector3 position = Vector3.zero;
@@ -96,7 +96,7 @@ public class Pizza : MonoBehaviour {
                 position /= count;
                 position.z -= mZOffset;
                 PizzaSplashManager.Instance(25).PlacePizza(position);
-                Created = true;
+                mSplatPlaced = true;
             }
         }
         // Any surface except a Football destroys the pizza, so a pizza bounces only off footballs.
@@ -144,17 +144,17 @@ public class Pizza : MonoBehaviour {
         // Five copies fly out at half launch force, each yawed 30 to 60 degrees to either side and
         // pitched between -30 and 45 degrees.
         for (int count = 0; count < 5; count++) {
-            GameObject boom = Instantiate(WorldManager.Instance.mGameplayLauncher.mPizza).gameObject;
-            boom.transform.localScale = this.transform.localScale;
-            boom.transform.position = this.transform.position;
-            Rigidbody rbff = boom.GetComponent<Rigidbody>();
+            GameObject fragment = Instantiate(WorldManager.Instance.mGameplayLauncher.mPizza).gameObject;
+            fragment.transform.localScale = this.transform.localScale;
+            fragment.transform.position = this.transform.position;
+            Rigidbody fragmentBody = fragment.GetComponent<Rigidbody>();
             float angleX = Random.Range(30.0f, 60.0f);
             if (Random.Range(0, 2) == 1) {
                 angleX *= -1;
             }
             float angleY = Random.Range(-30.0f, 45.0f);
-            boom.transform.Rotate((boom.transform.up * angleX) + (boom.transform.right * angleY));
-            rbff.velocity = boom.transform.forward * Launcher.PIZZAFORCE * 0.5f;
+            fragment.transform.Rotate((fragment.transform.up * angleX) + (fragment.transform.right * angleY));
+            fragmentBody.velocity = fragment.transform.forward * Launcher.PIZZAFORCE * 0.5f;
 
         }
     }
@@ -169,15 +169,15 @@ public class Pizza : MonoBehaviour {
             vfx.transform.position = this.transform.position;
         }
 	    for(int count = 0; count < positions.Count; count++){
-            GameObject boom = Instantiate(WorldManager.Instance.mGameplayLauncher.mPizza).gameObject;
-            boom.transform.localScale = this.transform.localScale;
-            boom.transform.position = this.transform.position;
-            Rigidbody rbff = boom.GetComponent<Rigidbody>();
-            Vector3 targetPosition = positions[count] - boom.transform.position;
+            GameObject fragment = Instantiate(WorldManager.Instance.mGameplayLauncher.mPizza).gameObject;
+            fragment.transform.localScale = this.transform.localScale;
+            fragment.transform.position = this.transform.position;
+            Rigidbody fragmentBody = fragment.GetComponent<Rigidbody>();
+            Vector3 targetPosition = positions[count] - fragment.transform.position;
             targetPosition.Normalize();
             // Each fragment aims straight at a neighbouring window at a fifth of launch force.
             targetPosition *= Launcher.PIZZAFORCE * 0.2f;
-            rbff.velocity = targetPosition;
+            fragmentBody.velocity = targetPosition;
 	    }
     }
 
@@ -185,10 +185,10 @@ public class Pizza : MonoBehaviour {
         List<Vector3> positions = new List<Vector3>(); 
         Floor[] floors = WorldManager.Instance.mAscentManager.CurrentFloors;
         for (int count = 0; count < floors.Length; count++) {
-            Window[] ws = floors[count].Windows;
-            for(int count2 = 0; count2 < ws.Length; count2++) {
-                if(ws[count2] != null) {
-                    WindowOpening window = ws[count2].mWindowOpen.GetComponent<WindowOpening>();
+            Window[] windows = floors[count].Windows;
+            for(int count2 = 0; count2 < windows.Length; count2++) {
+                if(windows[count2] != null) {
+                    WindowOpening window = windows[count2].mWindowOpen.GetComponent<WindowOpening>();
                     if (window != null && window != i_window) {
                         // This scaled vector is never used; only the distance test below selects
                         // windows.
