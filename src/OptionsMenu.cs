@@ -68,7 +68,7 @@ public class OptionsMenu : MonoBehaviour
 	{
 		if ( i_value )
 		{
-			AudioManager.Instance.PlayEffect( 3, AudioManager.BUTTONKEY );
+			AudioManager.Instance.PlayEffect( (int)GameplayFX.UIBUTTON, AudioManager.BUTTONKEY );
 			mUnlockManager.UnlockAll();
 			// Sets the level one past the last array index with the final threshold's experience,
 			// so the player ends at the top level.
@@ -100,7 +100,7 @@ public class OptionsMenu : MonoBehaviour
 
 	private void OnClickReset()
 	{
-		AudioManager.Instance.PlayEffect( 3, AudioManager.BUTTONKEY );
+		AudioManager.Instance.PlayEffect( (int)GameplayFX.UIBUTTON, AudioManager.BUTTONKEY );
 		// Assigning isOn raises onValueChanged; when the toggle was on, OnToggleChange runs with
 		// false and calls this method again, so the reset body runs twice.
 		mToggleUnlockAll.isOn = false;
@@ -140,7 +140,7 @@ public class OptionsMenu : MonoBehaviour
 
 	private void OnClickMoney()
 	{
-		AudioManager.Instance.PlayEffect( 3, AudioManager.BUTTONKEY );
+		AudioManager.Instance.PlayEffect( (int)GameplayFX.UIBUTTON, AudioManager.BUTTONKEY );
 		mCurrenyManager.AddAmount( 1000 );
 		// The bank text is refreshed through this signal, not by AddAmount.
 		Signal.Send( "UpdateBank" );
@@ -148,7 +148,7 @@ public class OptionsMenu : MonoBehaviour
 
 	private void OnClickExp()
 	{
-		AudioManager.Instance.PlayEffect( 3, AudioManager.BUTTONKEY );
+		AudioManager.Instance.PlayEffect( (int)GameplayFX.UIBUTTON, AudioManager.BUTTONKEY );
 		// Adds exactly the remaining experience, so one click raises the player one level.
 		int amount = mExpManager.ExpForNextLevel();
 		mExpManager.AddExperience( amount );
@@ -181,7 +181,7 @@ public class OptionsMenu : MonoBehaviour
 
 	private void OnClickExit()
 	{
-		AudioManager.Instance.PlayEffect( 3, AudioManager.BUTTONKEY );
+		AudioManager.Instance.PlayEffect( (int)GameplayFX.UIBUTTON, AudioManager.BUTTONKEY );
 		mMainMenu.EnableOptions( false );
 		OnExit();
 	}

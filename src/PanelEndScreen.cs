@@ -405,13 +405,13 @@ public class PanelEndScreen : MonoBehaviour
 
 	private void OnClickStore()
 	{
-		AudioManager.Instance.PlayEffect( 3, AudioManager.BUTTONKEY );
+		AudioManager.Instance.PlayEffect( (int)GameplayFX.UIBUTTON, AudioManager.BUTTONKEY );
 		Signal.Send( "StorePressed" );
 	}
 
 	private void OnClickReplay()
 	{
-		AudioManager.Instance.PlayEffect( 3, AudioManager.BUTTONKEY );
+		AudioManager.Instance.PlayEffect( (int)GameplayFX.UIBUTTON, AudioManager.BUTTONKEY );
 		Signal.Send( "ResetPressed" );
 	}
 

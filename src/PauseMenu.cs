@@ -31,19 +31,19 @@ public class PauseMenu : MonoBehaviour
 
 	private void OnClickResume()
 	{
-		AudioManager.Instance.PlayEffect( 3, AudioManager.BUTTONKEY );
+		AudioManager.Instance.PlayEffect( (int)GameplayFX.UIBUTTON, AudioManager.BUTTONKEY );
 		Signal.Send( "ResumePressed" );
 	}
 
 	private void OnClickQuit()
 	{
-		AudioManager.Instance.PlayEffect( 3, AudioManager.BUTTONKEY );
+		AudioManager.Instance.PlayEffect( (int)GameplayFX.UIBUTTON, AudioManager.BUTTONKEY );
 		Signal.Send( "QuitPressed" );
 	}
 
 	private void OnClickReset()
 	{
-		AudioManager.Instance.PlayEffect( 3, AudioManager.BUTTONKEY );
+		AudioManager.Instance.PlayEffect( (int)GameplayFX.UIBUTTON, AudioManager.BUTTONKEY );
 		Signal.Send( "ResetPressed" );
 	}
 

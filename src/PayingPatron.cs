@@ -86,7 +86,7 @@ public class PayingPatron : WindowPerson
         AudioManager.Instance.PlayWindowPatronClip(mAudioKey, AudioManager.ClipType.Idle);
     }
 
-    private void SetSFXTimerDelay(float min = 1.0f)
+    private void SetSFXTimerDelay(float min = IDLE_SFX_MIN_DELAY)
     {
         idleSFXDelay = UnityEngine.Random.Range(min, IDLE_SFX_MAX_DELAY);
     }
