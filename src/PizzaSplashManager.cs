@@ -29,7 +29,7 @@ public class PizzaSplashManager{
 		sMemoryPool = new PizzaSplat[i_number];
 		// All splats are created up front and kept inactive, so placing one never instantiates.
 		for (int count = 0; count < i_number; count++) {
-            GameObject clone = (GameObject)GameObject.Instantiate (splatPrefab);
+            GameObject clone = GameObject.Instantiate (splatPrefab);
 			clone.name = "PizzaSplat_" + count;
 			clone.transform.SetParent (mem_pool.transform);
 			PizzaSplat splat = clone.GetComponent<PizzaSplat> ();

@@ -27,7 +27,7 @@ public class ReallyQuit : MonoBehaviour {
 	/// </summary>
 	public void OnClose()
 	{
-        AudioManager.Instance.PlayEffect(3, AudioManager.BUTTONKEY);
+        AudioManager.Instance.PlayEffect((int)GameplayFX.UIBUTTON, AudioManager.BUTTONKEY);
 		this.gameObject.SetActive(false);
 	}
 
