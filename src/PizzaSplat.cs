@@ -10,9 +10,9 @@ public class PizzaSplat : MonoBehaviour {
     public PizzaSplat() { }
 
     public void Start(){
-        MeshRenderer [] mess = GetComponentsInChildren<MeshRenderer>();
-        for (int count = 0; count < mess.Length; count++) {
-            mess[count].sortingOrder = 2;
+        MeshRenderer [] renderers = GetComponentsInChildren<MeshRenderer>();
+        for (int count = 0; count < renderers.Length; count++) {
+            renderers[count].sortingOrder = 2;
         }
     }
 

@@ -125,17 +125,17 @@ public class ProgressBar : MonoBehaviour
 		if(useHigh)
 		{
 			// There are four levels per borough, so level / 4 gives the borough index. For
-			// example, level 13 gives 3. The cap of 4 keeps highVal+1 at 5 or below.
-			int highVal = mLevel / 4;
-			if(highVal >= 5) //greater than four might not be good anymore
+			// example, level 13 gives 3. The cap of 4 keeps boroughIndex+1 at 5 or below.
+			int boroughIndex = mLevel / 4;
+			if(boroughIndex >= 5) //greater than four might not be good anymore
 			{
-				highVal = 4;
+				boroughIndex = 4;
 			}
 
-			current = mBoroughManager.BoroughByIndex(highVal);
-			next = mBoroughManager.BoroughByIndex(highVal+1);
+			current = mBoroughManager.BoroughByIndex(boroughIndex);
+			next = mBoroughManager.BoroughByIndex(boroughIndex+1);
 			mTextName.text = (current != null ? current : mBoroughManager.Borough).BoroughName;
-			mImageBorough.sprite = mSpritesBoroughs[highVal];
+			mImageBorough.sprite = mSpritesBoroughs[boroughIndex];
 		}
 		else
 		{
@@ -145,10 +145,10 @@ public class ProgressBar : MonoBehaviour
 			mImageBorough.sprite = mSpritesBoroughs[current.BuildingModelIndex];
 		}
 
-		Font language = Translator.Instance.GetFont();
-		if(language != null)
+		Font font = Translator.Instance.GetFont();
+		if(font != null)
 		{
-			mTextName.font = language;
+			mTextName.font = font;
 		}
 
 		if(next != null)
@@ -283,11 +283,11 @@ public class ProgressBar : MonoBehaviour
 		start = i_index * 4; //4 is max level per borough;
 		mExpToFillBar = 0f;
 
-		int[] levelsCompleted = new int[4];
+		int[] levelCosts = new int[4];
 		for(int i= 0; i < 4; ++i)
 		{
 			mExpToFillBar += mExpManager.mLevelExperienceValues[start+i];
-			levelsCompleted[i] = mExpManager.mLevelExperienceValues[start+i];
+			levelCosts[i] = mExpManager.mLevelExperienceValues[start+i];
 		}
 
 		//Updated MileStone positions
@@ -299,7 +299,7 @@ public class ProgressBar : MonoBehaviour
 		for(int i=0; i < mMilesStones.Length; ++i)
 		{
 			Vector2 updatedPosition = position;
-			totalExpValue += levelsCompleted[i];
+			totalExpValue += levelCosts[i];
 			// Each marker sits at its cumulative share of the bar. For example, level costs 10,
 			// 20, 30 and 40 place the markers at 10%, 30%, 60% and 100% of mMaxWidth.
 			updatedPosition.x += (totalExpValue / mExpToFillBar) * mMaxWidth;

@@ -122,8 +122,8 @@ public class RPP : BaseLauncher, ILauncherTech {
 		if (i_target.GetComponent<WindowOpening>() != null) {
 			Vector3 position = i_target.transform.position;
 			position.z -= 1;
-			GameObject launcher = mLauncher.CreateTargetIcon(position);
-			mTargets.Add(launcher);
+			GameObject icon = mLauncher.CreateTargetIcon(position);
+			mTargets.Add(icon);
 			mTapTargets.Add(i_target.GetComponent<WindowOpening>());
 		}
 	}

@@ -55,10 +55,10 @@ public class Runner : MonoBehaviour
         MoveCamera();
         if (transform.position.x != mDesiredX)
         {
-            float d = mDesiredX - transform.position.x;
+            float gap = mDesiredX - transform.position.x;
             // Moves a fixed fraction of the remaining gap each frame, so it slows near the target
             // and may never hit mDesiredX exactly.
-            float x = transform.position.x + (d * Time.deltaTime * mLaneChangeSpeed);
+            float x = transform.position.x + (gap * Time.deltaTime * mLaneChangeSpeed);
             SetXPosition(x);
         }
     }

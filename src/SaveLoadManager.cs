@@ -58,14 +58,14 @@ public class SaveLoadManager
                 return false;
             }
 
-            SaveId obj2 = obj as SaveId;
+            SaveId other = obj as SaveId;
 
-            if ((object)obj2 == null)
+            if ((object)other == null)
             {
                 return false;
             }
 
-            return (mIdHash == obj2.mIdHash) && (mIdString == obj2.mIdString);
+            return (mIdHash == other.mIdHash) && (mIdString == other.mIdString);
         }
 
         public override int GetHashCode() { return mIdHash; }
