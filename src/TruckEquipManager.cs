@@ -60,14 +60,14 @@ public class TruckEquipManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Scans 8 items × 5 slots by casting the loop counters to the enums, so it assumes those enums
-    /// fit those ranges. The tire handling here repeats the same step that EquipItem does.
+    /// Scans every item × slot pair by casting the loop counters to the enums. The tire handling
+    /// here repeats the same step that EquipItem does.
     /// </summary>
     public void EquipFromManager()
     {
-        for (int i = 0; i < 8; i++)
+        for (int i = 0; i < (int)UnlockManager.TruckUnlockables.Count; i++)
         {
-            for (int j = 0; j < 5; j++)
+            for (int j = 0; j < (int)UnlockManager.TruckUnlockSlots.Count; j++)
             {
                 UnlockManager.TruckUnlockables item = (UnlockManager.TruckUnlockables)i;
                 UnlockManager.TruckUnlockSlots slot = (UnlockManager.TruckUnlockSlots)j;

@@ -148,7 +148,7 @@ public class UnlockManager
 		mTruckUnlocks = new bool[ (int)TruckUnlockables.Count, (int)TruckUnlockSlots.Count ];
 		mOctopusUnlocks = new bool[ (int)OctopusUnlockables.Count ];
 
-		mUnlockedThemes = new bool[ 8 ];
+		mUnlockedThemes = new bool[ (int)TruckUnlockables.Count ];
 		// Indices here are assigned in GetCompletedThemes, one power-up per completed theme.
 		mUnlockedPowerups = new bool[ 6 ];
 

@@ -57,7 +57,7 @@ public class UserInterfaceManager : MonoBehaviour
 
 	void OnClickSendSignal( string i_state )
 	{
-		AudioManager.Instance.PlayEffect( 3, AudioManager.BUTTONKEY );
+		AudioManager.Instance.PlayEffect( (int)GameplayFX.UIBUTTON, AudioManager.BUTTONKEY );
 		// The current state is sent before switching so the target state can return to it.
 		Signal.Send<int>( "LastState", WorldManager.Instance.mGameFlowStateMachine.CurrentStateHashed );
 		Signal.Send<string>( "GoToState", i_state );

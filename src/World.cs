@@ -404,7 +404,7 @@ public class World : StateMachine.AState
 
     private void OnTouchTutorial(Vector2 i_pos)
     {
-        AudioManager.Instance.PlayEffect(3, AudioManager.BUTTONKEY);
+        AudioManager.Instance.PlayEffect((int)GameplayFX.UIBUTTON, AudioManager.BUTTONKEY);
         Signal.RemoveListener("BackButtonPressed", OnBackTutorial);
         Signal.RemoveListener<Vector2>("TouchBegin",   OnTouchTutorial);
 
@@ -499,7 +499,7 @@ public class World : StateMachine.AState
     {
         if (borough != null)
         {
-            AudioManager.Instance.PlayEffect(3, AudioManager.BUTTONKEY);
+            AudioManager.Instance.PlayEffect((int)GameplayFX.UIBUTTON, AudioManager.BUTTONKEY);
             borough.OnClick();
             mBoroughManager.Borough = borough;
 
@@ -528,7 +528,7 @@ public class World : StateMachine.AState
 
     private void BackToTitle()
     {
-        AudioManager.Instance.PlayEffect(3, AudioManager.BUTTONKEY);
+        AudioManager.Instance.PlayEffect((int)GameplayFX.UIBUTTON, AudioManager.BUTTONKEY);
         mNextState = "Title";
         mExit = true;
         // Touch is enabled again so a later re-entry starts from a consistent flag, although Enter
@@ -538,7 +538,7 @@ public class World : StateMachine.AState
 
     private void RemoveDetails()
     {
-        AudioManager.Instance.PlayEffect(3, AudioManager.BUTTONKEY);
+        AudioManager.Instance.PlayEffect((int)GameplayFX.UIBUTTON, AudioManager.BUTTONKEY);
         mBoroughManager.Touch = true;
         mBoroughDetails.OnExit();
         mEnableTouch = true;
