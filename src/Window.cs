@@ -318,8 +318,8 @@ public class Window : MonoBehaviour
                 mIsEnemy = true;
                 EnemyType randomEnemy = mEnemiesData[randomEnemyIndex].Type;
 				// Subtract one because None occupies 0 in EnemyType but has no prefab in mEnemies.
-				int type = (int)randomEnemy - 1;
-                GameObject enemy = mEnemies[type];
+				int prefabIndex = (int)randomEnemy - 1;
+                GameObject enemy = mEnemies[prefabIndex];
                 PlacePerson(enemy,randomEnemy);
                 return true;
             }
@@ -330,7 +330,7 @@ public class Window : MonoBehaviour
 
     public bool PlaceBalcony()
     {
-        mBalcony = (GameObject)Object.Instantiate(WorldManager.Instance.mLevelManager.mCowboyBalcony);
+        mBalcony = Object.Instantiate(WorldManager.Instance.mLevelManager.mCowboyBalcony);
         
         Debug.Log(mBalcony.transform.localPosition);
         // Passing false keeps the prefab's local offset, so the balcony sits relative to the
@@ -573,7 +573,7 @@ public class Window : MonoBehaviour
         }
 
         UpdateWindowState(WindowState.Open);
-        mCurrentPerson = (GameObject)Object.Instantiate(person);
+        mCurrentPerson = Object.Instantiate(person);
         mCurrentPerson.transform.parent = mPatronSlot.transform;
         mCurrentPerson.transform.localPosition = Vector3.zero;
 
@@ -638,15 +638,15 @@ public class Window : MonoBehaviour
 				if(currentBuildingType!= 0)
 				{
 					RCEnemy rcEnemy = mCurrentPerson.GetComponent<RCEnemy>();
-                    GameObject[] positions2 = rcEnemy.mDronePositions;
+                    GameObject[] dronePositions = rcEnemy.mDronePositions;
                     Vector3 mod = rcEnemy.mRcDrone.transform.localPosition;
                     mod.z += 2.5f;
                     rcEnemy.mRcDrone.transform.localPosition = mod;
-                    for(int i = 0; i < positions2.Length; ++i)
+                    for(int i = 0; i < dronePositions.Length; ++i)
                     {
-                        Vector3 v = positions2[i].transform.localPosition;
+                        Vector3 v = dronePositions[i].transform.localPosition;
                         v.z += 2.5f;
-                        positions2[i].transform.localPosition = v;
+                        dronePositions[i].transform.localPosition = v;
                     }
 				}
 		        break;
