@@ -272,10 +272,10 @@ public class UnlockManager
 	/// </summary>
 	public void Unlock( TruckUnlockables truckUnlockable, TruckUnlockSlots truckSlot )
 	{
-		Dictionary< string, string > d = new Dictionary< string, string > ();
-		d.Add( BririRen.mSuiteName + ".ItemPurchasedName", truckUnlockable.ToString() + "-" + truckSlot.ToString() );
+		Dictionary< string, string > data = new Dictionary< string, string > ();
+		data.Add( BririRen.mSuiteName + ".ItemPurchasedName", truckUnlockable.ToString() + "-" + truckSlot.ToString() );
 		
-		BririRen.CallOmniture( "Item Purchased", d );
+		BririRen.CallOmniture( "Item Purchased", data );
 		
 		if( mTruckUnlocks[(int)truckUnlockable, (int)truckSlot] )
 		{
@@ -302,10 +302,10 @@ public class UnlockManager
 
 	public void Unlock( OctopusUnlockables octopusUnlockable )
 	{
-		Dictionary< string, string > d = new Dictionary< string, string > ();
-		d.Add( BririRen.mSuiteName + ".ItemPurchasedName", octopusUnlockable.ToString() );
+		Dictionary< string, string > data = new Dictionary< string, string > ();
+		data.Add( BririRen.mSuiteName + ".ItemPurchasedName", octopusUnlockable.ToString() );
 		
-		BririRen.CallOmniture( "Item Purchased", d );
+		BririRen.CallOmniture( "Item Purchased", data );
 
 		if( mOctopusUnlocks[(int)octopusUnlockable] )
 		{
@@ -535,24 +535,24 @@ public class UnlockManager
 			}
 		}
 
-		SaveLoadManager.SaveLoadRecord rec1 = file.GetSaveLoadRecord("TruckEquipped", true);
+		SaveLoadManager.SaveLoadRecord recTruckEquipped = file.GetSaveLoadRecord("TruckEquipped", true);
 		for( int i = 0; i < mTruckEquipped.Length; ++i )
 		{
-			rec1.GetSaveLoadField(i.ToString(), true).Integer = (int)mTruckEquipped[i];
+			recTruckEquipped.GetSaveLoadField(i.ToString(), true).Integer = (int)mTruckEquipped[i];
 		}
 
 
-		SaveLoadManager.SaveLoadRecord rec2 = file.GetSaveLoadRecord("SciFiUnlocked", true);
-		rec2.GetSaveLoadField("SciFiUnlocked", true).Integer = mSciFiPartsUnlocked;
+		SaveLoadManager.SaveLoadRecord recSciFi = file.GetSaveLoadRecord("SciFiUnlocked", true);
+		recSciFi.GetSaveLoadField("SciFiUnlocked", true).Integer = mSciFiPartsUnlocked;
 
-		SaveLoadManager.SaveLoadRecord rec3 = file.GetSaveLoadRecord("OctopusUnlocked", true);
+		SaveLoadManager.SaveLoadRecord recOctopusUnlocked = file.GetSaveLoadRecord("OctopusUnlocked", true);
 		for( int i = 0; i < (int)OctopusUnlockables.Count; ++i )
 		{
-			rec3.GetSaveLoadField(((OctopusUnlockables)i).ToString(), true).Boolean = mOctopusUnlocks[i];
+			recOctopusUnlocked.GetSaveLoadField(((OctopusUnlockables)i).ToString(), true).Boolean = mOctopusUnlocks[i];
 		}
 
-		SaveLoadManager.SaveLoadRecord rec4 = file.GetSaveLoadRecord("OctopusEquipped", true);
-		rec4.GetSaveLoadField("OctopusWearable", true).Integer = (int)mOctupusEquipped;
+		SaveLoadManager.SaveLoadRecord recOctopusEquipped = file.GetSaveLoadRecord("OctopusEquipped", true);
+		recOctopusEquipped.GetSaveLoadField("OctopusWearable", true).Integer = (int)mOctupusEquipped;
 
 		SaveLoadManager.Instance.WriteSaveFileToDisk();
 	}
@@ -570,29 +570,29 @@ public class UnlockManager
 			}
 		}
 
-		SaveLoadManager.SaveLoadRecord rec1 = file.GetSaveLoadRecord("TruckEquipped", true);
+		SaveLoadManager.SaveLoadRecord recTruckEquipped = file.GetSaveLoadRecord("TruckEquipped", true);
 		for( int i = 0; i < mTruckEquipped.Length; ++i )
 		{
 			// Equip refuses a locked part, so a saved choice that is no longer unlocked leaves
 			// that slot at Base.
-			Equip( (TruckUnlockables)rec1.GetSaveLoadField(i.ToString(), true).Integer, (TruckUnlockSlots)i, false );
+			Equip( (TruckUnlockables)recTruckEquipped.GetSaveLoadField(i.ToString(), true).Integer, (TruckUnlockSlots)i, false );
 		}
 
-		SaveLoadManager.SaveLoadRecord rec2 = file.GetSaveLoadRecord("SciFiUnlocked", true);
-		mSciFiPartsUnlocked = rec2.GetSaveLoadField("SciFiUnlocked", true).Integer;
+		SaveLoadManager.SaveLoadRecord recSciFi = file.GetSaveLoadRecord("SciFiUnlocked", true);
+		mSciFiPartsUnlocked = recSciFi.GetSaveLoadField("SciFiUnlocked", true).Integer;
 		// The sci-fi bonus is rebuilt from the saved count, e.g. 2 × 0.2 = 0.4.
 		mSciFiPartsMod = mSciFiPartsModValue * mSciFiPartsUnlocked;
 
-		SaveLoadManager.SaveLoadRecord rec3 = file.GetSaveLoadRecord("OctopusUnlocked", true);
+		SaveLoadManager.SaveLoadRecord recOctopusUnlocked = file.GetSaveLoadRecord("OctopusUnlocked", true);
 		for( int i = 0; i < (int)OctopusUnlockables.Count; ++i )
 		{
-			mOctopusUnlocks[i] = rec3.GetSaveLoadField(((OctopusUnlockables)i).ToString(), true).Boolean;
+			mOctopusUnlocks[i] = recOctopusUnlocked.GetSaveLoadField(((OctopusUnlockables)i).ToString(), true).Boolean;
 		}
 
-		SaveLoadManager.SaveLoadRecord rec4 = file.GetSaveLoadRecord("OctopusEquipped", true);
-		int op = rec4.GetSaveLoadField("OctopusWearable", true).Integer;
+		SaveLoadManager.SaveLoadRecord recOctopusEquipped = file.GetSaveLoadRecord("OctopusEquipped", true);
+		int wearable = recOctopusEquipped.GetSaveLoadField("OctopusWearable", true).Integer;
 		// Reapplying through Equip restores the wearable's gameplay modifiers, which are not saved
 		// themselves.
-		Equip( (OctopusUnlockables)op, false );
+		Equip( (OctopusUnlockables)wearable, false );
 	}
 }
