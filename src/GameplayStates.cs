@@ -234,7 +234,7 @@ public class GamePlay : StateMachine.AState
         // non-empty.
         ParticleSystem system = GameObject.Instantiate(mParticleSystems[UnityEngine.Random.Range(0, mParticleSystems.Length)]);
         system.transform.position = mFireworkLocations[UnityEngine.Random.Range(0, mFireworkLocations.Length)].transform.position;
-        AudioManager.Instance.PlayEffect((int)AudioManager.AudioType.SFX_1, "Explosion");
+        AudioManager.Instance.PlayEffect(1, "Explosion");
     }
 
     public StateMachine GameplayStateMachine

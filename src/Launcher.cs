@@ -502,7 +502,7 @@ public class Launcher : MonoBehaviour
         {
             case LauncherAugment.BaseLauncher:
                 {
-                    AudioManager.Instance.PlayEffect((int)AudioManager.AudioType.Nonspacial, mAudioReleaseKey);
+                    AudioManager.Instance.PlayEffect(0, mAudioReleaseKey);
                     break;
                 }
             case LauncherAugment.MachineGun:
@@ -512,7 +512,7 @@ public class Launcher : MonoBehaviour
                 }
             default:
                 {
-                    AudioManager.Instance.PlayEffect((int)AudioManager.AudioType.Nonspacial, mAudioReleaseKey);
+                    AudioManager.Instance.PlayEffect(0, mAudioReleaseKey);
                     break;
                 }
         }
@@ -824,7 +824,7 @@ public class Launcher : MonoBehaviour
 
             mCurrentLauncher.TouchDown(position);
 
-            AudioManager.Instance.PlayEffect((int)AudioManager.AudioType.Nonspacial, mAudioPullbackKey);
+            AudioManager.Instance.PlayEffect(0, mAudioPullbackKey);
         }
     }
 

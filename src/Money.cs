@@ -53,7 +53,7 @@ public class Money : RunnerCollider
 
             OctopieVOManager.Instance.PlayVOClip(OctopieVOManager.Instance.moneyCollected);
 
-            AudioManager.Instance.PlayEffect((int)AudioManager.AudioType.SFX_1, "CollectMoney");
+            AudioManager.Instance.PlayEffect(1, "CollectMoney");
         }
 
 
