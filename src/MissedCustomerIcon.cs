@@ -47,7 +47,7 @@ public class MissedCustomerIcon : MonoBehaviour
     AudioManager.Instance.PlayEffect(2, "NegativeEmoji");
     if (this.mParticleSystem == null)
       return;
-    Object.Instantiate((Object) this.mParticleSystem, this.transform.position, Quaternion.identity);
+    Object.Instantiate(this.mParticleSystem, this.transform.position, Quaternion.identity);
   }
 
   /// <summary>
@@ -76,7 +76,7 @@ public class MissedCustomerIcon : MonoBehaviour
   {
     if (this.mParticleSystem != null)
     {
-      Object.Instantiate((Object) this.mParticleSystem, this.transform.position, Quaternion.identity);
+      Object.Instantiate(this.mParticleSystem, this.transform.position, Quaternion.identity);
     }
     AudioManager.Instance.PlayAudio(AudioManager.Instance.mFailedPatron);
     this.gameObject.SetActive(false);

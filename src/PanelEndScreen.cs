@@ -277,7 +277,7 @@ public class PanelEndScreen : MonoBehaviour
 				{
 					Signal.AddListener<int>( "AddToBank", AddToBank );
 					AudioManager.Instance.PlayEffect( 2, mAudioEffect );
-					BasicUIEffect effect = GameObject.Instantiate( mUIEffect, Vector3.zero, Quaternion.identity ) as BasicUIEffect;
+					BasicUIEffect effect = GameObject.Instantiate( mUIEffect, Vector3.zero, Quaternion.identity );
 					effect.transform.SetParent( transform );
 					effect.RectTrans.anchoredPosition = mTextTotalCash.rectTransform.anchoredPosition;
 					effect.Burst();

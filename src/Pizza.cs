@@ -137,7 +137,7 @@ public class Pizza : MonoBehaviour {
     private void Burst() {
         AudioManager.Instance.PlayAudio(AudioManager.Instance.mPizzaplierImpact);
 		if(mVFXPizzaExplosion != null){
-			ParticleSystem vfx = (ParticleSystem)Instantiate (mVFXPizzaExplosion);
+			ParticleSystem vfx = Instantiate (mVFXPizzaExplosion);
 			vfx.transform.position = this.transform.position;
 		}
 
@@ -165,7 +165,7 @@ public class Pizza : MonoBehaviour {
         // The explosion effect plays only when at least one neighbouring window will receive a
         // pizza.
         if (mVFXPizzaExplosion != null && positions.Count > 0) {
-            ParticleSystem vfx = (ParticleSystem)Instantiate(mVFXPizzaExplosion);
+            ParticleSystem vfx = Instantiate(mVFXPizzaExplosion);
             vfx.transform.position = this.transform.position;
         }
 	    for(int count = 0; count < positions.Count; count++){
